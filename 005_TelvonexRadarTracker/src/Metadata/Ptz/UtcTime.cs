@@ -1,0 +1,6 @@
+namespace Telvonex.RadarTracker.Metadata.Ptz
+{
+    public class UtcTime
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Telvonex.RadarTracker.Tracking
+{
+  public class FieldOfViewException : Exception
+  {
+    public FieldOfViewException(string message) : base(message)
+    {
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace Telvonex.RadarTrackingTrayApp.SidePanel
+{
+    public class EntityChangedArgs : EventArgs
+    {
+        /// <summary>
+        /// Defaults to true, so a change requires a restart unless the raiser passes false
+        /// explicitly.
+        /// </summary>
+        public EntityChangedArgs(bool requireRestart = true)
+        {
+            RequireRestart = requireRestart;
+        }
+
+        public bool RequireRestart { get; private set; }
+    }
+
+    public delegate void EntityChangedHandler(object sender, EntityChangedArgs e);
+}
