@@ -14,6 +14,8 @@ namespace Telvonex.RadarTracker.MetadataFormat
     using Telvonex.RadarTracker.MetadataFormat.Analytics;
     using Telvonex.RadarTracker.MetadataFormat.Events;
     using Telvonex.RadarTracker.MetadataFormat.Ptz;
+    using Vector1D = Telvonex.RadarTracker.MetadataFormat.Ptz.Vector1D;
+    using Vector2D = Telvonex.RadarTracker.MetadataFormat.Ptz.Vector2D;
     using Telvonex.RadarTracker;
 
     /// <summary>

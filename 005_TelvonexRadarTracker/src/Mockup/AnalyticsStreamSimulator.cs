@@ -14,7 +14,7 @@ namespace Telvonex.RadarTracker.Mockup
         private readonly Random rand = new Random();
         private readonly List<FrameObject> objectList;
         private readonly IList<ClassType> classTypeList
-            = Enum.GetValues(typeof(ClassType)).OfType<ClassType>().Where(e => e != ClassType.Unclassified && e != ClassType.Face).ToList();
+            = Enum.GetValues(typeof(ClassType)).OfType<ClassType>().Where(e => e != ClassType.Unknown && e != ClassType.Face).ToList();
         private DateTime lastFrameTime;
         private readonly int minNumObjects;
         private readonly int maxNumObjects;

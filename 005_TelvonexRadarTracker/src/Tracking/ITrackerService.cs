@@ -5,7 +5,7 @@ namespace Telvonex.RadarTracker.Tracking
     /// <summary>
     /// Provides an abstraction to the mathematical calculations of PTZ with input from a map.
     /// </summary>
-    public interface ITrackerService
+    public partial interface ITrackerService
     {
         /// <summary>
         /// Pan is in degrees relative to the unit's heading, in -180 to 180.

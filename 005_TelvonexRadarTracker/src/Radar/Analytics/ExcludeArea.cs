@@ -51,7 +51,7 @@ namespace Telvonex.RadarTracker.Radar.Analytics
                         // input.
                         filter.Type = "excludearea";
                         ExcludeArea f = JsonConvert.DeserializeObject<ExcludeArea>(newObj.ToString());
-                        filter.Data = f.Data;
+                        filter.Data = JToken.FromObject(f.Data);
                         filterList.Add(filter);
                     }
                 }
