@@ -62,7 +62,7 @@ namespace Telvonex.RadarTracker.Util
       if (process.ExitCode != 0) throw new Exception($"Exit code was non-zero: {process.ExitCode}");
     }
 
-    public async Task StartServiceAsync(CancellationToken ct)
+    public async Task StartServiceAsync(CancellationToken ct = default)
     {
       serviceController.Refresh();
       // The service cannot be started while it is stopping, so this waits for Stopped first.
@@ -85,7 +85,7 @@ namespace Telvonex.RadarTracker.Util
       await WaitForServiceStatusAsync(ServiceControllerStatus.Running, timeout, ct).ConfigureAwait(false);
     }
 
-    public async Task StopServiceAsync(CancellationToken ct)
+    public async Task StopServiceAsync(CancellationToken ct = default)
     {
       serviceController.Refresh();
       switch (serviceController.Status)
@@ -122,7 +122,7 @@ namespace Telvonex.RadarTracker.Util
     /// <summary>
     /// The stop must finish before the start, because a start during StopPending would fail.
     /// </summary>
-    public async Task RestartServiceAsync(CancellationToken ct)
+    public async Task RestartServiceAsync(CancellationToken ct = default)
     {
       await StopServiceAsync(ct).ConfigureAwait(false);
       await StartServiceAsync(ct).ConfigureAwait(false);
@@ -148,7 +148,7 @@ namespace Telvonex.RadarTracker.Util
         } while (serviceController.Status != status && DateTime.Now < giveUpTime);
 
         // timeout
-        if (serviceController.Status != status) throw new System.TimeoutException();
+        if (serviceController.Status != status) throw new System.ServiceProcess.TimeoutException();
       }, ct);
     }
   }
