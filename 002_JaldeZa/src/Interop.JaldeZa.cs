@@ -218,43 +218,6 @@ namespace JaldeZa
     #region Event sink interface and related declarations
 
     /// <summary>
-    /// Declared as an IUnknown-based interface, so calls arrive through the vtable in declaration
-    /// order, not by dispatch id; reordering or inserting methods breaks the binding with the
-    /// native component.
-    /// </summary>
-    [InterfaceType((short)ComInterfaceType.InterfaceIsIUnknown)]
-    [ComVisible(false)]
-    public interface IRalbeRenEvents
-    {
-        void OnError([In] int dwErrorCode);
-        /// <summary>
-        /// Timestamps here are 64-bit and unsigned, while OnTriggerData32 passes them as a signed
-        /// int; the two overloads are not interchangeable.
-        /// </summary>
-        void OnTriggerData([In] int dwDataSource, [In] ulong ullTimestamp, [In] uint dwLength, [In] short wType, [In] uint dwDataId, [In] short wDataType, [In] bool isBroken, [In, MarshalAs(UnmanagedType.BStr)] string bstrContent);
-        void OnTriggerData32([In] int dwDataSource, [In] int llTimestamp, [In] int dwLength, [In] int wType, [In] short dwDataId, [In] int wDataType, [In] short isBroken, [In] bool isGaussTime, [In, MarshalAs(UnmanagedType.BStr)] string bstrContent);
-        /// <summary>
-        /// psa is marshalled as a VARIANT, so the sample buffer arrives as a boxed managed value
-        /// that the handler has to unpack.
-        /// </summary>
-        void OnVideoSample([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] ulong llTimestamp, [In] ulong llDuration, [In, MarshalAs(UnmanagedType.Struct)] object psa);
-        /// <summary>
-        /// In the 32 variants each 64-bit value is split across two ints; the handler must
-        /// recombine llTimestamp with llTimestampHighPrecision, and llDuration with
-        /// llDurationHighPrecision, to get the full value.
-        /// </summary>
-        void OnVideoSample32([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] int llTimestamp, [In] int llDuration, [In] int llTimestampHighPrecision, [In] int llDurationHighPrecision, [In, MarshalAs(UnmanagedType.Struct)] object psa);
-        void OnAudioSample([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] ulong llTimestamp, [In] ulong llDuration, [In, MarshalAs(UnmanagedType.Struct)] object psa);
-        void OnAudioSample32([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] int llTimestamp, [In] int llDuration, [In] int llTimestampHighPrecision, [In] int llDurationHighPrecision, [In, MarshalAs(UnmanagedType.Struct)] object psa);
-        /// <summary>
-        /// Metadata payloads arrive as a BSTR string rather than a VARIANT buffer, unlike video and
-        /// audio samples.
-        /// </summary>
-        void OnMetaDataSample([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] ulong llTimestamp, [In] ulong llDuration, [In, MarshalAs(UnmanagedType.BStr)] string response);
-        void OnMetaDataSample32([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] int llTimestamp, [In] int llDuration, [In] int llTimestampHighPrecision, [In] int llDurationHighPrecision, [In, MarshalAs(UnmanagedType.BStr)] string response);
-    }
-
-    /// <summary>
     /// FHidden and ClassInterfaceType.None keep this helper out of type-library browsing and expose
     /// only IRalbeRenEvents to COM.
     /// </summary>

@@ -75,6 +75,24 @@ namespace JaldeZa
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [DispId(23)]
         public virtual extern void SetPositions32([In()] int theStartPositionLow, [In()] int theStartPositionHigh, [In()] int theStopPositionLow, [In()] int theStopPositionHigh);
+
+        public virtual extern event IRalbeRenEvents_OnErrorEventHandler OnError;
+
+        public virtual extern event IRalbeRenEvents_OnTriggerDataEventHandler OnTriggerData;
+
+        public virtual extern event IRalbeRenEvents_OnTriggerData32EventHandler OnTriggerData32;
+
+        public virtual extern event IRalbeRenEvents_OnVideoSampleEventHandler OnVideoSample;
+
+        public virtual extern event IRalbeRenEvents_OnVideoSample32EventHandler OnVideoSample32;
+
+        public virtual extern event IRalbeRenEvents_OnAudioSampleEventHandler OnAudioSample;
+
+        public virtual extern event IRalbeRenEvents_OnAudioSample32EventHandler OnAudioSample32;
+
+        public virtual extern event IRalbeRenEvents_OnMetaDataSampleEventHandler OnMetaDataSample;
+
+        public virtual extern event IRalbeRenEvents_OnMetaDataSample32EventHandler OnMetaDataSample32;
     }
     
     /// <summary>
@@ -151,6 +169,13 @@ namespace JaldeZa
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [DispId(23)]
         void SetPositions32([In()] int theStartPositionLow, [In()] int theStartPositionHigh, [In()] int theStopPositionLow, [In()] int theStopPositionHigh);
+    }
+    
+    [Guid("F5D9F289-40FC-4C03-86FD-535FEFE88BA4")]
+    [CoClass(typeof(RalbeRenClass))]
+    [ComImport()]
+    public interface RalbeRen : IRalbeRen, IRalbeRenEvents_Event
+    {
     }
     
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -249,4 +274,28 @@ namespace JaldeZa
     
     [ComVisible(false)]
     public delegate void IRalbeRenEvents_OnMetaDataSample32EventHandler([In()] int CookieID, [In()] int SampleType, [In()] int SampleFlags, [In()] int StartTimeLow, [In()] int StartTimeHigh, [In()] int StopTimeLow, [In()] int StopTimeHigh, [In()] [MarshalAs(UnmanagedType.BStr)] string MetaData);
+    
+    [ComEventInterface(typeof(IRalbeRenEvents), typeof(IRalbeRenEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
+    public interface IRalbeRenEvents_Event
+    {
+        event IRalbeRenEvents_OnErrorEventHandler OnError;
+
+        event IRalbeRenEvents_OnTriggerDataEventHandler OnTriggerData;
+
+        event IRalbeRenEvents_OnTriggerData32EventHandler OnTriggerData32;
+
+        event IRalbeRenEvents_OnVideoSampleEventHandler OnVideoSample;
+
+        event IRalbeRenEvents_OnVideoSample32EventHandler OnVideoSample32;
+
+        event IRalbeRenEvents_OnAudioSampleEventHandler OnAudioSample;
+
+        event IRalbeRenEvents_OnAudioSample32EventHandler OnAudioSample32;
+
+        event IRalbeRenEvents_OnMetaDataSampleEventHandler OnMetaDataSample;
+
+        event IRalbeRenEvents_OnMetaDataSample32EventHandler OnMetaDataSample32;
+    }
 }

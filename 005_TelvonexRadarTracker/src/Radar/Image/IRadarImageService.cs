@@ -49,7 +49,7 @@ namespace Telvonex.RadarTracker.Radar.Image
         [JsonProperty("Reset")]
         Reset,
         /// <remarks/>
-        [JsonProperty("Image_Uploaded")]
+        [System.Runtime.Serialization.EnumMember(Value = "Image_Uploaded")]
         ImageUploaded,
         /// <remarks/>
         [JsonProperty("Tracking")]

@@ -1,0 +1,55 @@
+// Stand-in for the radar and PTZ camera hardware the product talks to: starts one stand-in
+// device per command-line entry, each on its own 127.0.0.1 port.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+
+namespace DeviceStandIn
+{
+    public static class Program
+    {
+        private const string Usage =
+            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--camera <port> <serial> <model>] ...\n" +
+            "Example: mono DeviceStandIn.exe --radar 8081 RADAR000001 STANDIN-RADAR --camera 8082 PTZ0000001 STANDIN-PTZ";
+
+        public static int Main(string[] args)
+        {
+            var devices = new List<StandInDevice>();
+            for (var i = 0; i + 3 < args.Length; i += 4)
+            {
+                var port = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
+                switch (args[i])
+                {
+                    case "--radar":
+                        devices.Add(new StandInRadar(port, args[i + 2], args[i + 3]));
+                        break;
+                    case "--camera":
+                        devices.Add(new StandInCamera(port, args[i + 2], args[i + 3]));
+                        break;
+                    default:
+                        Console.Error.WriteLine(Usage);
+                        return 1;
+                }
+            }
+
+            if (devices.Count == 0 || args.Length % 4 != 0)
+            {
+                Console.Error.WriteLine(Usage);
+                return 1;
+            }
+
+            foreach (var device in devices)
+            {
+                device.Start();
+                Console.WriteLine("{0} {1} ({2}) listening on http://127.0.0.1:{3}/", device.GetType().Name, device.SerialNumber, device.Model, device.Port);
+            }
+
+            var stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            stop.WaitOne();
+            devices.ForEach(d => d.Stop());
+            return 0;
+        }
+    }
+}
