@@ -20,12 +20,8 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         public void RegisterListener()
         {
+            signalRClient.OnConnectionStateChanged += SignalR_OnConnectionStateChanged;
             signalRClient.Start();
-            // Handlers are attached after Start, which returns before the connection opens, so
-            // messages arriving in between are not missed by these registrations.
-            signalRClient.ReceiveSetValueEventArgs(ReceiveSetValueHandlerArgs);
-            signalRClient.ReceiveGroupUpdateEventArgs(ReceiveGroupUpdateEventArgs);
-            signalRClient.ReceiveRefreshState(ReceiveRefreshStatesEvent);
         }
 
         public void UnRegisterListener()
@@ -70,6 +66,20 @@ namespace Telvonex.RadarTracker.Service.Communication
 
             signalRClient.Stop();
             signalRClient.Dispose();
+        }
+
+        /// <summary>
+        /// Handlers belong to the proxy of one connection, and a closed connection is replaced by a
+        /// new one, so they are attached each time a connection opens.
+        /// </summary>
+        private void SignalR_OnConnectionStateChanged(object sender, ConnectionStateEventArgs e)
+        {
+            if (e.ConnectionState == ConnectionStates.Connected)
+            {
+                signalRClient.ReceiveSetValueEventArgs(ReceiveSetValueHandlerArgs);
+                signalRClient.ReceiveGroupUpdateEventArgs(ReceiveGroupUpdateEventArgs);
+                signalRClient.ReceiveRefreshState(ReceiveRefreshStatesEvent);
+            }
         }
 
         private void ReceiveSetValueHandlerArgs(SetValueHandlerEventArgs setValueHandler)

@@ -1,0 +1,405 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using JaldeZa;
+using Newtonsoft.Json;
+using Telvonex.LoggerRegistryConfig;
+using Telvonex.RadarTracker.Configuration;
+using Telvonex.RadarTracker.MetadataFormat;
+using Telvonex.RadarTracker.MetadataFormat.Analytics;
+using Telvonex.RadarTracker.MetadataFormat.Events;
+using Telvonex.RadarTracker.Network;
+using Telvonex.RadarTracker.ObjectAnalysis;
+using Telvonex.RadarTracker.Ptz;
+using Telvonex.RadarTracker.Radar.Analytics;
+using Telvonex.RadarTracker.Service;
+using Telvonex.RadarTracker.Service.Communication;
+using Telvonex.RadarTracker.Tracking;
+
+namespace Telvonex.RadarTrackingService
+{
+    /// <summary>
+    /// Runs one control group: the radar's analytics stream places objects on the group's map, and
+    /// each PTZ camera, kept up to date by its status stream, is pointed at them.
+    /// </summary>
+    internal sealed class ControlGroupTracker : IDisposable
+    {
+        /// <summary>
+        /// A camera shared between groups belongs to the group that tracked with it last until that
+        /// lease runs out; a group of higher priority (lower number) takes it over at once.
+        /// </summary>
+        private static readonly Dictionary<string, GroupDeviceState> CameraOwners = new Dictionary<string, GroupDeviceState>();
+
+        private readonly ControlGroup controlGroup;
+        private readonly IServiceCommunication serviceCommunication;
+        private readonly ITrackerConfigurationService configurationService = new TrackerConfigurationService();
+        private readonly ITrackerUnitService trackerUnitService = new TrackerUnitService();
+        private readonly IDeviceService deviceService = new DeviceService();
+        private readonly IMetadataService metadataService = new MetadataService();
+        private readonly IRadarAnalyticsService radarAnalyticsService = new RadarAnalyticsService();
+        private readonly IObjectAnalyticsService objectAnalyticsService = new ObjectAnalyticsService();
+        private readonly IPtzStateService ptzStateService = new PtzStateService();
+        private readonly CancellationTokenSource cts = new CancellationTokenSource();
+        private readonly List<RalbeRen> mediaParsers = new List<RalbeRen>();
+        private readonly List<TrackingCamera> cameras = new List<TrackingCamera>();
+        private readonly Dictionary<string, Target> targets = new Dictionary<string, Target>();
+        private readonly Dictionary<string, DeviceStatus> deviceStatuses = new Dictionary<string, DeviceStatus>();
+        private TrackerUnit radar;
+        private IList<FilterArea> filterAreas;
+        private ControlGroupStatus status;
+        private bool onSchedule = true;
+
+        public ControlGroupTracker(ControlGroup controlGroup, IServiceCommunication serviceCommunication)
+        {
+            this.controlGroup = controlGroup;
+            this.serviceCommunication = serviceCommunication;
+        }
+
+        private static TimeSpan ReturnToHomeTimeout => TimeSpan.FromSeconds(UserSettings.Parameters.ReturnToHomeTimeoutSeconds);
+
+        public void Start()
+        {
+            foreach (var unit in controlGroup.RadarList.Concat(controlGroup.CameraList))
+            {
+                deviceStatuses[unit.Device.SerialNumber] = !unit.Enabled ? DeviceStatus.Disabled
+                    : unit.IsMaintenance ? DeviceStatus.Maintenance
+                    : !unit.IsConfigured ? DeviceStatus.NotConfigured
+                    : DeviceStatus.Idle;
+            }
+
+            if (!configurationService.IsControlGroupConfigured(controlGroup))
+            {
+                status = ControlGroupStatus.NotConfigured;
+                SendStatus(true);
+                return;
+            }
+
+            status = ControlGroupStatus.Starting;
+            radar = controlGroup.RadarList.First();
+            radarAnalyticsService.LoadFilterAreaListAsync(radar.Device, cts.Token).ContinueWith(task =>
+            {
+                if (task.IsFaulted)
+                {
+                    Log.Error("Loading filter areas failed", task.Exception?.InnerException);
+                    return;
+                }
+
+                filterAreas = task.Result;
+                SendStatus(true);
+            }, TaskContinuationOptions.NotOnCanceled);
+
+            OpenStream(radar, trackerUnitService.GetAnalyticsUrl(radar, controlGroup.UseSchedule), OnRadarMetadata);
+            foreach (var unit in controlGroup.CameraList.Where(c => c.Enabled && c.IsConfigured && !c.IsMaintenance && c.IsPtzSupported))
+            {
+                var camera = new TrackingCamera(unit);
+                cameras.Add(camera);
+                OpenStream(unit, trackerUnitService.GetPtzStatusUrl(unit), metadata => OnPtzMetadata(camera, metadata));
+            }
+
+            SendStatus(true);
+        }
+
+        public void SetTarget(string name, Target target)
+        {
+            lock (targets)
+            {
+                if (target == null)
+                {
+                    targets.Remove(name);
+                }
+                else
+                {
+                    targets[name] = target;
+                }
+            }
+        }
+
+        public void SendStatus(bool stateHasChanged)
+        {
+            var state = new StateChangedEventArgs(controlGroup.Id) { ControlGroupStatus = status, StateHasChanged = stateHasChanged };
+            lock (deviceStatuses)
+            {
+                state.DeviceStates.AddRange(deviceStatuses.Select(d => new DeviceState(d.Key, d.Value)));
+            }
+
+            // The tray redraws the map on every FilterAreas it gets, so they go out with changes only.
+            if (stateHasChanged && filterAreas != null)
+            {
+                state.PropertyStates.Add(new PropertyStateEventArgs("FilterAreas", JsonConvert.SerializeObject(filterAreas), PropertyStateType.Modified, controlGroup.Id));
+            }
+
+            serviceCommunication.SendStatusInfo(state);
+        }
+
+        public void Dispose()
+        {
+            cts.Cancel();
+            foreach (var mediaParser in mediaParsers)
+            {
+                mediaParser.Stop();
+                mediaParser.Disconnect();
+            }
+
+            lock (CameraOwners)
+            {
+                foreach (var owner in CameraOwners.Where(o => o.Value.GroupId == controlGroup.Id).ToList())
+                {
+                    owner.Value.Dispose();
+                    CameraOwners.Remove(owner.Key);
+                }
+            }
+        }
+
+        private void OpenStream(TrackerUnit unit, Uri url, Action<string> onMetadata)
+        {
+#if MEDIAPARSER_STANDIN
+            RalbeRen mediaParser = new MediaParserStandIn.RalbeRenStandIn();
+#else
+            RalbeRen mediaParser = new RalbeRenClass();
+#endif
+            mediaParser.OnMetaDataSample += (cookieId, sampleType, sampleFlags, startTime, stopTime, metadata) =>
+            {
+                try
+                {
+                    onMetadata(metadata);
+                }
+                catch (Exception e)
+                {
+                    Log.Error("Metadata from " + url + " failed", e);
+                }
+            };
+            mediaParser.OnError += errorCode => SetDeviceStatus(unit, DeviceStatus.NoContact);
+            var credential = deviceService.GetCredentials(unit.Device).GetCredential(trackerUnitService.GetDeviceAddress(unit), "Digest");
+            try
+            {
+                mediaParser.SetAdditionalMediaSource(url.AbsoluteUri, credential.UserName, credential.Password, 0, 0);
+                mediaParser.Connect(out _, out _, out _);
+                mediaParser.Start();
+                mediaParsers.Add(mediaParser);
+            }
+            catch (Exception e)
+            {
+                Log.Error("Opening " + url + " failed", e);
+                SetDeviceStatus(unit, DeviceStatus.NoContact);
+            }
+        }
+
+        private void OnPtzMetadata(TrackingCamera camera, string metadata)
+        {
+            if (!metadataService.TryGetMetadataEventFormat(metadata, out var metadataEvent) || metadataEvent.PtzMessage == null)
+            {
+                return;
+            }
+
+            var ptzInfo = camera.PtzCamera.TrackerUnit.PtzInfo;
+            camera.PtzCamera.PtzState = ptzStateService.UpdateFieldOfView(ptzStateService.UpdatePtzState(camera.PtzCamera.PtzState, metadataEvent.PtzMessage), ptzInfo);
+        }
+
+        private void OnRadarMetadata(string metadata)
+        {
+            // PtzControl continues its commands on the current synchronization context, which the
+            // parser's thread lacks.
+            if (SynchronizationContext.Current == null)
+            {
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            }
+
+            if (!metadataService.TryGetMetadataEventFormat(metadata, out var metadataEvent))
+            {
+                return;
+            }
+
+            SetDeviceStatus(radar, DeviceStatus.Active);
+            if (metadataEvent.MessageType == MetadataMessageType.EventMessage)
+            {
+                UpdateSchedule(metadataEvent.EventMessage);
+                return;
+            }
+
+            if (metadataEvent.MessageType != MetadataMessageType.AnalyticsMessage)
+            {
+                return;
+            }
+
+            var noScenarios = new List<Scenario>();
+            var analyticsObjects = (controlGroup.IsNativeMap
+                ? objectAnalyticsService.GetAnalyticsObjectsToNativeMap(metadataEvent.Frame, controlGroup.Map, noScenarios, filterAreas)
+                : objectAnalyticsService.GetAnalyticsObjectsToCustomMap(metadataEvent.Frame, radar, controlGroup.Map, noScenarios, filterAreas)).ToList();
+
+            // Manual targets, while they live, are tracked instead of the radar's objects.
+            var objectsToTrack = GetManualTargetObjects();
+            if (!objectsToTrack.Any())
+            {
+                objectsToTrack = analyticsObjects.Where(o => !o.IsExcluded && (!controlGroup.OnlyTrackOnAlarm || o.IncludeZoneIdList.Any())).ToList();
+            }
+
+            if (!onSchedule)
+            {
+                objectsToTrack.Clear();
+            }
+
+            var alreadyTrackedObjects = new List<int>();
+            foreach (var camera in cameras)
+            {
+                Track(camera, objectsToTrack, alreadyTrackedObjects);
+            }
+
+            SetStatus(!onSchedule ? ControlGroupStatus.OffSchedule
+                : alreadyTrackedObjects.Any() ? ControlGroupStatus.Tracking
+                : ControlGroupStatus.Idle);
+            serviceCommunication.SendTrackingData(new TrackingDataEventArgs(controlGroup.Id)
+            {
+                PtzCameraList = cameras.Select(c => c.PtzCamera).ToList(),
+                AnalyticsObjectList = analyticsObjects.Union(objectsToTrack).ToList()
+            });
+            SendStatus(false);
+        }
+
+        private void Track(TrackingCamera camera, List<AnalyticsObject> objectsToTrack, List<int> alreadyTrackedObjects)
+        {
+            var unit = camera.PtzCamera.TrackerUnit;
+            if (camera.PtzCamera.PtzState == null)
+            {
+                // No position from the camera yet.
+                return;
+            }
+
+            if (objectsToTrack.Any() && !TakeOwnership(unit))
+            {
+                camera.PtzCamera.TrackingObjectsIdList.Clear();
+                SetDeviceStatus(unit, DeviceStatus.Passive);
+                return;
+            }
+
+            var trackingParameters = unit.TrackingSettings?.TrackingParameters ?? UserSettings.Parameters.TrackingParameters;
+            var trackedObjects = objectAnalyticsService.UpdateTrackingCamera(controlGroup.Map, objectsToTrack, camera.PtzCamera,
+                camera.PtzCamera.PtzState, alreadyTrackedObjects, trackingParameters, unit.PtzInfo.MaxFieldOfView);
+            if (trackedObjects != null)
+            {
+                alreadyTrackedObjects.AddRange(trackedObjects);
+                camera.LastTrackingTime = DateTime.Now;
+                camera.IsHome = false;
+                SetDeviceStatus(unit, DeviceStatus.Active);
+                if (!UserSettings.Parameters.DebugParameters.DisablePtzControl)
+                {
+                    camera.PtzControl.SetPtzPosition(camera.PtzCamera.TargetPan, camera.PtzCamera.TargetTilt, camera.PtzCamera.TargetFov, unit.PtzInfo);
+                }
+
+                return;
+            }
+
+            SetDeviceStatus(unit, DeviceStatus.Idle);
+            if (!camera.IsHome && DateTime.Now - camera.LastTrackingTime > ReturnToHomeTimeout && !IsOwnedByOtherGroup(unit))
+            {
+                camera.IsHome = true;
+                if (!UserSettings.Parameters.DebugParameters.DisablePtzControl)
+                {
+                    camera.PtzControl.GoHome();
+                }
+            }
+        }
+
+        private List<AnalyticsObject> GetManualTargetObjects()
+        {
+            lock (targets)
+            {
+                foreach (var name in targets.Where(t => t.Value.HasExpired).Select(t => t.Key).ToList())
+                {
+                    targets.Remove(name);
+                }
+
+                return targets.Values.Select(t => new AnalyticsObject(t.Id, t.Location, ClassificationType.Other)).ToList();
+            }
+        }
+
+        /// <summary>
+        /// A schedule's event names the schedule in its source and tells in its data whether it is
+        /// active.
+        /// </summary>
+        private void UpdateSchedule(EventMessage eventMessage)
+        {
+            if (controlGroup.Schedule != null
+                && eventMessage.Source.TryGetValue("id", out var id) && id == controlGroup.Schedule.Id
+                && eventMessage.Data.TryGetValue("active", out var active))
+            {
+                onSchedule = (active == "1") != controlGroup.InverseSchedule;
+            }
+        }
+
+        private bool TakeOwnership(TrackerUnit unit)
+        {
+            lock (CameraOwners)
+            {
+                CameraOwners.TryGetValue(unit.Device.SerialNumber, out var owner);
+                if (owner != null && owner.GroupId != controlGroup.Id && !owner.HasLeaseTimeExpired && owner.GroupPriority <= controlGroup.Priority)
+                {
+                    return false;
+                }
+
+                if (owner?.GroupId != controlGroup.Id)
+                {
+                    owner?.Dispose();
+                    owner = new GroupDeviceState(controlGroup.Id, ReturnToHomeTimeout, ReturnToHomeTimeout, controlGroup.Priority);
+                    CameraOwners[unit.Device.SerialNumber] = owner;
+                }
+
+                owner.ExtendLeaseTime();
+                return true;
+            }
+        }
+
+        private bool IsOwnedByOtherGroup(TrackerUnit unit)
+        {
+            lock (CameraOwners)
+            {
+                return CameraOwners.TryGetValue(unit.Device.SerialNumber, out var owner) && owner.GroupId != controlGroup.Id && !owner.HasLeaseTimeExpired;
+            }
+        }
+
+        private void SetStatus(ControlGroupStatus newStatus)
+        {
+            if (status == newStatus)
+            {
+                return;
+            }
+
+            status = newStatus;
+            SendStatus(true);
+        }
+
+        private void SetDeviceStatus(TrackerUnit unit, DeviceStatus deviceStatus)
+        {
+            lock (deviceStatuses)
+            {
+                if (deviceStatuses[unit.Device.SerialNumber] == deviceStatus)
+                {
+                    return;
+                }
+
+                deviceStatuses[unit.Device.SerialNumber] = deviceStatus;
+            }
+
+            SendStatus(true);
+        }
+
+        private sealed class TrackingCamera
+        {
+            public TrackingCamera(TrackerUnit unit)
+            {
+                PtzCamera = new PtzCamera(unit);
+                PtzControl = new PtzControl(unit);
+                LastTrackingTime = DateTime.Now;
+            }
+
+            public PtzCamera PtzCamera { get; }
+
+            public IPtzControl PtzControl { get; }
+
+            public DateTime LastTrackingTime { get; set; }
+
+            public bool IsHome { get; set; }
+        }
+    }
+}
