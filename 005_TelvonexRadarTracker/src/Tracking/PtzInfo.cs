@@ -34,6 +34,9 @@ namespace Telvonex.RadarTracker.Tracking
             // that order.
             this.MinFieldOfView = minFieldOfView;
             this.MaxFieldOfView = maxFieldOfView;
+            // Field angles read from the device span its optical zoom, so the status stream's zoom
+            // runs 0 to 1 over them.
+            this.OnvifOpticalZoomLimit = 1;
         }
 
         /// <summary>

@@ -209,8 +209,7 @@ namespace Telvonex.RadarTracker.Tracking
 
                 var maxFieldOfView = Convert.ToDouble(maxFieldOfViewString, CultureInfo.InvariantCulture) / 10.0;
 
-                // The status stream's zoom runs 0 to 1 over the optical range given by the field angles.
-                return new PtzInfo(minFieldOfView, maxFieldOfView, 1);
+                return new PtzInfo(minFieldOfView, maxFieldOfView);
             }, ct);
         }
 
