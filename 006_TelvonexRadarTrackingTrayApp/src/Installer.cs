@@ -20,8 +20,9 @@ namespace Telvonex.RadarTrackingTrayApp
 		private void Installer_Committed(object sender, InstallEventArgs e)
 		{
 			// Starts the installed executable once setup is committed. The "assemblypath"
-			// parameter holds the path of the assembly being installed.
-			Process.Start(this.Context.Parameters["assemblypath"]);
+			// parameter holds the path of the assembly being installed; Mono's installutil sets no
+			// Context, and there this assembly's own file is the one being installed.
+			Process.Start(this.Context?.Parameters["assemblypath"] ?? this.GetType().Assembly.Location);
 		}
 
 		private void Installer_BeforeUninstall(object sender, InstallEventArgs e)
@@ -30,7 +31,7 @@ namespace Telvonex.RadarTrackingTrayApp
 
 			// Every running tray instance is matched by executable name and killed before removal.
 			// A failure is shown to the user and does not abort the uninstall.
-			Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(this.Context.Parameters["assemblypath"]));
+			Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(this.Context?.Parameters["assemblypath"] ?? this.GetType().Assembly.Location));
 			foreach (Process p in processes)
 			{
 				try

@@ -33,6 +33,12 @@ namespace Telvonex.RadarTrackingTrayApp
 		/// </summary>
 		private static readonly Mutex AppMutex = new Mutex(true, "{32A50DDE-8C0D-4331-929B-F5D3590845C3}");
 
+		/// <summary>
+		/// Mono's named mutexes are not shared between processes. There a lock on a file named after
+		/// the mutex keeps the single instance; the lock ends with the process.
+		/// </summary>
+		private static System.IO.FileStream instanceLockFile;
+
 		private readonly IDictionary<Guid, ControlGroupStatus> controlGroupStatusDictionary;
 		private readonly ServiceManager radarTrackingService;
 		private readonly Timer serviceConnectionMonitorTimer;
@@ -49,7 +55,7 @@ namespace Telvonex.RadarTrackingTrayApp
 
 		public MainForm()
 		{
-			if (!AppMutex.WaitOne(TimeSpan.Zero, true))
+			if (!AppMutex.WaitOne(TimeSpan.Zero, true) || !LockInstanceFile())
 			{
 				MessageBox.Show(string.Format(CultureInfo.InvariantCulture, Resources.ApplicationAlreadyRunning, Resources.ProductName),
 								Resources.ProductName);
@@ -155,6 +161,25 @@ namespace Telvonex.RadarTrackingTrayApp
 			}
 		}
 
+		private static bool LockInstanceFile()
+		{
+			if (Environment.OSVersion.Platform != PlatformID.Unix)
+			{
+				return true;
+			}
+
+			instanceLockFile = new System.IO.FileStream(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "{32A50DDE-8C0D-4331-929B-F5D3590845C3}.lock"), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+			try
+			{
+				instanceLockFile.Lock(0, 1);
+				return true;
+			}
+			catch (System.IO.IOException)
+			{
+				return false;
+			}
+		}
+
 		private void ShowUsageDataDialog()
 		{
 			bool? usageDataCollectionEnabled = UserSettings.Parameters.UsageDataCollectionEnabled;
@@ -241,9 +266,15 @@ namespace Telvonex.RadarTrackingTrayApp
 
 		private void ClientCommunication_OnConnectionStateChanged(object sender, ConnectionStateEventArgs e)
 		{
+			if (this.InvokeRequired)
+			{
+				this.BeginInvoke(new EventHandler<ConnectionStateEventArgs>(this.ClientCommunication_OnConnectionStateChanged), sender, e);
+				return;
+			}
+
 			switch (e.ConnectionState)
 			{
-				case ConnectionStates.Ok:
+				case ConnectionStates.Connected:
 					this.SetServerState(ServerState.Running);
 					this.RefreshServerStates();
 					break;
@@ -443,7 +474,7 @@ namespace Telvonex.RadarTrackingTrayApp
 			this.OpenSettings();
 		}
 
-		private static void ConfigurationUserControl_OnOpenHelp(object sender, EventArgs e)
+		private void ConfigurationUserControl_OnOpenHelp(object sender, EventArgs e)
 		{
 			TrackerFactory.Instance.TrackEvent("Open Help");
 
@@ -550,6 +581,8 @@ namespace Telvonex.RadarTrackingTrayApp
 		private void CloseToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			this.allowClose = true;
+			// Mono's NotifyIcon finalizer fails once the display connection is closed; hiding it first avoids that.
+			this.notifyIcon.Visible = false;
 			Application.Exit();
 		}
 

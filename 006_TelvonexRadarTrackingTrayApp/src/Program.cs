@@ -13,6 +13,7 @@ using Telvonex.RadarTrackingTrayApp.About;
 using Telvonex.RadarTrackingTrayApp.Persistence;
 using Telvonex.RadarTrackingTrayApp.Properties;
 using Telvonex.RadarTrackingTrayApp.Settings;
+using Telvonex.RadarTrackingTrayApp.Util;
 
 namespace Telvonex.RadarTrackingTrayApp
 {
@@ -202,7 +203,7 @@ namespace Telvonex.RadarTrackingTrayApp
                 Log.Debug("Starting tray app");
                 if (System.Diagnostics.Process.GetCurrentProcess().MainModule != null)
                 {
-                    System.Diagnostics.Process.Start(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+                    System.Diagnostics.Process.Start(System.Reflection.Assembly.GetEntryAssembly().Location);
                 }
                 else
                 {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 
 namespace DeviceStandIn
@@ -10,14 +11,22 @@ namespace DeviceStandIn
     public static class Program
     {
         private const string Usage =
-            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--camera <port> <serial> <model>] ...\n" +
-            "Example: mono DeviceStandIn.exe --radar 8081 RADAR000001 STANDIN-RADAR --camera 8082 PTZ0000001 STANDIN-PTZ";
+            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--camera <port> <serial> <model>] [--schedule <id> <name> <days>/<HH:mm>-<HH:mm>] ...\n" +
+            "Example: mono DeviceStandIn.exe --radar 8081 RADAR000001 STANDIN-RADAR --camera 8082 PTZ0000001 STANDIN-PTZ --schedule sched-3 Nights Mon,Tue,Wed,Thu,Fri,Sat,Sun/00:00-06:00\n" +
+            "Schedules given replace the radars' default ones (sched-1 \"Office hours\" Mon-Fri 08:00-17:00, sched-2 \"Weekends\" Sat,Sun all day).";
 
         public static int Main(string[] args)
         {
             var devices = new List<StandInDevice>();
+            var schedules = new List<RadarSchedule>();
             for (var i = 0; i + 3 < args.Length; i += 4)
             {
+                if (args[i] == "--schedule")
+                {
+                    schedules.Add(RadarSchedule.Parse(args[i + 1], args[i + 2], args[i + 3]));
+                    continue;
+                }
+
                 var port = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 switch (args[i])
                 {
@@ -37,6 +46,12 @@ namespace DeviceStandIn
             {
                 Console.Error.WriteLine(Usage);
                 return 1;
+            }
+
+            foreach (var radar in devices.OfType<StandInRadar>().Where(r => schedules.Count > 0))
+            {
+                radar.Schedules.Clear();
+                radar.Schedules.AddRange(schedules);
             }
 
             foreach (var device in devices)

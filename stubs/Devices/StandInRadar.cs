@@ -1,7 +1,8 @@
 // Stand-in for a security radar: simulated objects moving in its field, the analytics
 // configuration (control.cgi), radar image calibration (radarimage.cgi, uploadradarimage.cgi),
 // embedded autotracking (radar-autotracking.cgi), schedules (/vapix/services), the radar image as
-// video and the analytics metadata stream.
+// video and the analytics metadata stream, which with event=on also carries each schedule's state
+// (active inside its daily time window on the radar's clock) as an event.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -48,11 +49,11 @@ namespace DeviceStandIn
 
         public bool EmbeddedTrackingEnabled { get; set; } = true;
 
-        /// <summary>Schedules as (id, nice name), answered to GetEventInstances.</summary>
-        public List<KeyValuePair<string, string>> Schedules { get; } = new List<KeyValuePair<string, string>>
+        /// <summary>Schedules answered to GetEventInstances, their states sent as events on the analytics stream.</summary>
+        public List<RadarSchedule> Schedules { get; } = new List<RadarSchedule>
         {
-            new KeyValuePair<string, string>("sched-1", "Office hours"),
-            new KeyValuePair<string, string>("sched-2", "Weekends"),
+            RadarSchedule.Parse("sched-1", "Office hours", "Mon,Tue,Wed,Thu,Fri/08:00-17:00"),
+            RadarSchedule.Parse("sched-2", "Weekends", "Sat,Sun/00:00-24:00"),
         };
 
         /// <summary>The analytics configuration (profiles with their filters and triggers) that getConfiguration returns.</summary>
@@ -163,7 +164,48 @@ namespace DeviceStandIn
                 return null;
             }
 
-            return AnalyticsDocument;
+            if (request["event"] != "on")
+            {
+                return AnalyticsDocument;
+            }
+
+            // Each schedule's state goes out at the stream's start and again whenever it changes,
+            // one event document in place of an analytics frame.
+            var sentStates = new Dictionary<string, bool>();
+            return () =>
+            {
+                lock (stateLock)
+                {
+                    var now = DateTime.Now + ClockOffset;
+                    var changed = Schedules.FirstOrDefault(s => !sentStates.TryGetValue(s.Id, out var active) || active != s.IsActive(now));
+                    if (changed != null)
+                    {
+                        var operation = sentStates.ContainsKey(changed.Id) ? "Changed" : "Initialized";
+                        sentStates[changed.Id] = changed.IsActive(now);
+                        return EventDocument(changed.Id, sentStates[changed.Id], operation);
+                    }
+                }
+
+                return AnalyticsDocument();
+            };
+        }
+
+        /// <summary>A schedule's state in the ONVIF event layout, under the topic the schedules call lists it in.</summary>
+        private static string EventDocument(string id, bool active, string operation)
+        {
+            return string.Format(
+                CultureInfo.InvariantCulture,
+                "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<tt:MetadataStream xmlns:tt=\"http://www.onvif.org/ver10/schema\"><tt:Event>" +
+                "<wsnt:NotificationMessage xmlns:wsnt=\"http://docs.oasis-open.org/wsn/b-2\" xmlns:tnsaxis=\"http://www.telvonex.com/2009/event/topics\">" +
+                "<wsnt:Topic Dialect=\"http://docs.oasis-open.org/wsn/t-1/TopicExpression/Simple\">tnsaxis:Recurring/Interval</wsnt:Topic>" +
+                "<wsnt:Message><tt:Message UtcTime=\"{0:yyyy-MM-ddTHH:mm:ss.fffZ}\" PropertyOperation=\"{1}\">" +
+                "<tt:Source><tt:SimpleItem Name=\"id\" Value=\"{2}\"/></tt:Source><tt:Key/>" +
+                "<tt:Data><tt:SimpleItem Name=\"active\" Value=\"{3}\"/></tt:Data></tt:Message></wsnt:Message>" +
+                "</wsnt:NotificationMessage></tt:Event></tt:MetadataStream>",
+                DateTime.UtcNow,
+                operation,
+                Escape(id),
+                active ? "1" : "0");
         }
 
         /// <summary>One analytics frame with every object, positions in the radar image's -1..1 space.</summary>
@@ -281,7 +323,7 @@ namespace DeviceStandIn
             {
                 foreach (var schedule in Schedules)
                 {
-                    values.Append($"<aev:Value aev:NiceName=\"{Escape(schedule.Value)}\">{Escape(schedule.Key)}</aev:Value>");
+                    values.Append($"<aev:Value aev:NiceName=\"{Escape(schedule.Name)}\">{Escape(schedule.Id)}</aev:Value>");
                 }
             }
 
@@ -334,5 +376,26 @@ namespace DeviceStandIn
 
             public RadarObject Copy() => (RadarObject)MemberwiseClone();
         }
+    }
+
+    /// <summary>A recurring schedule: active on the given weekdays from one time of day until another.</summary>
+    public sealed class RadarSchedule
+    {
+        public string Id;
+        public string Name;
+        public List<DayOfWeek> Days;
+        public TimeSpan From;
+        public TimeSpan To;
+
+        /// <summary>Reads a window such as "Mon,Tue,Wed,Thu,Fri/08:00-17:00" (days by their first letters, "24:00" for midnight at the end).</summary>
+        public static RadarSchedule Parse(string id, string name, string window)
+        {
+            var parts = window.Split('/');
+            var times = parts[1].Split('-').Select(t => t.Split(':')).Select(t => TimeSpan.FromMinutes((int.Parse(t[0], CultureInfo.InvariantCulture) * 60) + int.Parse(t[1], CultureInfo.InvariantCulture))).ToList();
+            var days = parts[0].Split(',').Select(d => Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().First(w => w.ToString().StartsWith(d, StringComparison.OrdinalIgnoreCase))).ToList();
+            return new RadarSchedule { Id = id, Name = name, Days = days, From = times[0], To = times[1] };
+        }
+
+        public bool IsActive(DateTime time) => Days.Contains(time.DayOfWeek) && time.TimeOfDay >= From && time.TimeOfDay < To;
     }
 }

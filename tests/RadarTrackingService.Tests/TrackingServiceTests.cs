@@ -192,6 +192,37 @@ namespace RadarTrackingService.Tests
             }
         }
 
+        [Theory]
+        [InlineData(false, ControlGroupStatus.OffSchedule)]
+        [InlineData(true, ControlGroupStatus.Tracking)]
+        public void ScheduleInactiveNowStopsTrackingUnlessInverted(bool inverseSchedule, ControlGroupStatus expectedStatus)
+        {
+            // Sunday 03:00 on the radar's clock: outside its "Office hours" schedule.
+            var now = DateTime.Now;
+            devices.Radar.ClockOffset = now.Date.AddDays(7 - (int)now.DayOfWeek).AddHours(3) - now;
+            try
+            {
+                WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: false,
+                    schedule: $"<UseSchedule>true</UseSchedule><InverseSchedule>{inverseSchedule.ToString().ToLowerInvariant()}</InverseSchedule><Schedule id=\"sched-1\" name=\"Office hours\" />");
+                MoveCamera(40, -20, 500);
+                using (StartService())
+                using (var client = ConnectClient(out var states))
+                {
+                    WaitFor(() =>
+                    {
+                        client.RefreshStates();
+                        return states.Any(s => s.ControlGroupId == TrackingGroupId && s.ControlGroupStatus == expectedStatus);
+                    }, "the group's status " + expectedStatus);
+                    Thread.Sleep(3000);
+                    Assert.Equal(inverseSchedule, devices.Camera.Position != (40.0, -20.0, 500.0));
+                }
+            }
+            finally
+            {
+                devices.Radar.ClockOffset = TimeSpan.Zero;
+            }
+        }
+
         private static void WaitFor(Func<bool> condition, string what)
         {
             var giveUpTime = DateTime.UtcNow.AddSeconds(30);
@@ -251,7 +282,7 @@ namespace RadarTrackingService.Tests
             return client;
         }
 
-        private static void WriteFiles(bool disablePtzControl, double returnToHomeSeconds, bool withUnconfiguredGroup)
+        private static void WriteFiles(bool disablePtzControl, double returnToHomeSeconds, bool withUnconfiguredGroup, string schedule = "")
         {
             File.WriteAllText(Parameters.ParameterFile,
                 "<Parameters xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">" +
@@ -260,14 +291,14 @@ namespace RadarTrackingService.Tests
                 $"<DebugParameters><DisablePtzControl>{disablePtzControl.ToString().ToLowerInvariant()}</DisablePtzControl></DebugParameters></Parameters>");
             File.WriteAllText(ConfigurationFile,
                 "<Configuration version=\"1\"><ControlGroups>" +
-                Group(TrackingGroupId, true, "RADAR000001", DevicesFixture.RadarPort, "PTZ0000001", DevicesFixture.CameraPort) +
+                Group(TrackingGroupId, true, "RADAR000001", DevicesFixture.RadarPort, "PTZ0000001", DevicesFixture.CameraPort, schedule) +
                 (withUnconfiguredGroup ? Group(UnconfiguredGroupId, false, "RADAR000009", 18209, "PTZ0000009", 18210) : string.Empty) +
                 "</ControlGroups></Configuration>");
         }
 
-        private static string Group(Guid id, bool configured, string radarSerial, int radarPort, string cameraSerial, int cameraPort)
+        private static string Group(Guid id, bool configured, string radarSerial, int radarPort, string cameraSerial, int cameraPort, string schedule = "")
         {
-            return $"<ControlGroup id=\"{id}\" name=\"Group {radarPort}\"><IsNativeMap>true</IsNativeMap>" +
+            return $"<ControlGroup id=\"{id}\" name=\"Group {radarPort}\"><IsNativeMap>true</IsNativeMap>{schedule}" +
                    "<Map><Width>1000</Width><Height>1000</Height><Scale>0.12</Scale></Map>" +
                    "<CameraList>" + Unit("Camera", $"6a1d3c55-8f0e-4b7a-b0a2-0000000{cameraPort}", cameraSerial, cameraPort, configured, "<Location x=\"520\" y=\"480\" /><HeightOverGround>6</HeightOverGround>" +
                    "<PtzInfo><MinFieldOfView>2.5</MinFieldOfView><MaxFieldOfView>60</MaxFieldOfView><OnvifOpticalZoomLimit>1</OnvifOpticalZoomLimit></PtzInfo>") + "</CameraList>" +

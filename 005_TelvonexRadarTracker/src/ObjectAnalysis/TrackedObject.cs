@@ -21,7 +21,7 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
         }
 
         [JsonConstructor]
-        public AnalyticsObject(int objectId, int x, int y, bool isExcluded, ClassificationType classificationType, IList<int> includeZoneIdList, IList<Scenario> crossLineEvents)
+        public AnalyticsObject(int objectId, int x, int y, bool isExcluded, ClassificationType classificationType, IList<int> includeZoneIdList, [JsonProperty("IncludeCrosslineList")] IList<Scenario> crossLineEvents)
         {
             ObjectPos = new MapPoint(x, y);
             ObjectId = objectId;

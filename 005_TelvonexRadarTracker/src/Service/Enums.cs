@@ -13,7 +13,8 @@ namespace Telvonex.RadarTracker.Service
         Tracking,
         OffSchedule,
         Error,
-        Removed
+        Removed,
+        AuthenticationError
     }
 
     /// <summary>
@@ -32,6 +33,7 @@ namespace Telvonex.RadarTracker.Service
         Passive,
         NoContact,
         AccessDenied,
-        Error
+        Error,
+        VideoOnly
     }
 }

@@ -16,7 +16,8 @@ namespace Telvonex.RadarTracker.Tracking
         /// </summary>
         Unknown,
         Radar,
-        Camera
+        Camera,
+        FusedUnit
     }
 
     /// <summary>

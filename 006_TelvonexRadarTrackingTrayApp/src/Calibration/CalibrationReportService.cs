@@ -232,7 +232,8 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
                 // A fresh GUID per snapshot keeps names unique across steps that share one
                 // snapshot directory.
                 var fileName = Guid.NewGuid() + ".jpg";
-                snapshot.Save(snapshotDir.FullName + @"\" + fileName, ImageFormat.Jpeg);
+                // Path.Combine, as GDI+ writes the name as given and has no path mapping on Mono.
+                snapshot.Save(Path.Combine(snapshotDir.FullName, fileName), ImageFormat.Jpeg);
                 paths.Add(fileName);
             }
 

@@ -22,6 +22,7 @@ using Telvonex.RadarTrackingTrayApp.Properties;
 using Telvonex.RadarTrackingTrayApp.SidePanel;
 using Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit;
 using Telvonex.RadarTrackingTrayApp.Util;
+using Point = System.Drawing.Point;
 
 namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
 {

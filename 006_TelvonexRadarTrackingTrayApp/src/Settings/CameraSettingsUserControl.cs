@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using ObjectClassFilter = Telvonex.RadarTracker.Tracking.ObjectClassFilter;
 
 namespace Telvonex.RadarTrackingTrayApp.Settings
 {
@@ -218,7 +219,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
         {
             // Only exclusion and inclusion areas count as scenarios. A null list is treated as
             // empty.
-            var areas = FilterAreaList?.Where(f => f.Type == FilterAreaType.Exclusion || f.Type == FilterAreaType.Inclusion) ?? new List<FilterArea>();
+            var areas = FilterAreaList?.Where(f => f.Type == FilterAreaType.Exclude || f.Type == FilterAreaType.Include) ?? new List<FilterArea>();
             var scenarios = areas.ToArray<object>();
             if (!scenarios.Any())
             {
@@ -279,12 +280,12 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
             this.zoomSliderControl = new Telvonex.RadarTrackingTrayApp.Controls.SliderControl();
             this.tiltSliderControl = new Telvonex.RadarTrackingTrayApp.Controls.SliderControl();
             this.panSliderControl = new Telvonex.RadarTrackingTrayApp.Controls.SliderControl();
-            this.cameraSpeedCaption = new global::Caption();
+            this.cameraSpeedCaption = new Caption();
             this.objectSwitchingSliderControl = new Telvonex.RadarTrackingTrayApp.Controls.SliderControl();
-            this.objectSwitchingCaption = new global::Caption();
-            this.objectTypeFilterCaption = new global::Caption();
-            this.trackScenarioCaption = new global::Caption();
-            this.zoomLevelCaption = new global::Caption();
+            this.objectSwitchingCaption = new Caption();
+            this.objectTypeFilterCaption = new Caption();
+            this.trackScenarioCaption = new Caption();
+            this.zoomLevelCaption = new Caption();
             this.zoomLevelSlider = new Telvonex.RadarTrackingTrayApp.Controls.SliderControl();
             this.SuspendLayout();
             // 

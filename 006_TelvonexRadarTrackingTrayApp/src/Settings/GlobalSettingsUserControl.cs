@@ -15,6 +15,8 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TraySettings.Tests")]
+
 namespace Telvonex.RadarTrackingTrayApp.Settings
 {
     /// <summary>
@@ -271,9 +273,19 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
 
                 if (DialogResult.Yes == MessageBox.Show(string.Format(CultureInfo.InvariantCulture, Resources.ExportDoneMessage, saveFileDialog.FileName), Resources.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Information))
                 {
-                    // /select opens Explorer with the exported file highlighted. The quotes keep
+                    // /select opens Explorer with the exported file highlighted; without Windows,
+                    // xdg-open shows its folder where the desktop has xdg-open. The quotes keep
                     // paths with spaces intact.
-                    Process.Start("explorer.exe", $"/select,\"{saveFileDialog.FileName}\"");
+                    try
+                    {
+                        if (Environment.OSVersion.Platform == PlatformID.Unix)
+                            Process.Start("xdg-open", $"\"{Path.GetDirectoryName(saveFileDialog.FileName)}\"");
+                        else
+                            Process.Start("explorer.exe", $"/select,\"{saveFileDialog.FileName}\"");
+                    }
+                    catch (Win32Exception)
+                    {
+                    }
                 }
             }
             catch (Exception ex)

@@ -96,10 +96,10 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
 
         private static List<MigrationResource> GetResourceList() => new()
         {
-            new(filePath: Parameters.ParameterFile, isDirectory: false, isMandatory: true),
-            new(filePath: UserSettings.Parameters.ConfigurationFile, isDirectory: false, isMandatory: true),
-            new(filePath: Parameters.DiagnosticsDirectory, isDirectory: true, isMandatory: false),
-            new(filePath: Parameters.MapsDirectory, isDirectory: true, isMandatory: false),
+            new(path: Parameters.ParameterFile, isDirectory: false, isMandatory: true),
+            new(path: UserSettings.Parameters.ConfigurationFile, isDirectory: false, isMandatory: true),
+            new(path: Parameters.DiagnosticsDirectory, isDirectory: true, isMandatory: false),
+            new(path: Parameters.MapsDirectory, isDirectory: true, isMandatory: false),
         };
 
         private static void CopyLocalMapImages(string dir)
@@ -141,7 +141,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
             }
             catch (Exception exp)
             {
-                TrackerFactory.Instance.TrackError(detail: "Migrate Local Map Images Failed", exception: exp);
+                TrackerFactory.Instance.TrackError(name: "Migrate Local Map Images Failed", ex: exp);
             }
         }
 

@@ -2,13 +2,13 @@ using System;
 
 namespace Telvonex.RadarTrackingTrayApp.SidePanel
 {
-    public class EntityChangedArgs : EventArgs
+    public class EntityChangedEventArgs : EventArgs
     {
         /// <summary>
         /// Defaults to true, so a change requires a restart unless the raiser passes false
         /// explicitly.
         /// </summary>
-        public EntityChangedArgs(bool requireRestart = true)
+        public EntityChangedEventArgs(bool requireRestart = true)
         {
             RequireRestart = requireRestart;
         }
@@ -16,5 +16,5 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
         public bool RequireRestart { get; private set; }
     }
 
-    public delegate void EntityChangedHandler(object sender, EntityChangedArgs e);
+    public delegate void EntityChangedHandler(object sender, EntityChangedEventArgs e);
 }

@@ -17,6 +17,7 @@ using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Telvonex.ApplicationTracking;
+using Point = System.Drawing.Point;
 
 namespace Telvonex.RadarTrackingTrayApp.SidePanel
 {
@@ -107,7 +108,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
                 // Non-radar units can be configured only once the group's first radar is
                 // configured.
                 if (unitControl.TrackerUnit.TrackerUnitType != TrackerUnitType.Radar)
-                    unitControl.SetConfigurationEnabled(ControlGroup.RadarList.First().IsConfigured);
+                    unitControl.SetConfigurationEnabled(ControlGroup.RadarList.FirstOrDefault()?.IsConfigured == true);
             }
         }
 
@@ -130,8 +131,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
         {
             // Every camera and radar is reported as not available. The group status text then
             // becomes empty.
-            var deviceStates = ControlGroup.CameraList.Concat(ControlGroup.RadarList).Select(unit => new DeviceState(unit.Device.SerialNumber, DeviceStatus.NotAvailable)).ToList();
-            UpdateStatus(ControlGroupStatus.NotAvailable, deviceStates);
+            var deviceStates = ControlGroup.CameraList.Concat(ControlGroup.RadarList).Select(unit => new DeviceState(unit.Device.SerialNumber, DeviceStatus.Unknown)).ToList();
+            UpdateStatus(ControlGroupStatus.Unknown, deviceStates);
         }
 
         private static string GetGroupStatusText(ControlGroupStatus status)
@@ -148,13 +149,13 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
                 case ControlGroupStatus.Tracking:
                     statusText += "Tracking...";
                     break;
-                case ControlGroupStatus.NotWorking:
+                case ControlGroupStatus.OffSchedule:
                     statusText += "Off duty";
                     break;
-                case ControlGroupStatus.WrongStatus:
+                case ControlGroupStatus.Error:
                     statusText += "Something is wrong";
                     break;
-                case ControlGroupStatus.NotAvailable:
+                case ControlGroupStatus.Unknown:
                     // Not available shows no status text at all, not even the prefix.
                     return string.Empty;
                 default:
@@ -339,7 +340,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
             priorityLabel.ForeColor = isSelected ? TelvonexColors.Grey2 : TelvonexColors.Grey6;
             switch (Status)
             {
-                case ControlGroupStatus.WrongStatus:
+                case ControlGroupStatus.Error:
                     pictureBox.Image = Resources.GroupError_24x24;
                     break;
                 case ControlGroupStatus.NotConfigured:
@@ -442,7 +443,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
             CreateChildControls();
             priorityLabel.Text = ControlGroup.Priority.ToString(CultureInfo.InvariantCulture);
             nameLabel.Text = ControlGroup.Name;
-            statusLabel.Text = GetGroupStatusText(ControlGroupStatus.NotAvailable);
+            statusLabel.Text = GetGroupStatusText(ControlGroupStatus.Unknown);
             SetExpandMode(isExpanded);
             UpdateControls();
         }
@@ -523,7 +524,10 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
             if (string.IsNullOrWhiteSpace(nameLabel.Text))
                 nameLabel.Text = ControlGroup.Name;
             else
+            {
                 ControlGroup.Name = nameLabel.Text;
+                OnGroupChanged?.Invoke(this, new EntityChangedEventArgs(true));
+            }
 
             nameLabel.ReadOnly = true;
             nameLabel.Select(0, 0);

@@ -11,6 +11,7 @@ using Telvonex.RadarTrackingTrayApp.Controls;
 using Telvonex.RadarTrackingTrayApp.Settings;
 using Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit;
 using Telvonex.RadarTrackingTrayApp.Util;
+using Point = System.Drawing.Point;
 
 namespace Telvonex.RadarTrackingTrayApp.SidePanel
 {
@@ -97,16 +98,16 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       var statusText = "Status: ";
       switch (status)
       {
-        case DeviceStatus.NoConnection:
+        case DeviceStatus.NoContact:
           statusText += "No connection";
           break;
-        case DeviceStatus.Connecting:
+        case DeviceStatus.Starting:
           statusText += "Connecting...";
           break;
         case DeviceStatus.AccessDenied:
           statusText += "Access denied";
           break;
-        case DeviceStatus.Okay:
+        case DeviceStatus.Active:
           statusText += "Okay";
           break;
         case DeviceStatus.NotConfigured:
@@ -115,10 +116,10 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
         case DeviceStatus.VideoOnly:
           statusText += "Video only";
           break;
-        case DeviceStatus.Off:
+        case DeviceStatus.Disabled:
           statusText += "Off";
           break;
-        case DeviceStatus.WrongUnitType:
+        case DeviceStatus.Error:
           statusText += "Something is wrong";
           break;
         case DeviceStatus.Unknown:
@@ -140,11 +141,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       if (!canConfigure)
         return false;
 
-      var valid = deviceStatus != DeviceStatus.Connecting &&
+      var valid = deviceStatus != DeviceStatus.Starting &&
                   deviceStatus != DeviceStatus.VideoOnly &&
                   deviceStatus != DeviceStatus.AccessDenied &&
-                  deviceStatus != DeviceStatus.NoConnection &&
-                  deviceStatus != DeviceStatus.WrongUnitType;
+                  deviceStatus != DeviceStatus.NoContact &&
+                  deviceStatus != DeviceStatus.Error;
 
       return valid;
     }
@@ -182,7 +183,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
         disableToolStripMenuItem.Enabled = !videoOnly;
 
         // Off and Paused both count as off, matching the check in DisableToolStripMenuItem_Click.
-        if (deviceStatus == DeviceStatus.Off || deviceStatus == DeviceStatus.Paused)
+        if (deviceStatus == DeviceStatus.Disabled || deviceStatus == DeviceStatus.Maintenance)
         {
           disableToolStripMenuItem.Text = "Turn on";
         }
@@ -242,7 +243,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       // && binds tighter than ||, so the CanCalibrate condition applies only to NotConfigured.
       return deviceStatus == DeviceStatus.NotConfigured && CanCalibrate() ||
              deviceStatus == DeviceStatus.AccessDenied ||
-             deviceStatus == DeviceStatus.NoConnection;
+             deviceStatus == DeviceStatus.NoContact;
     }
 
     /// <summary>
@@ -259,15 +260,15 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
           return "Click the link to configure this device.";
         case DeviceStatus.AccessDenied:
           return "Click the link to update the username and password for this device.";
-        case DeviceStatus.NoConnection:
+        case DeviceStatus.NoContact:
           return "Click the link to update the address information for this device.";
-        case DeviceStatus.WrongUnitType:
+        case DeviceStatus.Error:
           return "Something is wrong with this device. Remove it and add it again.";
-        case DeviceStatus.Okay:
-        case DeviceStatus.Connecting:
-        case DeviceStatus.Off:
-        case DeviceStatus.Paused:
-        case DeviceStatus.Initializing:
+        case DeviceStatus.Active:
+        case DeviceStatus.Starting:
+        case DeviceStatus.Disabled:
+        case DeviceStatus.Maintenance:
+        case DeviceStatus.Idle: case DeviceStatus.Passive:
         case DeviceStatus.Unknown:
         case DeviceStatus.VideoOnly:
           return string.Empty;
@@ -357,7 +358,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       else
       {
         TrackerUnit.Name = nameLabel.Text;
-        OnUnitChanged?.Invoke(this, new EntityChangedEventArgs(false));
+        OnUnitChanged?.Invoke(this, new EntityChangedEventArgs(true));
       }
 
       nameLabel.ReadOnly = true;
@@ -422,7 +423,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
           OnBeginCalibration?.Invoke(this, EventArgs.Empty);
           break;
         case DeviceStatus.AccessDenied:
-        case DeviceStatus.NoConnection:
+        case DeviceStatus.NoContact:
           var createUnitControl = new CreateUnitControl(
             TrackerUnit,
             deviceStatus == DeviceStatus.AccessDenied);
@@ -434,13 +435,13 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
           createUnitControl.Focus();
           break;
         case DeviceStatus.Unknown:
-        case DeviceStatus.Connecting:
-        case DeviceStatus.Off:
-        case DeviceStatus.Paused:
-        case DeviceStatus.Initializing:
-        case DeviceStatus.Okay:
+        case DeviceStatus.Starting:
+        case DeviceStatus.Disabled:
+        case DeviceStatus.Maintenance:
+        case DeviceStatus.Idle: case DeviceStatus.Passive:
+        case DeviceStatus.Active:
         case DeviceStatus.VideoOnly:
-        case DeviceStatus.WrongUnitType:
+        case DeviceStatus.Error:
           break;
         default:
           throw new ArgumentOutOfRangeException();
@@ -482,7 +483,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
     private void DisableToolStripMenuItem_Click(object sender, EventArgs e)
     {
       // Turning a unit back on also clears its maintenance flag.
-      if (deviceStatus == DeviceStatus.Off || deviceStatus == DeviceStatus.Paused)
+      if (deviceStatus == DeviceStatus.Disabled || deviceStatus == DeviceStatus.Maintenance)
       {
         TrackerUnit.Enabled = true;
         TrackerUnit.IsMaintenance = false;
@@ -495,12 +496,12 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       // The status is assigned directly rather than through UpdateStatus. The new value therefore
       // always takes effect, even when it equals the current one. After turning a unit on, the
       // status stays Unknown until the device reports.
-      deviceStatus = TrackerUnit.Enabled ? DeviceStatus.Unknown : DeviceStatus.Off;
+      deviceStatus = TrackerUnit.Enabled ? DeviceStatus.Unknown : DeviceStatus.Disabled;
       statusLabel.Text = GetDeviceStatusText(deviceStatus);
 
       UpdateControls();
 
-      // true is passed here and after dialog edits, but false after a plain rename.
+      // true is passed here, after dialog edits and after a rename, so each is saved.
       OnUnitChanged?.Invoke(this, new EntityChangedEventArgs(true));
     }
 
@@ -583,7 +584,12 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       {
         TrackerFactory.Instance.TrackEvent("View Calibration Report");
 
-        System.Diagnostics.Process.Start(CalibrationReportService.GetReport(TrackerUnit).FullName);
+        var report = CalibrationReportService.GetReport(TrackerUnit).FullName;
+        // Without a Windows shell the desktop's opener shows the report.
+        if (Environment.OSVersion.Platform == PlatformID.Unix)
+          System.Diagnostics.Process.Start("xdg-open", "\"" + report.Replace('\\', '/') + "\"");
+        else
+          System.Diagnostics.Process.Start(report);
       }
       catch (Exception ex)
       {

@@ -33,8 +33,18 @@ namespace Telvonex.RadarTrackingTrayApp.Util
 
             if (openFolder)
             {
-                // Opens Explorer with the new archive selected.
-                System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + saveTarget.FullName + "\"");
+                // Opens Explorer with the new archive selected; without Windows, xdg-open shows the
+                // folder holding it, where the desktop has xdg-open.
+                try
+                {
+                    if (System.Environment.OSVersion.Platform == System.PlatformID.Unix)
+                        System.Diagnostics.Process.Start("xdg-open", "\"" + saveTarget.DirectoryName + "\"");
+                    else
+                        System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + saveTarget.FullName + "\"");
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                }
             }
         }
     }

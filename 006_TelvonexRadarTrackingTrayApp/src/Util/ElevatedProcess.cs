@@ -23,8 +23,8 @@ namespace Telvonex.RadarTrackingTrayApp.Util
 
             if (currentProcess.MainModule != null)
             {
-                target.StartInfo.FileName = currentProcess.MainModule.FileName;
-                target.StartInfo.WorkingDirectory = Path.GetDirectoryName(currentProcess.MainModule.FileName) ?? throw new InvalidOperationException();
+                target.StartInfo.FileName = System.Reflection.Assembly.GetEntryAssembly().Location;
+                target.StartInfo.WorkingDirectory = Path.GetDirectoryName(target.StartInfo.FileName) ?? throw new InvalidOperationException();
             }
 
             target.StartInfo.UseShellExecute = true;

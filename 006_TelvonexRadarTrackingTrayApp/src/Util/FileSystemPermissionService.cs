@@ -17,6 +17,9 @@ namespace Telvonex.RadarTrackingTrayApp.Util
 
         private static void SetFullControl(string path, WellKnownSidType wellKnownSidType)
         {
+            // Without Windows there are no NTFS access rules to add (Mono throws
+            // PlatformNotSupportedException); the file keeps its owner's permissions.
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Unix) return;
             var directoryInfo = new DirectoryInfo(path);
             DirectorySecurity directorySecurity = directoryInfo.GetAccessControl();
             directorySecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(wellKnownSidType, null),

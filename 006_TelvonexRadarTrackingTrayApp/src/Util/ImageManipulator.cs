@@ -9,7 +9,7 @@ namespace Telvonex.RadarTrackingTrayApp.Util
         /// Paints every non-transparent pixel with the colour's RGB and keeps the pixel's own
         /// alpha, so anti-aliased edges stay smooth. It returns a new bitmap.
         /// </summary>
-        public static Image Colorize(Image image, Color color)
+        public static Image Colorize(this Image image, Color color)
         {
             var bitmap = new Bitmap(image);
             for (var x = 0; x < bitmap.Width; x++)
@@ -34,7 +34,7 @@ namespace Telvonex.RadarTrackingTrayApp.Util
         /// Recolours pixels whose mean channel distance to srcColor is below the threshold, on a
         /// 0–1 scale. For example, a difference of (30, 30, 30) gives 90/255/3 ≈ 0.118.
         /// </summary>
-        public static Image Colorize(Image image, Color srcColor, Color destColor, float treshold)
+        public static Image Colorize(this Image image, Color srcColor, Color destColor, float treshold)
         {
             var bitmap = new Bitmap(image);
             for (var x = 0; x < bitmap.Width; x++)

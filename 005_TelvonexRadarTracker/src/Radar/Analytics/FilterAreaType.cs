@@ -10,6 +10,8 @@ namespace Telvonex.RadarTracker.Radar.Analytics
         /// <remarks/>
         Exclude,
         /// <remarks/>
-        Crossline
+        Crossline,
+        AlarmZone,
+        MaskingZone
     }
 }

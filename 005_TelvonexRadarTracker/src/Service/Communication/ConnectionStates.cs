@@ -10,6 +10,7 @@ namespace Telvonex.RadarTracker.Service.Communication
     {
         Connected,
         Disconnected,
-        Unknown
+        Unknown,
+        Connecting
     }
 }

@@ -9,6 +9,11 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 			return angle * (180.0 / Math.PI);
 		}
 
+		public static double DegreeToRadian(double angle)
+		{
+			return angle * (Math.PI / 180.0);
+		}
+
         /// <summary>
         /// Shifts the direction by -90 degrees. For example, a direction of 90 becomes 0.
         /// </summary>

@@ -93,7 +93,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 
                 // The origin marker is drawn last so it sits on top of the lines.
                 SimpleMapPrimitive centerPrimitive =
-                    new SimpleMapPrimitive(Shape.Cirle, 8, Color.White, Color.Black) { Map = Map, Location = Origin };
+                    new SimpleMapPrimitive(Shape.Circle, 8, Color.White, Color.Black) { Map = Map, Location = Origin };
                 centerPrimitive.DrawMe(g, destRectangle);
             }
         }

@@ -28,8 +28,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 
         public MapRuler()
         {
-            point1 = new SimpleMapPrimitive(Shape.Cirle, 12, Color.White, TelvonexColors.Green);
-            point2 = new SimpleMapPrimitive(Shape.Cirle, 12, Color.White, TelvonexColors.Green);
+            point1 = new SimpleMapPrimitive(Shape.Circle, 12, Color.White, TelvonexColors.Green);
+            point2 = new SimpleMapPrimitive(Shape.Circle, 12, Color.White, TelvonexColors.Green);
 
             pen = new Pen(Color.White, 2);
             shadowPen = new Pen(TelvonexColors.Grey9, 2);

@@ -11,7 +11,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
     /// Draws a pie-shaped detection sector around Origin, optionally mirrored, and in forbidden
     /// style blocks the cursor over it.
     /// </summary>
-    internal sealed class SectorPrimitive : MapPrimitive
+    internal class SectorPrimitive : MapPrimitive
     {
         private bool isInside;
 
@@ -61,7 +61,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
             return base.MouseMove(point, destRectangle, out cursor);
         }
 
-        private bool IsInside(Point point, Rectangle destRectangle)
+        protected bool IsInside(Point point, Rectangle destRectangle)
         {
             var distance = CalculateDistance(point, destRectangle);
             var angle = CalculateAngleFromOrigin(point, destRectangle);
@@ -88,13 +88,13 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
             return true;
         }
 
-        private double CalculateAngleFromOrigin(Point point, Rectangle destRectangle)
+        protected double CalculateAngleFromOrigin(Point point, Rectangle destRectangle)
         {
             Point pointFromOrigin = CalculateMapPointInDestRect(Origin, destRectangle);
             return AngleHelper.RadianToDegree(Math.Atan2(point.Y - pointFromOrigin.Y, point.X - pointFromOrigin.X));
         }
 
-        private int GetPieRadius(Rectangle destRectangle)
+        protected int GetPieRadius(Rectangle destRectangle)
         {
             // Metres to map units via Scale, then map units to pixels via the view-to-map width
             // ratio; for example 500 m at scale 10 on a 1000-wide map in an 800-pixel view gives

@@ -36,7 +36,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 
         public override bool Movable { get; set; }
         public MapPoint Location { get; set; }
-        private string Text { get; }
+        public string Text { get; set; }
 
         public override void DrawMe(Graphics g, Rectangle destRectangle)
         {

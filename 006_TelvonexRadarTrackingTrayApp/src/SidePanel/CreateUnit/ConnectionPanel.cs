@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Telvonex.LoggerRegistryConfig;
 using System.Linq;
+using System.Security.Authentication;
 using System.Security.Cryptography;
 using System.Text;
 using Telvonex.ApplicationTracking;
@@ -96,13 +97,13 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 					// Radar and camera units run their own checks and then jump to the FusedUnit
 					// case, so every known type ends with downloading the views. Any other type
 					// faults the task.
-					case TrackerUnitType.RadarUnit:
+					case TrackerUnitType.Radar:
 						VerifyRadarCapabilities(Device);
 						TurnOffEmbeddedTracking(Device);
 						// Intentional fall-through
 						goto case TrackerUnitType.FusedUnit;
 
-					case TrackerUnitType.CameraUnit:
+					case TrackerUnitType.Camera:
 						VerifyCameraCapabilities(Device);
 						SetupControlQueuing(Device);
 						// Intentional fall-through
@@ -134,9 +135,9 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 							return;
 
 						case RedirectionException _:
-							if (Device.SecurityOptions.HasFlag(SecurityFlags.HttpOff))
+							if (Device.SecurityOptions.HasFlag(SecurityFlags.ForceHttps))
 							{
-								ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.HttpRedirectionMessage, Device.Host);
+								ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.HttpRedirectionMessage, Device.HttpsPort, Device.Host);
 							}
 							else
 							{
@@ -157,7 +158,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 							break;
 
 						case SerialNumberMismatchException _:
-							ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.SerialNumberMismatchMessage, Device.Host);
+							ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.SerialNumberMismatchMessage, Device.Host, Device.SerialNumber);
 							break;
 
 						case CapabilityException _:

@@ -24,7 +24,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 			button.Image = ImageManipulator.Colorize(button.Image, TelvonexColors.Blue4);
 			button.FlatAppearance.MouseOverBackColor = this.BackColor;
 			button.FlatAppearance.MouseDownBackColor = this.BackColor;
-			linkLabel.Text = targetUnitType == TrackerUnitType.RadarUnit
+			linkLabel.Text = targetUnitType == TrackerUnitType.Radar
 				? Resources.NewRadarLinkLabel
 				: Resources.NewCameraLinkLabel;
 		}

@@ -42,7 +42,7 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
                 Stop();
             }
 
-            hubConnection = new HubConnection(SignalRConfig.ServerAddressForClient);
+            hubConnection = new HubConnection(SignalRConfig.ServerAddressForClient, useDefaultUrl: false);
             hubConnection.EnsureReconnecting();
             // Transport negotiation gives up after one second so that a missing local server fails
             // fast.

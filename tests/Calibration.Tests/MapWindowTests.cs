@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Telvonex.RadarTracker.Configuration;
+using Telvonex.RadarTracker.Tracking;
+using Telvonex.RadarTrackingTrayApp.ContentPanel;
+using Xunit;
+
+namespace Calibration.Tests
+{
+    public class MapWindowTests
+    {
+        [Theory]
+        [InlineData(200, 200, MouseButtons.Left, 100, 50)]
+        [InlineData(0, 100, MouseButtons.Left, 0, 0)]
+        [InlineData(399, 299, MouseButtons.Right, 199, 99)]
+        public void ClickOnTheMapGivesTheMapPointAndButton(int x, int y, MouseButtons button, int mapX, int mapY)
+        {
+            var clicks = ClicksOn2To1Map(new Point(x, y), button);
+
+            var click = Assert.Single(clicks);
+            Assert.Equal(mapX, click.Key.X);
+            Assert.Equal(mapY, click.Key.Y);
+            Assert.Equal(button, click.Value);
+        }
+
+        [Fact]
+        public void ClickBesideTheMapIsNoMapClick()
+        {
+            // A 2:1 map in a square window leaves bands above and below it.
+            Assert.Empty(ClicksOn2To1Map(new Point(200, 50), MouseButtons.Left));
+        }
+
+        private static List<KeyValuePair<MapPoint, MouseButtons>> ClicksOn2To1Map(Point point, MouseButtons button)
+        {
+            var clicks = new List<KeyValuePair<MapPoint, MouseButtons>>();
+            Ui.Run(() =>
+            {
+                var group = new ControlGroup("Group")
+                {
+                    IsNativeMap = false,
+                    Map = new Map(Ui.MapImage(200, 100)) { Width = 200, Height = 100, Scale = 0.1 }
+                };
+                using (var mapWindow = new MapWindow(group) { ClientSize = new Size(400, 400) })
+                {
+                    mapWindow.OnMapClick += (mapPoint, b) => clicks.Add(new KeyValuePair<MapPoint, MouseButtons>(mapPoint, b));
+                    mapWindow.CreateSnapshot().Dispose(); // lays the map out as a paint does
+                    Ui.ClickMap(mapWindow, point, button);
+                }
+            });
+            return clicks;
+        }
+    }
+}

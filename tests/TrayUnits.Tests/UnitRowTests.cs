@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Telvonex.RadarTracker.Configuration;
+using Telvonex.RadarTracker.Service;
+using Telvonex.RadarTracker.Tracking;
+using Telvonex.RadarTrackingTrayApp.Properties;
+using Telvonex.RadarTrackingTrayApp.SidePanel;
+using Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit;
+using Xunit;
+
+namespace TrayUnits.Tests
+{
+    /// <summary>Adding, repairing and changing units through the side-panel rows.</summary>
+    public sealed class UnitRowTests : StandIns
+    {
+        [Fact]
+        public void AddingRadarThenCameraToGroupChecksTheDevicesAndAnnouncesTheGroup()
+        {
+            var group = new ControlGroup("Group");
+            var changes = new List<bool>();
+            Ui.Run(() =>
+            {
+                var groupControl = new GroupControl(group) { IsExpanded = true };
+                groupControl.OnGroupChanged += (s, e) => changes.Add(e.RequireRestart);
+                using (var rows = Rows(groupControl))
+                {
+                    AddUnit(rows, "127.0.0.1:" + RadarPort);
+                    Ui.PumpUntil(() => changes.Count == 1);
+                    AddUnit(rows, "127.0.0.1:" + CameraPort);
+                    Ui.PumpUntil(() => changes.Count == 2);
+                }
+            });
+
+            Assert.Equal(new[] { true, true }, changes);
+            var radar = group.RadarList.Single();
+            Assert.Equal("RADAR000001", radar.Device.SerialNumber);
+            Assert.Equal(RadarPort, radar.Device.HttpPort);
+            Assert.Equal(Telvonex.RadarTracker.Network.SecurityFlags.ForceDigest, radar.Device.SecurityOptions);
+            Assert.True(radar.IsConfigured);
+            Assert.Equal(120.0 / 1000, group.Map.Scale, 6);
+            Assert.False(Radar.EmbeddedTrackingEnabled);
+
+            var camera = group.CameraList.Single();
+            Assert.Equal("PTZ0000001", camera.Device.SerialNumber);
+            Assert.Equal("1", camera.VideoPort);
+            Assert.True(camera.IsPtzSupported);
+            Assert.Equal(2.5, camera.PtzInfo.MinFieldOfView, 6);
+            Assert.Equal(60, camera.PtzInfo.MaxFieldOfView, 6);
+            Assert.NotNull(camera.OperatorAccount);
+            Assert.True(Camera.UserExists("RadarTracking"));
+            Assert.Equal("true", Camera.Parameters["PTZ.Various.V1.CtlQueueing"]);
+        }
+
+        [Theory]
+        [InlineData("address")]
+        [InlineData("unreachable")]
+        [InlineData("rights")]
+        [InlineData("serial")]
+        public void FailedCheckShowsItsMessageInTheRowAndKeepsItOpen(string fault)
+        {
+            string expected = null;
+            string shown = null;
+            var closed = false;
+            Ui.Run(() =>
+            {
+                CreateUnitControl row;
+                var address = "127.0.0.1:" + RadarPort;
+                switch (fault)
+                {
+                    case "address":
+                        address = "127.0.0.1:" + RadarPort + "/radar";
+                        expected = Resources.AddressFormatError;
+                        row = new CreateUnitControl(TrackerUnitType.Radar);
+                        break;
+                    case "unreachable":
+                        address = "127.0.0.1:" + ClosedPort;
+                        expected = Resources.ConnectionErrorMessage;
+                        row = new CreateUnitControl(TrackerUnitType.Radar);
+                        break;
+                    case "rights":
+                        Radar.Parameters.Remove("Network.HostName");
+                        expected = Resources.InsufficientRightsLabel;
+                        row = new CreateUnitControl(TrackerUnitType.Radar);
+                        break;
+                    default:
+                        var unit = RadarUnit();
+                        unit.Device.SerialNumber = "RADAR999999";
+                        expected = "Serial number mismatch!";
+                        row = new CreateUnitControl(unit, false);
+                        break;
+                }
+
+                row.OnClose += (s, e) => closed = true;
+                AppDomain.CurrentDomain.FirstChanceException += (s, e) => Console.WriteLine("DBGX " + e.Exception.GetType() + " " + e.Exception.Message + " " + e.Exception.StackTrace?.Split('\n').FirstOrDefault());
+                using (var rows = Rows(row))
+                {
+                    AddUnit(rows, address);
+                    var message = Ui.Field<Label>(row, "messageLabel");
+                    try { Ui.PumpUntil(() => message.Visible && row.Controls.Contains(Ui.Field<Control>(row, "entryPanel"))); } catch (Exception) { Console.WriteLine("DBG " + string.Join(",", row.Controls.Cast<Control>().Select(c => c.GetType().Name + c.Visible + c.Size)) + " label " + message.Visible + " " + message.Text + " rowvis " + row.Visible + " cp " + string.Join(",", row.Controls.OfType<ConnectionPanel>().Select(c => Ui.Field<Label>(c, "label").Text + c.Created + " err=" + c.ErrorMessage)) + " " + row.Parent); throw; }
+                    shown = message.Text;
+                }
+            });
+
+            Assert.StartsWith(expected, shown);
+            Assert.False(closed);
+        }
+
+        [Fact]
+        public void NoConnectionLinkOpensTheRowThatRepairsTheAddress()
+        {
+            var unit = CameraUnit(ClosedPort);
+            var changes = new List<bool>();
+            Ui.Run(() =>
+            {
+                var unitControl = new UnitControl(unit);
+                unitControl.OnUnitChanged += (s, e) => changes.Add(e.RequireRestart);
+                using (var rows = Rows(unitControl))
+                {
+                    unitControl.UpdateStatus(DeviceStatus.NoContact);
+                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
+                    var row = rows.Controls[0].Controls.OfType<CreateUnitControl>().Single();
+                    Assert.Equal("127.0.0.1:" + ClosedPort, Ui.Field<TextBox>(row, "addressTextBox").Text);
+                    AddUnit(rows, "127.0.0.1:" + CameraPort);
+                    Ui.PumpUntil(() => changes.Count == 1);
+                }
+            });
+
+            Assert.Equal(new[] { true }, changes);
+            Assert.Equal(CameraPort, unit.Device.HttpPort);
+            Assert.Equal("PTZ 1", unit.Name);
+            Assert.NotNull(unit.OperatorAccount);
+        }
+
+        [Fact]
+        public void RenamingTurningOffAndOnAndRemovingCameraAreAnnouncedForSaving()
+        {
+            var group = new ControlGroup("Group");
+            var camera = CameraUnit();
+            group.CameraList.Add(camera);
+            var changes = new List<bool>();
+            Ui.Run(() =>
+            {
+                var groupControl = new GroupControl(group) { IsExpanded = true };
+                groupControl.OnGroupChanged += (s, e) => changes.Add(e.RequireRestart);
+                using (var rows = Rows(groupControl))
+                {
+                    var unitControl = rows.Controls[0].Controls.OfType<UnitControl>().Single();
+                    var nameLabel = Ui.Field<TextBox>(unitControl, "nameLabel");
+                    nameLabel.Text = "Gate camera";
+                    Ui.Raise(nameLabel, "OnValidated", EventArgs.Empty);
+
+                    groupControl.UpdateStatus(ControlGroupStatus.Tracking, new List<DeviceState> { new DeviceState("PTZ0000001", DeviceStatus.Active) });
+                    var turnOff = Ui.Field<ToolStripMenuItem>(unitControl, "disableToolStripMenuItem");
+                    turnOff.PerformClick();
+                    Assert.False(camera.Enabled);
+                    Assert.Equal("Turn on", turnOff.Text);
+                    turnOff.PerformClick();
+                    Assert.True(camera.Enabled);
+
+                    Ui.Field<ToolStripMenuItem>(unitControl, "removeToolStripMenuItem").PerformClick();
+                    Assert.DoesNotContain(unitControl, rows.Controls[0].Controls.OfType<UnitControl>());
+                }
+            });
+
+            Assert.Equal("Gate camera", camera.Name);
+            Assert.Empty(group.CameraList);
+            Assert.Equal(new[] { true, true, true, true }, changes);
+        }
+
+        /// <summary>Shows a row in a form; child rows it asks for are shown below it.</summary>
+        private static Form Rows(Control row)
+        {
+            var rows = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false };
+            rows.Controls.Add(row);
+            if (row is GroupControl groupControl)
+            {
+                groupControl.OnShowChildControl += (s, e) => rows.Controls.Add(e.Control);
+                groupControl.OnHideChildControl += (s, e) => rows.Controls.Remove(e.Control);
+            }
+            else if (row is UnitControl unitControl)
+            {
+                unitControl.OnShowChildControl += (s, e) => rows.Controls.Add(e.Control);
+                unitControl.OnHideChildControl += (s, e) => rows.Controls.Remove(e.Control);
+            }
+
+            return Ui.Host(rows);
+        }
+
+        /// <summary>Opens the entry of the creation row shown (through its link, if it has one) and connects to the address.</summary>
+        private static void AddUnit(Form form, string address)
+        {
+            var row = form.Controls[0].Controls.OfType<CreateUnitControl>().Single();
+            var link = row.Controls.OfType<LinkPanel>().SingleOrDefault();
+            if (link != null)
+            {
+                Ui.Field<Button>(link, "button").PerformClick();
+            }
+
+            Ui.Field<TextBox>(row, "addressTextBox").Text = address;
+            Ui.Field<Button>(row, "okButton").PerformClick();
+        }
+    }
+}
