@@ -24,7 +24,7 @@ namespace Telvonex.RadarTracker.Service.Communication
 
             // Subscribe to EventArgs
             signalRClient.ReceiveTrackingDataEvents(ReceiveTrackingDataEvents);
-            // The handlers are registered again on every reconnect in
+            // The handlers are registered again for each new connection in
             // SignalR_OnConnectionStateChanged.
             signalRClient.ReceiveStateChangedEvents(ReceiveStateChangedEvents);
             // Starting before this subscription means an early state change can be missed.
@@ -97,7 +97,8 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         private void SignalR_OnConnectionStateChanged(object sender, ConnectionStateEventArgs e)
         {
-            // Handlers are registered again after a reconnect so events keep arriving.
+            // Handlers are registered again after a new connection so events keep arriving; a
+            // proxy that has them already keeps one of each.
             if (e.ConnectionState == ConnectionStates.Connected)
             {
                 // Subscribe to EventArgs

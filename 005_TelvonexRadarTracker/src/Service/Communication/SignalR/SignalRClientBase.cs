@@ -1,6 +1,7 @@
 namespace Telvonex.RadarTracker.Service.Communication.SignalR
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
     using Telvonex.LoggerRegistryConfig;
@@ -29,6 +30,9 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
 
         private HubConnection hubConnection;
 
+        /// <summary>Methods with a handler on the current proxy.</summary>
+        private readonly HashSet<string> subscribedMethods = new HashSet<string>();
+
         public event EventHandler<ConnectionStateEventArgs> OnConnectionStateChanged;
 
         protected IHubProxy HubProxy { get; private set; }
@@ -50,6 +54,7 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
             // The proxy has to be created before the connection starts, because SignalR rejects
             // new proxies afterwards.
             HubProxy = hubConnection.CreateHubProxy(SignalRConfig.ServerHub);
+            lock (subscribedMethods) subscribedMethods.Clear();
             hubConnection.Error += ErrorHandler;
             hubConnection.StateChanged += StateChangedHandler;
             hubConnection.Closed += ConnectionClosed;
@@ -111,6 +116,20 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
                             Log.Error($"When trying to send method: {methodName} error occurred: {e}");
                         }
                     }).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Registers a handler once per proxy: callers register again on every Connected, which a
+        /// reconnect of the same connection raises as well.
+        /// </summary>
+        protected void On<T>(string methodName, Action<T> action)
+        {
+            lock (subscribedMethods) if (subscribedMethods.Add(methodName)) HubProxy.On(methodName, action);
+        }
+
+        protected void On(string methodName, Action action)
+        {
+            lock (subscribedMethods) if (subscribedMethods.Add(methodName)) HubProxy.On(methodName, action);
         }
 
         /// <summary>

@@ -30,17 +30,17 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
         /// </summary>
         public void ReceiveGroupUpdateEventArgs(Action<GroupUpdateEventArgs> action)
         {
-            HubProxy.On(SendToServerGroupUpdateEventArgsMethod, action);
+            On(SendToServerGroupUpdateEventArgsMethod, action);
         }
 
         public void ReceiveSetValueEventArgs(Action<SetValueHandlerEventArgs> action)
         {
-            HubProxy.On(SendToServerSetValueEventArgsMethod, action);
+            On(SendToServerSetValueEventArgsMethod, action);
         }
 
         public void ReceiveRefreshState(Action action)
         {
-            HubProxy.On(SendToServerRefreshStateMethod, action);
+            On(SendToServerRefreshStateMethod, action);
         }
     }
 }

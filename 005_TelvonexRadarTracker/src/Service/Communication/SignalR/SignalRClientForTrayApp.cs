@@ -36,7 +36,7 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
         /// </summary>
         public void ReceiveTrackingDataEvents(Action<TrackingDataEventArgs> action)
         {
-            HubProxy.On(SendToClientTrackingDataEventsMethod, action);
+            On(SendToClientTrackingDataEventsMethod, action);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
         /// </summary>
         public void ReceiveStateChangedEvents(Action<StateChangedEventArgs> action)
         {
-            HubProxy.On(SendToClientStateChangedEventsMethod, action);
+            On(SendToClientStateChangedEventsMethod, action);
         }
     }
 }
