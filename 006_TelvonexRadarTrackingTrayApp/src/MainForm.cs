@@ -637,6 +637,11 @@ namespace Telvonex.RadarTrackingTrayApp
 				this.Hide();
 				e.Cancel = true;
 			}
+			else
+			{
+				// As on Exit: any other way out (the exit after starting an import) hides the icon before Mono's finalizer meets a closed display.
+				this.notifyIcon.Visible = false;
+			}
 		}
 
 		private void MainForm_FormClosed(object sender, FormClosedEventArgs e)

@@ -546,6 +546,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             if (trackerUnit.TrackerUnitType == TrackerUnitType.Radar)
             {
                 TrackerFactory.Instance.TrackEvent("Started Radar Calibration");
+                ShowMap();
                 calibrationWizard = new RadarWizard(groupControl.ControlGroup, trackerUnit, mapWindow);
             }
             else

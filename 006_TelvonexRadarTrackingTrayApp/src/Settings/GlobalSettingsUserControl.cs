@@ -331,8 +331,13 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
 
                 Log.Debug("Exiting tray app");
 
-                // The tray app exits only after the elevated restore process has started.
-                Application.Exit();
+                // The tray app exits only after the elevated restore process has started, from the
+                // tray's own loop once this window has closed (Mono ends only a dialog's loop when
+                // Exit is called inside it).
+                var exitTimer = new Timer { Interval = 1 };
+                exitTimer.Tick += (s, a) => Application.Exit();
+                exitTimer.Start();
+                ParentForm?.Close();
             }
             catch (FileNotFoundException ex)
             {
