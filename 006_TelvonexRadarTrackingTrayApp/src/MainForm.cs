@@ -77,6 +77,9 @@ namespace Telvonex.RadarTrackingTrayApp
 			this.serviceConnectionMonitorTimer.Interval = 1;
 			this.serviceConnectionMonitorTimer.Tick += this.ServiceConnectionMonitorTimer_Tick;
 			this.serviceConnectionMonitorTimer.Start();
+			// Mono's NotifyIcon finalizer hangs once the display connection is closed, so the icon is
+			// hidden on every way out.
+			Application.ApplicationExit += (sender, e) => this.notifyIcon.Visible = false;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -581,8 +584,6 @@ namespace Telvonex.RadarTrackingTrayApp
 		private void CloseToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			this.allowClose = true;
-			// Mono's NotifyIcon finalizer fails once the display connection is closed; hiding it first avoids that.
-			this.notifyIcon.Visible = false;
 			Application.Exit();
 		}
 
@@ -636,11 +637,6 @@ namespace Telvonex.RadarTrackingTrayApp
 			{
 				this.Hide();
 				e.Cancel = true;
-			}
-			else
-			{
-				// As on Exit: any other way out (the exit after starting an import) hides the icon before Mono's finalizer meets a closed display.
-				this.notifyIcon.Visible = false;
 			}
 		}
 

@@ -109,7 +109,18 @@ namespace Telvonex.RadarTrackingTrayApp
 
                     Application.EnableVisualStyles();
                     Application.SetCompatibleTextRenderingDefault(false);
-                    Application.Run(new MainForm());
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    {
+                        // Mono's loop never runs timers (the status monitor) while the main form it
+                        // was handed stays hidden, so there the hidden form is made and the loop runs
+                        // on its own.
+                        new MainForm { Visible = true };
+                        Application.Run();
+                    }
+                    else
+                    {
+                        Application.Run(new MainForm());
+                    }
                 }
                 catch (Exception ex)
                 {
