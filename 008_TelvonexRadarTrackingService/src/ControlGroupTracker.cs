@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using JaldeZa;
@@ -83,6 +84,11 @@ namespace Telvonex.RadarTrackingService
                 if (task.IsFaulted)
                 {
                     Log.Error("Loading filter areas failed", task.Exception?.InnerException);
+                    if (task.Exception?.InnerException is AuthorizationException)
+                    {
+                        SetDeviceStatus(radar, DeviceStatus.AccessDenied);
+                    }
+
                     return;
                 }
 
@@ -122,6 +128,12 @@ namespace Telvonex.RadarTrackingService
             lock (deviceStatuses)
             {
                 state.DeviceStates.AddRange(deviceStatuses.Select(d => new DeviceState(d.Key, d.Value)));
+
+                // While a device refuses the service's credentials the group is in error, whatever its tracking does.
+                if (deviceStatuses.ContainsValue(DeviceStatus.AccessDenied))
+                {
+                    state.ControlGroupStatus = ControlGroupStatus.AuthenticationError;
+                }
             }
 
             // The tray redraws the map on every FilterAreas it gets, so they go out with changes only.
@@ -182,7 +194,7 @@ namespace Telvonex.RadarTrackingService
             catch (Exception e)
             {
                 Log.Error("Opening " + url + " failed", e);
-                SetDeviceStatus(unit, DeviceStatus.NoContact);
+                SetDeviceStatus(unit, (e as COMException)?.ErrorCode == (int)AMP_ERROR.AMP_E_ACCESSDENIED ? DeviceStatus.AccessDenied : DeviceStatus.NoContact);
             }
         }
 

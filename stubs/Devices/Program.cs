@@ -11,16 +11,30 @@ namespace DeviceStandIn
     public static class Program
     {
         private const string Usage =
-            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--camera <port> <serial> <model>] [--schedule <id> <name> <days>/<HH:mm>-<HH:mm>] ...\n" +
+            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--locked] [--camera <port> <serial> <model> [--locked]] [--schedule <id> <name> <days>/<HH:mm>-<HH:mm>] ...\n" +
             "Example: mono DeviceStandIn.exe --radar 8081 RADAR000001 STANDIN-RADAR --camera 8082 PTZ0000001 STANDIN-PTZ --schedule sched-3 Nights Mon,Tue,Wed,Thu,Fri,Sat,Sun/00:00-06:00\n" +
+            "--locked after a device makes it refuse every request with 401 and a Digest challenge, as a device whose password was changed.\n" +
             "Schedules given replace the radars' default ones (sched-1 \"Office hours\" Mon-Fri 08:00-17:00, sched-2 \"Weekends\" Sat,Sun all day).";
 
         public static int Main(string[] args)
         {
             var devices = new List<StandInDevice>();
             var schedules = new List<RadarSchedule>();
-            for (var i = 0; i + 3 < args.Length; i += 4)
+            for (var i = 0; i < args.Length; i += 4)
             {
+                if (args[i] == "--locked" && devices.Count > 0)
+                {
+                    devices[devices.Count - 1].Locked = true;
+                    i -= 3;
+                    continue;
+                }
+
+                if (i + 3 >= args.Length)
+                {
+                    Console.Error.WriteLine(Usage);
+                    return 1;
+                }
+
                 if (args[i] == "--schedule")
                 {
                     schedules.Add(RadarSchedule.Parse(args[i + 1], args[i + 2], args[i + 3]));
@@ -42,7 +56,7 @@ namespace DeviceStandIn
                 }
             }
 
-            if (devices.Count == 0 || args.Length % 4 != 0)
+            if (devices.Count == 0)
             {
                 Console.Error.WriteLine(Usage);
                 return 1;
@@ -57,7 +71,7 @@ namespace DeviceStandIn
             foreach (var device in devices)
             {
                 device.Start();
-                Console.WriteLine("{0} {1} ({2}) listening on http://127.0.0.1:{3}/", device.GetType().Name, device.SerialNumber, device.Model, device.Port);
+                Console.WriteLine("{0} {1} ({2}) listening on http://127.0.0.1:{3}/{4}", device.GetType().Name, device.SerialNumber, device.Model, device.Port, device.Locked ? " (locked)" : string.Empty);
             }
 
             var stop = new ManualResetEvent(false);

@@ -1,7 +1,7 @@
 // Stand-in for a network video device's HTTP interface (the part radar and PTZ camera share):
 // a plain HTTP/1.1 server on 127.0.0.1 answering param.cgi, pwdgrp.cgi, date.cgi, the JSON API
 // version call, MJPEG video and the metadata streams, with the device's state kept in memory.
-// No authentication: every call that is fine answers 200.
+// No authentication: every call that is fine answers 200, unless the device is locked.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -66,6 +66,12 @@ namespace DeviceStandIn
 
         /// <summary>Parameters as param.cgi lists them, keys without the "root." prefix.</summary>
         public SortedDictionary<string, string> Parameters { get; } = new SortedDictionary<string, string>(StringComparer.Ordinal);
+
+        /// <summary>
+        /// A locked device refuses every request with 401 and a Digest challenge: no account is
+        /// known to the caller, as on a device whose password was changed.
+        /// </summary>
+        public bool Locked { get; set; }
 
         /// <summary>Added to the real clock in date.cgi answers.</summary>
         public TimeSpan ClockOffset { get; set; }
@@ -339,6 +345,14 @@ namespace DeviceStandIn
                     var request = ReadRequest(stream);
                     if (request == null)
                     {
+                        return;
+                    }
+
+                    if (Locked)
+                    {
+                        var challenge = Encoding.ASCII.GetBytes($"HTTP/1.1 401 Unauthorized\r\nWWW-Authenticate: Digest realm=\"{Model}\", nonce=\"{Guid.NewGuid():N}\", qop=\"auth\"\r\n" +
+                                                                "Content-Length: 0\r\nConnection: close\r\n\r\n");
+                        stream.Write(challenge, 0, challenge.Length);
                         return;
                     }
 

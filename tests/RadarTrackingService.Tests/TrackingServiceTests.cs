@@ -137,6 +137,31 @@ namespace RadarTrackingService.Tests
         }
 
         [Fact]
+        public void LockedRadarIsReportedAccessDenied()
+        {
+            WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: false);
+            devices.Radar.Locked = true;
+            try
+            {
+                using (StartService())
+                using (var client = ConnectClient(out var states))
+                {
+                    WaitFor(() =>
+                    {
+                        client.RefreshStates();
+                        return states.Any(s => s.ControlGroupId == TrackingGroupId
+                                               && s.ControlGroupStatus == ControlGroupStatus.AuthenticationError
+                                               && s.DeviceStates.Any(d => d.Id == "RADAR000001" && d.Status == DeviceStatus.AccessDenied));
+                    }, "the group's authentication error");
+                }
+            }
+            finally
+            {
+                devices.Radar.Locked = false;
+            }
+        }
+
+        [Fact]
         public void RemovedGroupIsReportedRemoved()
         {
             WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: true);
