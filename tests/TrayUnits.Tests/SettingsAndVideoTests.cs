@@ -115,7 +115,7 @@ namespace TrayUnits.Tests
             Assert.True(settings.OnlyOneScenario);
             Assert.Equal(include.Id, settings.Scenario.Id);
             Assert.True(settings.UseObjectClassFilters);
-            Assert.Equal(new[] { ObjectClassFilter.Human, ObjectClassFilter.Unidentified }, settings.ObjectClassFilterSet.OrderBy(f => f));
+            Assert.Equal(new[] { ObjectClassFilter.Human, ObjectClassFilter.Unidentified }, settings.ObjectClassFilterSet.OrderBy(f => f).ToArray());
             Assert.Equal(0.5, camera.CameraSpeed.Pan, 2);
         }
 

@@ -15,21 +15,48 @@ using Xunit;
 
 namespace TrayUnits.Tests
 {
-    /// <summary>Runs WinForms code on its own STA thread with a message pump, as the tray does.</summary>
+    /// <summary>
+    /// Runs WinForms code on one STA thread with a message pump, as the tray does. One thread
+    /// serves every test: Mono's WindowsFormsSynchronizationContext posts to the thread that
+    /// first used it.
+    /// </summary>
     internal static class Ui
     {
+        private static readonly Lazy<Control> UiThread = new Lazy<Control>(() =>
+        {
+            Control marshal = null;
+            using (var ready = new ManualResetEventSlim())
+            {
+                var thread = new Thread(() =>
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    marshal = new Control();
+                    marshal.CreateControl();
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.Wait();
+            }
+
+            return marshal;
+        });
+
         public static void Run(Action action)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            using (var done = new ManualResetEventSlim())
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                try { action(); }
-                catch (Exception e) { error = e; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(120)), "UI thread did not finish");
+                UiThread.Value.BeginInvoke((Action)(() =>
+                {
+                    try { action(); }
+                    catch (Exception e) { error = e; }
+                    finally { done.Set(); }
+                }));
+                Assert.True(done.Wait(TimeSpan.FromSeconds(120)), "UI thread did not finish");
+            }
+
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
@@ -70,23 +97,30 @@ namespace TrayUnits.Tests
 
     /// <summary>
     /// A radar and a PTZ camera stand-in on loopback ports, fresh for every test, and an empty
-    /// configuration file of the test's own.
+    /// configuration file of the test's own. Each test takes new ports, so no connection kept
+    /// from an earlier test's device reaches this one's.
     /// </summary>
     public abstract class StandIns : IDisposable
     {
-        protected const int RadarPort = 18401;
-        protected const int CameraPort = 18402;
         protected const int ClosedPort = 18409;
+        private static int testCount;
         private readonly string configurationFile = Path.Combine(Path.GetTempPath(), "trayunits-" + Guid.NewGuid() + ".xml");
 
         protected StandIns()
         {
+            var n = Interlocked.Increment(ref testCount) % 40;
+            RadarPort = 18410 + 2 * n;
+            CameraPort = RadarPort + 1;
             UserSettings.Parameters.ConfigurationFile = configurationFile;
             Radar = new StandInRadar(RadarPort, "RADAR000001", "STANDIN-RADAR");
             Camera = new StandInCamera(CameraPort, "PTZ0000001", "STANDIN-PTZ");
             Radar.Start();
             Camera.Start();
         }
+
+        protected int RadarPort { get; }
+
+        protected int CameraPort { get; }
 
         protected StandInRadar Radar { get; }
 
@@ -102,10 +136,10 @@ namespace TrayUnits.Tests
                 }
             };
 
-        protected static TrackerUnit CameraUnit(int port = CameraPort) =>
-            new TrackerUnit(DeviceAt(port, "PTZ0000001"), "1", "PTZ 1", TrackerUnitType.Camera) { IsPtzSupported = true };
+        protected TrackerUnit CameraUnit(int? port = null) =>
+            new TrackerUnit(DeviceAt(port ?? CameraPort, "PTZ0000001"), "1", "PTZ 1", TrackerUnitType.Camera) { IsPtzSupported = true };
 
-        protected static TrackerUnit RadarUnit() =>
+        protected TrackerUnit RadarUnit() =>
             new TrackerUnit(DeviceAt(RadarPort, "RADAR000001"), "1", "Radar 1", TrackerUnitType.Radar);
 
         public void Dispose()

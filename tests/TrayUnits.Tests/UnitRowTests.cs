@@ -57,6 +57,7 @@ namespace TrayUnits.Tests
         [InlineData("address")]
         [InlineData("unreachable")]
         [InlineData("rights")]
+        [InlineData("credentials")]
         [InlineData("serial")]
         public void FailedCheckShowsItsMessageInTheRowAndKeepsItOpen(string fault)
         {
@@ -79,6 +80,11 @@ namespace TrayUnits.Tests
                         expected = Resources.ConnectionErrorMessage;
                         row = new CreateUnitControl(TrackerUnitType.Radar);
                         break;
+                    case "credentials":
+                        Radar.Locked = true;
+                        expected = Resources.CredentialRequestLabel;
+                        row = new CreateUnitControl(TrackerUnitType.Radar);
+                        break;
                     case "rights":
                         Radar.Parameters.Remove("Network.HostName");
                         expected = Resources.InsufficientRightsLabel;
@@ -93,12 +99,11 @@ namespace TrayUnits.Tests
                 }
 
                 row.OnClose += (s, e) => closed = true;
-                AppDomain.CurrentDomain.FirstChanceException += (s, e) => Console.WriteLine("DBGX " + e.Exception.GetType() + " " + e.Exception.Message + " " + e.Exception.StackTrace?.Split('\n').FirstOrDefault());
                 using (var rows = Rows(row))
                 {
                     AddUnit(rows, address);
                     var message = Ui.Field<Label>(row, "messageLabel");
-                    try { Ui.PumpUntil(() => message.Visible && row.Controls.Contains(Ui.Field<Control>(row, "entryPanel"))); } catch (Exception) { Console.WriteLine("DBG " + string.Join(",", row.Controls.Cast<Control>().Select(c => c.GetType().Name + c.Visible + c.Size)) + " label " + message.Visible + " " + message.Text + " rowvis " + row.Visible + " cp " + string.Join(",", row.Controls.OfType<ConnectionPanel>().Select(c => Ui.Field<Label>(c, "label").Text + c.Created + " err=" + c.ErrorMessage)) + " " + row.Parent); throw; }
+                    Ui.PumpUntil(() => message.Visible && row.Controls.Contains(Ui.Field<Control>(row, "entryPanel")));
                     shown = message.Text;
                 }
             });

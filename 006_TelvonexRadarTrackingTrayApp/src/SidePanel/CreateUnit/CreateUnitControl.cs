@@ -340,11 +340,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
             // 
             // buttonPanel
             // 
-            buttonPanel.Anchor = AnchorStyles.Right;
+            buttonPanel.Anchor = AnchorStyles.Left;
             buttonPanel.AutoSize = true;
-            buttonPanel.Controls.Add(cancelButton);
             buttonPanel.Controls.Add(okButton);
-            buttonPanel.FlowDirection = FlowDirection.RightToLeft;
+            buttonPanel.Controls.Add(cancelButton);
+            buttonPanel.FlowDirection = FlowDirection.LeftToRight;
             buttonPanel.Name = "buttonPanel";
             buttonPanel.TabIndex = 3;
             // 
