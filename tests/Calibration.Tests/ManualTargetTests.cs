@@ -13,6 +13,7 @@ using Telvonex.RadarTracker.Service;
 using Telvonex.RadarTrackingTrayApp.ConfigurationUI;
 using Telvonex.RadarTrackingTrayApp.ContentPanel;
 using Telvonex.RadarTrackingTrayApp.SidePanel;
+using TestHelpers;
 using Xunit;
 
 namespace Calibration.Tests
@@ -68,7 +69,7 @@ namespace Calibration.Tests
                         form.Show();
                         control.UpdateClientCommunication(tray);
                         var table = (Control)Field(control, "tableLayoutPanel");
-                        Ui.Invoke(table.Controls.OfType<GroupControl>().Single(), "OnEnter", EventArgs.Empty);
+                        Ui.Raise(table.Controls.OfType<GroupControl>().Single(), "OnEnter", EventArgs.Empty);
                         var mapWindow = (MapWindow)Field(control, "mapWindow");
                         mapWindow.ClientSize = new Size(400, 400);
                         mapWindow.CreateSnapshot().Dispose();

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Telvonex.RadarTracker.Configuration;
 using Telvonex.RadarTracker.Tracking;
 using Telvonex.RadarTrackingTrayApp.ContentPanel;
+using TestHelpers;
 using Xunit;
 
 namespace Calibration.Tests

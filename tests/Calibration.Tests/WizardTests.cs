@@ -13,6 +13,7 @@ using Telvonex.RadarTrackingTrayApp.Calibration;
 using Telvonex.RadarTrackingTrayApp.Calibration.Steps;
 using Telvonex.RadarTrackingTrayApp.ContentPanel;
 using Telvonex.RadarTrackingTrayApp.Controls;
+using TestHelpers;
 using Xunit;
 
 namespace Calibration.Tests

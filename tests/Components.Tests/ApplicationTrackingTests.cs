@@ -1,31 +1,15 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using Microsoft.ApplicationInsights.Extensibility;
 using Telvonex.ApplicationTracking;
 using Xunit;
+using static TestHelpers.Loopback;
 
 namespace Components.Tests
 {
     public class ApplicationTrackingTests
     {
-        /// <summary>The request line of the first connection to <paramref name="listener"/>, or null when none comes within the wait.</summary>
-        private static string FirstRequestLine(TcpListener listener, int waitMs)
-        {
-            for (var waited = 0; !listener.Pending(); waited += 100)
-            {
-                if (waited >= waitMs) return null;
-                Thread.Sleep(100);
-            }
-            using (var client = listener.AcceptTcpClient())
-            {
-                client.ReceiveTimeout = 5000;
-                return new StreamReader(client.GetStream()).ReadLine();
-            }
-        }
-
         [Fact]
         public void Event_GoesThroughTheRelayToTheWebProxy_OnlyWhenEnabled()
         {

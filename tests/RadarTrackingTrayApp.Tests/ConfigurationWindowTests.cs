@@ -10,6 +10,7 @@ using Telvonex.RadarTracker.Service.Communication;
 using Telvonex.RadarTracker.Tracking;
 using Telvonex.RadarTrackingTrayApp.ConfigurationUI;
 using Telvonex.RadarTrackingTrayApp.SidePanel;
+using TestHelpers;
 using Xunit;
 
 namespace RadarTrackingTrayApp.Tests

@@ -9,6 +9,7 @@ using Telvonex.RadarTracker.Configuration;
 using Telvonex.RadarTrackingTrayApp;
 using Telvonex.RadarTrackingTrayApp.Controls;
 using Telvonex.RadarTrackingTrayApp.Settings;
+using TestHelpers;
 using Xunit;
 
 namespace TraySettings.Tests
@@ -120,7 +121,7 @@ namespace TraySettings.Tests
             string Read() => File.Exists(trayLog) ? File.ReadAllText(trayLog) : "";
             void Toggle() => ShowSettings((form, control) =>
             {
-                Ui.Click(Ui.Field<Control>(Ui.Field<Caption>(control, "debugLoggingCaption"), "toggleButton"));
+                Ui.Raise(Ui.Field<Control>(Ui.Field<Caption>(control, "debugLoggingCaption"), "toggleButton"), "OnClick", EventArgs.Empty);
                 form.Close();
             });
 

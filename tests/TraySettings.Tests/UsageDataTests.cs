@@ -1,15 +1,15 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using System.Windows.Forms;
 using Microsoft.ApplicationInsights.Extensibility;
 using Telvonex.ApplicationTracking;
 using Telvonex.RadarTracker.Configuration;
 using Telvonex.RadarTracker.Util;
 using Telvonex.RadarTrackingTrayApp.Settings;
+using TestHelpers;
 using Xunit;
+using static TestHelpers.Loopback;
 
 namespace TraySettings.Tests
 {
@@ -18,21 +18,6 @@ namespace TraySettings.Tests
     public sealed class UsageDataTests
     {
         public UsageDataTests() => ConfigurationFolder.Fresh();
-
-        /// <summary>The request line of the first connection to <paramref name="listener"/>, or null when none comes within the wait.</summary>
-        private static string FirstRequestLine(TcpListener listener, int waitMs)
-        {
-            for (var waited = 0; !listener.Pending(); waited += 100)
-            {
-                if (waited >= waitMs) return null;
-                Thread.Sleep(100);
-            }
-            using (var client = listener.AcceptTcpClient())
-            {
-                client.ReceiveTimeout = 5000;
-                return new StreamReader(client.GetStream()).ReadLine();
-            }
-        }
 
         [Fact]
         public void TheAnswer_IsSharing_UnlessTheToggleIsTurnedOff()
@@ -46,7 +31,7 @@ namespace TraySettings.Tests
                     {
                         Ui.WithDialog("Share Usage Data", f =>
                         {
-                            if (turnOff) Ui.Click(Ui.Field<Control>(Ui.Field<Caption>(f, "usageDataCaption"), "toggleButton"));
+                            if (turnOff) Ui.Raise(Ui.Field<Control>(Ui.Field<Caption>(f, "usageDataCaption"), "toggleButton"), "OnClick", EventArgs.Empty);
                             Ui.Field<Button>(f, "button").PerformClick();
                         }, () => form.ShowDialog());
                         answer = form.UsageDataCollection;

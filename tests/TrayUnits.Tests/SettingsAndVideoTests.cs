@@ -12,6 +12,7 @@ using Telvonex.RadarTrackingTrayApp.ContentPanel;
 using Telvonex.RadarTrackingTrayApp.Controls;
 using Telvonex.RadarTrackingTrayApp.Settings;
 using Telvonex.RadarTrackingTrayApp.VideoStream;
+using TestHelpers;
 using Xunit;
 using ObjectClassFilter = Telvonex.RadarTracker.Tracking.ObjectClassFilter;
 

@@ -8,6 +8,7 @@ using Telvonex.RadarTracker.Tracking;
 using Telvonex.RadarTrackingTrayApp.Properties;
 using Telvonex.RadarTrackingTrayApp.SidePanel;
 using Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit;
+using TestHelpers;
 using Xunit;
 
 namespace TrayUnits.Tests
