@@ -26,7 +26,9 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             StartPosition = FormStartPosition.Manual;
             ClientSize = new Size(300, 200);
 
+            // The panel fills the window before its controls are added, so their anchors keep the positions below.
             Panel = new Panel { Dock = DockStyle.Fill, BackColor = Color.White };
+            Controls.Add(Panel);
             titleLabel = new Label
             {
                 Location = new Point(12, 10), Size = new Size(276, 24),
@@ -59,7 +61,6 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             actionButton.Click += (sender, e) => OnActionButtonClicked?.Invoke(this, EventArgs.Empty);
 
             Panel.Controls.AddRange(new Control[] { titleLabel, textLabel, progressIndicator, actionButton });
-            Controls.Add(Panel);
         }
 
         public event EventHandler OnActionButtonClicked;

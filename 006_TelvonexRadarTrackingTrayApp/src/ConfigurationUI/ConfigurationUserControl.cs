@@ -191,6 +191,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
 
                 if (mapWindow != null)
                 {
+                    mapWindow.OnHideMap -= MapWindow_OnHideMap; // else closing only hides it
                     mapWindow.Close();
                     mapWindow?.Dispose();
                     mapWindow = null;
@@ -312,6 +313,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             // closed.
             if (mapWindow != null)
             {
+                mapWindow.OnHideMap -= MapWindow_OnHideMap; // else closing only hides it
                 mapWindow.Close();
                 mapWindow = null;
                 ShowOpenMapControls(false);
@@ -816,6 +818,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
                 
                 if (mapWindow != null)
                 {
+                    mapWindow.OnHideMap -= MapWindow_OnHideMap; // else closing only hides it
                     mapWindow.Close();
                     mapWindow = null;
                 }
