@@ -68,6 +68,7 @@ namespace Calibration.Tests
                         Next(window, 6);
                         Assert.Equal("Skip", window.ActionButtonText);
                         Next(window, 7);                                       // height skipped: pitch and roll computed
+                        Ui.Pump(300);                                          // the camera goes to the second landmark first
                         ClickMap(mapWindow, 400, 400);                         // a test click
                         Ui.PumpUntil(() => ActionButton(window).Visible, 5000);
                         Assert.Equal("Finish", window.ActionButtonText);
