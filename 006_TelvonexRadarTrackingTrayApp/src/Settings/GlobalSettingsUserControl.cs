@@ -273,19 +273,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
 
                 if (DialogResult.Yes == MessageBox.Show(string.Format(CultureInfo.InvariantCulture, Resources.ExportDoneMessage, saveFileDialog.FileName), Resources.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Information))
                 {
-                    // /select opens Explorer with the exported file highlighted; without Windows,
-                    // xdg-open shows its folder where the desktop has xdg-open. The quotes keep
-                    // paths with spaces intact.
-                    try
-                    {
-                        if (Environment.OSVersion.Platform == PlatformID.Unix)
-                            Process.Start("xdg-open", $"\"{Path.GetDirectoryName(saveFileDialog.FileName)}\"");
-                        else
-                            Process.Start("explorer.exe", $"/select,\"{saveFileDialog.FileName}\"");
-                    }
-                    catch (Win32Exception)
-                    {
-                    }
+                    ArchiveCreator.ShowInFolder(saveFileDialog.FileName);
                 }
             }
             catch (Exception ex)

@@ -33,18 +33,25 @@ namespace Telvonex.RadarTrackingTrayApp.Util
 
             if (openFolder)
             {
-                // Opens Explorer with the new archive selected; without Windows, xdg-open shows the
-                // folder holding it, where the desktop has xdg-open.
-                try
-                {
-                    if (System.Environment.OSVersion.Platform == System.PlatformID.Unix)
-                        System.Diagnostics.Process.Start("xdg-open", "\"" + saveTarget.DirectoryName + "\"");
-                    else
-                        System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + saveTarget.FullName + "\"");
-                }
-                catch (System.ComponentModel.Win32Exception)
-                {
-                }
+                ShowInFolder(saveTarget.FullName);
+            }
+        }
+
+        /// <summary>
+        /// Opens Explorer with the file selected; without Windows, xdg-open shows the folder holding
+        /// it, where the desktop has xdg-open. The quotes keep paths with spaces intact.
+        /// </summary>
+        public static void ShowInFolder(string file)
+        {
+            try
+            {
+                if (System.Environment.OSVersion.Platform == System.PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + Path.GetDirectoryName(file) + "\"");
+                else
+                    System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + file + "\"");
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
             }
         }
     }
