@@ -54,7 +54,13 @@ namespace Telvonex.LoggerRegistryConfig
                 {
                     using (var entry = Registry.LocalMachine.OpenSubKey(RegistryRoot + _key))
                     {
-                        if (entry == null) return;
+                        if (entry == null)
+                        {
+                            // A key that was never written starts with no file, disabled.
+                            _settings = new LogSettings(string.Empty, false);
+                            return;
+                        }
+
                         _settings = new LogSettings((string)entry.GetValue("LogFile", string.Empty),
                             (int)entry.GetValue("MaxFileSizeKb", 10000), (int)entry.GetValue("MaxNumberOfFiles", 10),
                             (int)entry.GetValue("LogLevel", 3), (int)entry.GetValue("Reserved", 0),

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Threading;
 
 namespace DeviceStandIn
@@ -11,9 +12,9 @@ namespace DeviceStandIn
     public static class Program
     {
         private const string Usage =
-            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--locked] [--camera <port> <serial> <model> [--locked]] [--schedule <id> <name> <days>/<HH:mm>-<HH:mm>] ...\n" +
+            "Usage: DeviceStandIn.exe --radar <port> <serial> <model> [--account <user>:<password>] [--camera <port> <serial> <model> [--account <user>:<password>]] [--schedule <id> <name> <days>/<HH:mm>-<HH:mm>] ...\n" +
             "Example: mono DeviceStandIn.exe --radar 8081 RADAR000001 STANDIN-RADAR --camera 8082 PTZ0000001 STANDIN-PTZ --schedule sched-3 Nights Mon,Tue,Wed,Thu,Fri,Sat,Sun/00:00-06:00\n" +
-            "--locked after a device makes it refuse every request with 401 and a Digest challenge, as a device whose password was changed.\n" +
+            "--account after a device makes it answer only requests that carry that account's credentials (401 with a Digest and a Basic challenge otherwise).\n" +
             "Schedules given replace the radars' default ones (sched-1 \"Office hours\" Mon-Fri 08:00-17:00, sched-2 \"Weekends\" Sat,Sun all day).";
 
         public static int Main(string[] args)
@@ -22,10 +23,11 @@ namespace DeviceStandIn
             var schedules = new List<RadarSchedule>();
             for (var i = 0; i < args.Length; i += 4)
             {
-                if (args[i] == "--locked" && devices.Count > 0)
+                if (args[i] == "--account" && devices.Count > 0 && i + 1 < args.Length && args[i + 1].Contains(":"))
                 {
-                    devices[devices.Count - 1].Locked = true;
-                    i -= 3;
+                    var account = args[i + 1].Split(new[] { ':' }, 2);
+                    devices[devices.Count - 1].Account = new NetworkCredential(account[0], account[1]);
+                    i -= 2;
                     continue;
                 }
 
@@ -71,7 +73,7 @@ namespace DeviceStandIn
             foreach (var device in devices)
             {
                 device.Start();
-                Console.WriteLine("{0} {1} ({2}) listening on http://127.0.0.1:{3}/{4}", device.GetType().Name, device.SerialNumber, device.Model, device.Port, device.Locked ? " (locked)" : string.Empty);
+                Console.WriteLine("{0} {1} ({2}) listening on http://127.0.0.1:{3}/{4}", device.GetType().Name, device.SerialNumber, device.Model, device.Port, device.Account != null ? " (account " + device.Account.UserName + ")" : string.Empty);
             }
 
             var stop = new ManualResetEvent(false);

@@ -1,7 +1,8 @@
 // Stand-in for a network video device's HTTP interface (the part radar and PTZ camera share):
 // a plain HTTP/1.1 server on 127.0.0.1 answering param.cgi, pwdgrp.cgi, date.cgi, the JSON API
 // version call, MJPEG video and the metadata streams, with the device's state kept in memory.
-// No authentication: every call that is fine answers 200, unless the device is locked.
+// Without an account every call that is fine answers 200; with one, only calls that carry its
+// credentials (or those of a user added with pwdgrp.cgi), by Digest or Basic, are served.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -11,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -34,6 +36,8 @@ namespace DeviceStandIn
     {
         protected const string Boundary = "myboundary";
         private static readonly Regex WildcardSegment = new Regex(@"\\\*");
+        private static readonly Regex AuthorizationField = new Regex(@"(\w+)=(?:""([^""]*)""|([^\s,]*))");
+        /// <summary>Users added with pwdgrp.cgi and their passwords.</summary>
         private readonly Dictionary<string, string> users = new Dictionary<string, string>();
         private TcpListener listener;
         private volatile bool running;
@@ -68,10 +72,10 @@ namespace DeviceStandIn
         public SortedDictionary<string, string> Parameters { get; } = new SortedDictionary<string, string>(StringComparer.Ordinal);
 
         /// <summary>
-        /// A locked device refuses every request with 401 and a Digest challenge: no account is
-        /// known to the caller, as on a device whose password was changed.
+        /// The device's account given at start: while set, a request without its credentials (or
+        /// those of a user added with pwdgrp.cgi) is answered 401 with a Digest and a Basic challenge.
         /// </summary>
-        public bool Locked { get; set; }
+        public NetworkCredential Account { get; set; }
 
         /// <summary>Added to the real clock in date.cgi answers.</summary>
         public TimeSpan ClockOffset { get; set; }
@@ -247,7 +251,7 @@ namespace DeviceStandIn
                     case "add" when users.ContainsKey(user):
                         return "Error: account " + user + " already exists.";
                     case "add":
-                        users[user] = request["sgrp"];
+                        users[user] = request["pwd"] ?? string.Empty;
                         return "Created account " + user + ".";
                     case "remove" when users.Remove(user):
                         return "Removed account " + user + ".";
@@ -348,10 +352,10 @@ namespace DeviceStandIn
                         return;
                     }
 
-                    if (Locked)
+                    if (Account != null && !IsAuthorized(request))
                     {
                         var challenge = Encoding.ASCII.GetBytes($"HTTP/1.1 401 Unauthorized\r\nWWW-Authenticate: Digest realm=\"{Model}\", nonce=\"{Guid.NewGuid():N}\", qop=\"auth\"\r\n" +
-                                                                "Content-Length: 0\r\nConnection: close\r\n\r\n");
+                                                                $"WWW-Authenticate: Basic realm=\"{Model}\"\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
                         stream.Write(challenge, 0, challenge.Length);
                         return;
                     }
@@ -377,6 +381,60 @@ namespace DeviceStandIn
                     {
                     }
                 }
+            }
+        }
+
+        /// <summary>Checks the request's Basic or Digest (RFC 2617, MD5) credentials against the known accounts.</summary>
+        private bool IsAuthorized(Request request)
+        {
+            if (!request.Headers.TryGetValue("Authorization", out var authorization))
+            {
+                return false;
+            }
+
+            var space = authorization.IndexOf(' ');
+            var scheme = space < 0 ? authorization : authorization.Substring(0, space);
+            if (scheme.Equals("Basic", StringComparison.OrdinalIgnoreCase))
+            {
+                var pair = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(space + 1).Trim())).Split(new[] { ':' }, 2);
+                return pair.Length == 2 && PasswordOf(pair[0]) == pair[1];
+            }
+
+            var fields = AuthorizationField.Matches(authorization).Cast<Match>()
+                .ToDictionary(m => m.Groups[1].Value.ToLowerInvariant(), m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value);
+            if (!scheme.Equals("Digest", StringComparison.OrdinalIgnoreCase) || !fields.TryGetValue("username", out var user)
+                || !fields.TryGetValue("response", out var response) || PasswordOf(user) == null)
+            {
+                return false;
+            }
+
+            string Field(string name) => fields.TryGetValue(name, out var value) ? value : string.Empty;
+            var ha1 = Md5($"{user}:{Model}:{PasswordOf(user)}");
+            var ha2 = Md5($"{request.Method}:{Field("uri")}");
+            var expected = fields.ContainsKey("qop")
+                ? Md5($"{ha1}:{Field("nonce")}:{Field("nc")}:{Field("cnonce")}:{Field("qop")}:{ha2}")
+                : Md5($"{ha1}:{Field("nonce")}:{ha2}");
+            return Field("realm") == Model && response.Equals(expected, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private string PasswordOf(string user)
+        {
+            if (user == Account.UserName)
+            {
+                return Account.Password;
+            }
+
+            lock (users)
+            {
+                return users.TryGetValue(user, out var password) ? password : null;
+            }
+        }
+
+        private static string Md5(string text)
+        {
+            using (var md5 = MD5.Create())
+            {
+                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2", CultureInfo.InvariantCulture)));
             }
         }
 

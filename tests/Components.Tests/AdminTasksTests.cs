@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Microsoft.Win32;
 using Telvonex.LoggerRegistryConfig;
 using Xunit;
 
@@ -55,13 +56,23 @@ namespace Components.Tests
         [InlineData("", 1)]                                  // no arguments: usage
         [InlineData("/ul \"Admin Key D\"|1", 0)]            // not three parts: skipped
         [InlineData("/other \"Admin Key D\"|1|\"x.log\"", 0)] // not /ul: nothing changed
-        [InlineData("/ul \"Admin Key D\"|0|\"x.log\"", 2)]  // disabling a key never written: no stored path
         public void ExitCodes_AndSkippedEntries(string arguments, int exitCode)
         {
             Assert.Equal(exitCode, RunAdminTasks(arguments));
 
             Log.Init("Reader", "Admin Key D");
-            Assert.Null(Log.Settings);
+            Assert.Equal(string.Empty, Log.Settings.LogFile);
+        }
+
+        [Fact]
+        public void Disable_OfAKeyNeverWritten_StoresItDisabled()
+        {
+            Assert.Equal(0, RunAdminTasks("/ul \"Admin Key E\"|0|\"x.log\""));
+
+            using (var entry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Telvonex Communications\Logging\Admin Key E"))
+            {
+                Assert.Equal((0, string.Empty), ((int)entry.GetValue("Enabled"), (string)entry.GetValue("LogFile")));
+            }
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Components.Tests
         }
 
         [Fact]
-        public void Disabled_OrNoSettings_WritesNothing()
+        public void Disabled_OrNeverWritten_WritesNothing()
         {
             var file = TestRegistry.File("disabled.log");
             Log.Init("Off", "Disabled Key");
@@ -57,8 +57,8 @@ namespace Components.Tests
             Log.Error("disabled");
 
             Log.Init("None", "Key Never Written");
-            Assert.Null(Log.Settings);
-            Log.Error("no settings");
+            Assert.Equal(string.Empty, Log.Settings.LogFile);
+            Log.Error("never written");
 
             Assert.False(File.Exists(file));
         }

@@ -137,10 +137,10 @@ namespace RadarTrackingService.Tests
         }
 
         [Fact]
-        public void LockedRadarIsReportedAccessDenied()
+        public void RadarRefusingTheServiceIsReportedAccessDenied()
         {
             WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: false);
-            devices.Radar.Locked = true;
+            devices.Radar.Account = new NetworkCredential("root", "secret");
             try
             {
                 using (StartService())
@@ -157,7 +157,7 @@ namespace RadarTrackingService.Tests
             }
             finally
             {
-                devices.Radar.Locked = false;
+                devices.Radar.Account = null;
             }
         }
 

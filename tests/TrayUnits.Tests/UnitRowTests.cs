@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using Telvonex.RadarTracker.Configuration;
 using Telvonex.RadarTracker.Service;
 using Telvonex.RadarTracker.Tracking;
+using Telvonex.RadarTracker.Util;
 using Telvonex.RadarTrackingTrayApp.Properties;
 using Telvonex.RadarTrackingTrayApp.SidePanel;
 using Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit;
@@ -82,7 +84,7 @@ namespace TrayUnits.Tests
                         row = new CreateUnitControl(TrackerUnitType.Radar);
                         break;
                     case "credentials":
-                        Radar.Locked = true;
+                        Radar.Account = new NetworkCredential("root", "secret");
                         expected = Resources.CredentialRequestLabel;
                         row = new CreateUnitControl(TrackerUnitType.Radar);
                         break;
@@ -94,7 +96,7 @@ namespace TrayUnits.Tests
                     default:
                         var unit = RadarUnit();
                         unit.Device.SerialNumber = "RADAR999999";
-                        expected = "Serial number mismatch!";
+                        expected = string.Format(Resources.SerialNumberMismatchMessage, "RADAR000001", "RADAR999999");
                         row = new CreateUnitControl(unit, false);
                         break;
                 }
@@ -137,6 +139,33 @@ namespace TrayUnits.Tests
             Assert.Equal(CameraPort, unit.Device.HttpPort);
             Assert.Equal("PTZ 1", unit.Name);
             Assert.NotNull(unit.OperatorAccount);
+        }
+
+        [Fact]
+        public void AccessDeniedLinkOpensTheRowThatTakesTheRightCredentials()
+        {
+            Radar.Account = new NetworkCredential("root", "secret");
+            var unit = RadarUnit();
+            var changes = new List<bool>();
+            Ui.Run(() =>
+            {
+                var unitControl = new UnitControl(unit);
+                unitControl.OnUnitChanged += (s, e) => changes.Add(e.RequireRestart);
+                using (var rows = Rows(unitControl))
+                {
+                    unitControl.UpdateStatus(DeviceStatus.AccessDenied);
+                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
+                    var row = rows.Controls[0].Controls.OfType<CreateUnitControl>().Single();
+                    Assert.Equal(Resources.CredentialRequestLabel, Ui.Field<Label>(row, "messageLabel").Text);
+                    Ui.Field<TextBox>(row, "userTextBox").Text = "root";
+                    Ui.Field<TextBox>(row, "passwordTextBox").Text = "secret";
+                    Ui.Field<Button>(row, "okButton").PerformClick();
+                    Ui.PumpUntil(() => changes.Count == 1);
+                }
+            });
+
+            Assert.Equal(new[] { true }, changes);
+            Assert.Equal("root", StringProtector.Unprotect(unit.Device.EncUser));
         }
 
         [Fact]

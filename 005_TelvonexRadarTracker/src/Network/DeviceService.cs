@@ -153,7 +153,7 @@ namespace Telvonex.RadarTracker.Network
                 {
                     if (result.Groups[1].Value != device.SerialNumber)
                     {
-                        throw new SerialNumberMismatchException(Resource.ErrorSerialNumberMismatch);
+                        throw new SerialNumberMismatchException(Resource.ErrorSerialNumberMismatch) { ReceivedSerialNumber = result.Groups[1].Value };
                     }
                 }
                 else
@@ -639,6 +639,9 @@ namespace Telvonex.RadarTracker.Network
             : base(message)
         {
         }
+
+        /// <summary>The serial number the device reported.</summary>
+        public string ReceivedSerialNumber { get; set; }
     }
 
     /// <summary>Represents a failure due to an HTTP redirection, which is generally not enabled.</summary>

@@ -171,8 +171,7 @@ namespace Telvonex.RadarTrackingTrayApp.Util
         {
             var files = new List<FileInfo>();
 
-            // A component whose settings were never written has none (null): no files.
-            if (string.IsNullOrWhiteSpace(logSettings?.LogFile))
+            if (string.IsNullOrWhiteSpace(logSettings.LogFile))
                 return files;
             var logFile = logSettings.LogFile;
             // No file path or no file on disk gives an empty list, not an error.

@@ -157,8 +157,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 							ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.ConnectionErrorMessage, Device.Host, exception.Message);
 							break;
 
-						case SerialNumberMismatchException _:
-							ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.SerialNumberMismatchMessage, Device.Host, Device.SerialNumber);
+						case SerialNumberMismatchException mismatch:
+							ErrorMessage = string.Format(CultureInfo.InvariantCulture, Properties.Resources.SerialNumberMismatchMessage, mismatch.ReceivedSerialNumber, Device.SerialNumber);
 							break;
 
 						case CapabilityException _:
