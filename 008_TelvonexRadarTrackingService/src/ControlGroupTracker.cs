@@ -18,6 +18,7 @@ using Telvonex.RadarTracker.Radar.Analytics;
 using Telvonex.RadarTracker.Service;
 using Telvonex.RadarTracker.Service.Communication;
 using Telvonex.RadarTracker.Tracking;
+using ObjectClassFilter = Telvonex.RadarTracker.Tracking.ObjectClassFilter;
 
 namespace Telvonex.RadarTrackingService
 {
@@ -47,6 +48,7 @@ namespace Telvonex.RadarTrackingService
         private readonly List<TrackingCamera> cameras = new List<TrackingCamera>();
         private readonly Dictionary<string, Target> targets = new Dictionary<string, Target>();
         private readonly Dictionary<string, DeviceStatus> deviceStatuses = new Dictionary<string, DeviceStatus>();
+        private List<AnalyticsObject> trackedObjects = new List<AnalyticsObject>();
         private TrackerUnit radar;
         private IList<FilterArea> filterAreas;
         private ControlGroupStatus status;
@@ -242,9 +244,11 @@ namespace Telvonex.RadarTrackingService
 
             // Manual targets, while they live, are tracked instead of the radar's objects.
             var objectsToTrack = GetManualTargetObjects();
-            if (!objectsToTrack.Any())
+            var isManual = objectsToTrack.Any();
+            if (!isManual)
             {
                 objectsToTrack = analyticsObjects.Where(o => !o.IsExcluded && (!controlGroup.OnlyTrackOnAlarm || o.IncludeZoneIdList.Any())).ToList();
+                objectsToTrack.AddRange(GetGhostObjects(analyticsObjects));
             }
 
             if (!onSchedule)
@@ -255,8 +259,11 @@ namespace Telvonex.RadarTrackingService
             var alreadyTrackedObjects = new List<int>();
             foreach (var camera in cameras)
             {
-                Track(camera, objectsToTrack, alreadyTrackedObjects);
+                var trackingSettings = camera.PtzCamera.TrackerUnit.TrackingSettings;
+                Track(camera, isManual ? objectsToTrack : objectsToTrack.Where(o => FollowsClass(trackingSettings, o.Type)).ToList(), alreadyTrackedObjects);
             }
+
+            trackedObjects = isManual ? new List<AnalyticsObject>() : objectsToTrack.Where(o => o.IsGhost || alreadyTrackedObjects.Contains(o.ObjectId)).ToList();
 
             SetStatus(!onSchedule ? ControlGroupStatus.OffSchedule
                 : alreadyTrackedObjects.Any() ? ControlGroupStatus.Tracking
@@ -311,6 +318,33 @@ namespace Telvonex.RadarTrackingService
                     camera.PtzControl.GoHome();
                 }
             }
+        }
+
+        /// <summary>
+        /// A camera with object class filters follows only the classes it is set to: a human, a
+        /// vehicle, or anything else as unidentified.
+        /// </summary>
+        private static bool FollowsClass(TrackingSettings trackingSettings, ClassificationType type)
+        {
+            var objectClass = type == ClassificationType.Human ? ObjectClassFilter.Human
+                : type == ClassificationType.Vehicle ? ObjectClassFilter.Vehicle
+                : ObjectClassFilter.Unidentified;
+            return trackingSettings == null || !trackingSettings.UseObjectClassFilters || trackingSettings.ObjectClassFilterSet.Contains(objectClass);
+        }
+
+        /// <summary>
+        /// An object the group tracked that is missing from the radar's frame stays, as a ghost at
+        /// its last place, until the ghost object timeout has passed.
+        /// </summary>
+        private List<AnalyticsObject> GetGhostObjects(List<AnalyticsObject> frameObjects)
+        {
+            var ghosts = trackedObjects.Where(t => frameObjects.All(o => o.ObjectId != t.ObjectId)).ToList();
+            foreach (var ghost in ghosts.Where(g => !g.IsGhost))
+            {
+                ghost.IsGhost = true;
+            }
+
+            return ghosts.Where(g => g.GetTimeWithGhostTimerRemoved().TotalMilliseconds <= UserSettings.Parameters.GhostObjectTimeoutMs).ToList();
         }
 
         private List<AnalyticsObject> GetManualTargetObjects()

@@ -49,6 +49,9 @@ namespace DeviceStandIn
 
         public bool EmbeddedTrackingEnabled { get; set; } = true;
 
+        /// <summary>An object (1 the human, 2 the vehicle) the radar no longer sees, as one that has left its field; 0 for none.</summary>
+        public int HiddenObjectId { get; set; }
+
         /// <summary>Schedules answered to GetEventInstances, their states sent as events on the analytics stream.</summary>
         public List<RadarSchedule> Schedules { get; } = new List<RadarSchedule>
         {
@@ -121,7 +124,7 @@ namespace DeviceStandIn
                 rx = radarX * width;
                 ry = radarY * height;
                 metres = ImageMetricSize;
-                snapshot = objects.Select(o => o.Copy()).ToList();
+                snapshot = objects.Where(o => o.Id != HiddenObjectId).Select(o => o.Copy()).ToList();
             }
 
             graphics.Clear(Color.FromArgb(20, 30, 20));
@@ -220,7 +223,7 @@ namespace DeviceStandIn
                 var half = ImageMetricSize / 2;
                 var sx = (2 * radarX) - 1;
                 var sy = 1 - (2 * radarY);
-                foreach (var o in objects)
+                foreach (var o in objects.Where(o => o.Id != HiddenObjectId))
                 {
                     var x = sx + (o.X / half);
                     var y = sy + (o.Y / half);

@@ -72,6 +72,8 @@ namespace RadarTrackingService.Tests
         private static readonly Guid TrackingGroupId = new Guid("0b6c1f0e-2a7d-4c8e-9a51-3f2d4e5a6b70");
         private static readonly Guid UnconfiguredGroupId = new Guid("9d2e4f60-1b3c-4d5e-8f70-a1b2c3d4e5f6");
         private static readonly string ConfigurationFile = Parameters.ConfigurationDirectory + "\\config.xml";
+        private const string HumansOnly = "<TrackingSettings><UseObjectClassFilters>true</UseObjectClassFilters>" +
+                                          "<ObjectClassFilterSet><ObjectClassFilter>Human</ObjectClassFilter></ObjectClassFilterSet></TrackingSettings>";
         private readonly DevicesFixture devices;
 
         public TrackingServiceTests(DevicesFixture devices)
@@ -113,6 +115,49 @@ namespace RadarTrackingService.Tests
 
                 client.SetValue(TrackingGroupId + "target1", null);
                 WaitFor(() => Math.Abs(devices.Camera.Position.Pan) < 90, "the camera to turn back to the radar's objects");
+            }
+        }
+
+        [Fact]
+        public void CameraSetToHumansFollowsTheHumanAndNotTheVehicle()
+        {
+            WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: false, cameraSettings: HumansOnly);
+            var tracked = new ConcurrentQueue<int>();
+            using (StartService())
+            using (var client = ConnectClient(out _))
+            {
+                client.OnTrackingDataChanged += (s, e) => e.PtzCameraList.Single().TrackingObjectsIdList.ForEach(tracked.Enqueue);
+                WaitFor(() => tracked.Count > 10, "the camera to track");
+            }
+
+            // The stand-in radar's object 1 is a human, object 2 a vehicle.
+            Assert.Equal(new[] { 1 }, tracked.Distinct());
+        }
+
+        [Fact]
+        public void ObjectLeavingTheRadarKeepsTheCameraAimedForTheGhostTimeout()
+        {
+            WriteFiles(disablePtzControl: false, returnToHomeSeconds: 1, withUnconfiguredGroup: false, cameraSettings: HumansOnly, ghostObjectTimeoutMs: 4000);
+            MoveCamera(0, 0, 1);
+            try
+            {
+                using (StartService())
+                {
+                    WaitFor(() => devices.Camera.Position.Tilt < -1, "the camera to follow the human");
+                    devices.Radar.HiddenObjectId = 1;
+                    var left = DateTime.UtcNow;
+                    Thread.Sleep(1000);
+                    var aim = devices.Camera.Position;
+                    Thread.Sleep(2000);
+                    Assert.Equal(aim, devices.Camera.Position);
+
+                    WaitFor(() => devices.Camera.Position == (0, 0, 1), "the camera to go home");
+                    Assert.True(DateTime.UtcNow - left > TimeSpan.FromSeconds(4));
+                }
+            }
+            finally
+            {
+                devices.Radar.HiddenObjectId = 0;
             }
         }
 
@@ -307,26 +352,26 @@ namespace RadarTrackingService.Tests
             return client;
         }
 
-        private static void WriteFiles(bool disablePtzControl, double returnToHomeSeconds, bool withUnconfiguredGroup, string schedule = "")
+        private static void WriteFiles(bool disablePtzControl, double returnToHomeSeconds, bool withUnconfiguredGroup, string schedule = "", string cameraSettings = "", double ghostObjectTimeoutMs = 1000)
         {
             File.WriteAllText(Parameters.ParameterFile,
                 "<Parameters xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">" +
                 "<InstallationId>11111111-2222-3333-4444-555555555555</InstallationId><UsageDataCollectionEnabled>false</UsageDataCollectionEnabled>" +
-                $"<ReturnToHomeTimeoutSeconds>{returnToHomeSeconds}</ReturnToHomeTimeoutSeconds>" +
+                $"<ReturnToHomeTimeoutSeconds>{returnToHomeSeconds}</ReturnToHomeTimeoutSeconds><GhostObjectTimeoutMs>{ghostObjectTimeoutMs}</GhostObjectTimeoutMs>" +
                 $"<DebugParameters><DisablePtzControl>{disablePtzControl.ToString().ToLowerInvariant()}</DisablePtzControl></DebugParameters></Parameters>");
             File.WriteAllText(ConfigurationFile,
                 "<Configuration version=\"1\"><ControlGroups>" +
-                Group(TrackingGroupId, true, "RADAR000001", DevicesFixture.RadarPort, "PTZ0000001", DevicesFixture.CameraPort, schedule) +
+                Group(TrackingGroupId, true, "RADAR000001", DevicesFixture.RadarPort, "PTZ0000001", DevicesFixture.CameraPort, schedule, cameraSettings) +
                 (withUnconfiguredGroup ? Group(UnconfiguredGroupId, false, "RADAR000009", 18209, "PTZ0000009", 18210) : string.Empty) +
                 "</ControlGroups></Configuration>");
         }
 
-        private static string Group(Guid id, bool configured, string radarSerial, int radarPort, string cameraSerial, int cameraPort, string schedule = "")
+        private static string Group(Guid id, bool configured, string radarSerial, int radarPort, string cameraSerial, int cameraPort, string schedule = "", string cameraSettings = "")
         {
             return $"<ControlGroup id=\"{id}\" name=\"Group {radarPort}\"><IsNativeMap>true</IsNativeMap>{schedule}" +
                    "<Map><Width>1000</Width><Height>1000</Height><Scale>0.12</Scale></Map>" +
                    "<CameraList>" + Unit("Camera", $"6a1d3c55-8f0e-4b7a-b0a2-0000000{cameraPort}", cameraSerial, cameraPort, configured, "<Location x=\"520\" y=\"480\" /><HeightOverGround>6</HeightOverGround>" +
-                   "<PtzInfo><MinFieldOfView>2.5</MinFieldOfView><MaxFieldOfView>60</MaxFieldOfView><OnvifOpticalZoomLimit>1</OnvifOpticalZoomLimit></PtzInfo>") + "</CameraList>" +
+                   "<PtzInfo><MinFieldOfView>2.5</MinFieldOfView><MaxFieldOfView>60</MaxFieldOfView><OnvifOpticalZoomLimit>1</OnvifOpticalZoomLimit></PtzInfo>" + cameraSettings) + "</CameraList>" +
                    "<RadarList>" + Unit("Radar", $"3e9b7a21-5c4d-4f6e-8a1b-0000000{radarPort}", radarSerial, radarPort, configured, "<Location x=\"500\" y=\"500\" /><HeightOverGround>4</HeightOverGround>") + "</RadarList>" +
                    "<Priority>1</Priority></ControlGroup>";
         }
