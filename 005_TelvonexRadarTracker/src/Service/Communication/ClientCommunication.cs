@@ -19,6 +19,9 @@ namespace Telvonex.RadarTracker.Service.Communication
         /// </summary>
         public ClientCommunication()
         {
+            // Subscribed before the start, so that a connection that opens at once is not missed.
+            signalRClient.OnConnectionStateChanged += SignalR_OnConnectionStateChanged;
+
             // Start client
             signalRClient.Start();
 
@@ -27,8 +30,6 @@ namespace Telvonex.RadarTracker.Service.Communication
             // The handlers are registered again for each new connection in
             // SignalR_OnConnectionStateChanged.
             signalRClient.ReceiveStateChangedEvents(ReceiveStateChangedEvents);
-            // Starting before this subscription means an early state change can be missed.
-            signalRClient.OnConnectionStateChanged += SignalR_OnConnectionStateChanged;
         }
 
         /// <summary>
