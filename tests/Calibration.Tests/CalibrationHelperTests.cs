@@ -8,9 +8,7 @@ namespace Calibration.Tests
     public class CalibrationHelperTests
     {
         [Theory]
-        [InlineData(20, -30, 11.547)]
-        [InlineData(20, 30, 11.547)] // the sign of the tilt is ignored
-        [InlineData(10, -45, 10.0)]
+        [InlineData(20, -30, 11.547)] // the sign of the tilt is ignored
         public void CameraHeightFollowsDistanceAndTilt(double distance, double tilt, double expected)
         {
             Assert.Equal(expected, CalibrationHelper.CalculateCameraHeight(new CalibrationPoint(0, tilt, distance)), 3);

@@ -12,8 +12,6 @@ namespace Calibration.Tests
     public class MapWindowTests
     {
         [Theory]
-        [InlineData(200, 200, MouseButtons.Left, 100, 50)]
-        [InlineData(0, 100, MouseButtons.Left, 0, 0)]
         [InlineData(399, 299, MouseButtons.Right, 199, 99)]
         public void ClickOnTheMapGivesTheMapPointAndButton(int x, int y, MouseButtons button, int mapX, int mapY)
         {

@@ -32,10 +32,11 @@ namespace Calibration.Tests
             try
             {
                 var unit = Unit(CameraPort, camera.SerialNumber, TrackerUnitType.Camera, new VideoResolution(1280, 720));
+                var group = ImageMapGroup();
+                var aims = new List<(double Pan, double Tilt, double Zoom)>();
                 bool finished = false;
                 Ui.Run(() =>
                 {
-                    var group = ImageMapGroup();
                     group.CameraList.Add(unit);
                     using (var mapWindow = new MapWindow(group))
                     using (var videoPanel = new VideoPanelPtz { Size = new Size(640, 360) })
@@ -60,11 +61,13 @@ namespace Calibration.Tests
                         ClickMap(mapWindow, 600, 300);                         // the landmark on the map
                         Next(window, 3);
                         Ui.Pump(300);
+                        aims.Add(camera.Position);                             // where the first tilt step reads the camera
                         Next(window, 4);
                         ClickMap(mapWindow, 700, 550);                         // a second landmark
                         Ui.Pump(300);
                         Next(window, 5);
                         Ui.Pump(300);
+                        aims.Add(camera.Position);
                         Next(window, 6);
                         Assert.Equal("Skip", window.ActionButtonText);
                         Next(window, 7);                                       // height skipped: pitch and roll computed
@@ -86,10 +89,21 @@ namespace Calibration.Tests
                 Assert.Equal(500, unit.Location.X);
                 Assert.Equal(500, unit.Location.Y);
                 Assert.Equal(2, unit.PtzCalibrationInfo.CalibrationPoints.Count);
-                Assert.InRange(unit.Pitch, -100, 100);
-                Assert.InRange(unit.Roll, -100, 100);
+                // Each point is the camera's aim at a landmark and the landmark's distance on the map (the
+                // click lands within a pixel of it); height unknown, so estimated from both points.
+                var trackerService = new TrackerService();
+                var distances = unit.PtzCalibrationInfo.CalibrationPoints.Select(p => p.Distance).ToList();
+                Assert.Equal(trackerService.CalculateMapDistanceMeter(group.Map, unit, new MapPoint(600, 300)), distances[0], 0);
+                Assert.Equal(trackerService.CalculateMapDistanceMeter(group.Map, unit, new MapPoint(700, 550)), distances[1], 0);
+                var first = new CalibrationPoint(aims[0].Pan, aims[0].Tilt, distances[0]);
+                var second = new CalibrationPoint(aims[1].Pan, aims[1].Tilt, distances[1]);
+                var height = CalibrationHelper.CalculateCameraHeight(first, second);
+                var (pitch, roll) = CalibrationHelper.CalculateCameraPitchAndRoll(height, first, second, out _);
+                Assert.Equal(height, unit.HeightOverGround, 3);
+                Assert.Equal(pitch, unit.Pitch, 3);
+                Assert.Equal(roll, unit.Roll, 3);
                 // The last command aimed the camera at the test click.
-                double pan = new TrackerService().CalculatePan(unit, new MapPoint(400, 400));
+                double pan = trackerService.CalculatePan(unit, new MapPoint(400, 400));
                 Assert.Equal(pan, camera.Position.Pan, 1);
             }
             finally

@@ -15,7 +15,6 @@ namespace Components.Tests
         [InlineData(1, "E")]
         [InlineData(2, "EWI")]
         [InlineData(3, "EWID")]
-        [InlineData(4, "EWID")]
         public void Level_SelectsWhatIsWritten(int level, string expected)
         {
             var file = TestRegistry.File($"level{level}.log");

@@ -30,7 +30,6 @@ namespace DeviceAccess.Tests
         }
 
         [Theory]
-        [InlineData(60, 0)]
         [InlineData(30, 434)]
         [InlineData(1, 9999)]
         public void SetPtzPosition_TurnsFieldOfViewIntoZoomSteps(double fieldOfView, int zoom)

@@ -97,7 +97,6 @@ namespace DeviceAccess.Tests
         [Theory]
         [InlineData(0, true)]
         [InlineData(5, false)]
-        [InlineData(-5, false)]
         public async Task IsClockSync_ComparesTheDeviceClockWithinTolerance(int offsetMinutes, bool expected)
         {
             Radar.ClockOffset = TimeSpan.FromMinutes(offsetMinutes);

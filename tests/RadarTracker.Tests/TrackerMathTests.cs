@@ -13,11 +13,9 @@ namespace Telvonex.RadarTracker.Tests
             new TrackerUnit { Location = new MapPoint(500, 500), Direction = direction, HeightOverGround = height };
 
         [Theory]
-        [InlineData(600, 500, 30, 60)]     // due east, heading 30
-        [InlineData(500, 400, 0, 0)]       // due north
-        [InlineData(400, 500, 0, -90)]     // due west
-        [InlineData(500, 600, 270, -90)]   // due south, heading 270: 180 - 270 wraps to -90
-        [InlineData(400, 500, 300, -30)]   // due west, heading 300: 270 - 300
+        [InlineData(600, 500, 30, 60)]     // due east, heading 30: 90 - 30
+        [InlineData(400, 600, 0, -135)]    // south-west, heading 0: 225 wraps to -135
+        [InlineData(400, 500, 300, -30)]   // due west, heading 300: -90 - 300 = -390 wraps to -30
         public void PanIsBearingRelativeToHeadingWithinPlusMinus180(int x, int y, double direction, double expected)
         {
             var pan = trackerService.CalculatePan(Unit(direction), new MapPoint(x, y));
@@ -39,8 +37,7 @@ namespace Telvonex.RadarTracker.Tests
         }
 
         [Theory]
-        [InlineData(500, 400, -2)]  // pan 0: only pitch counts
-        [InlineData(600, 500, -3)]  // pan 90: only roll counts
+        [InlineData(600, 400, -3.5355339)]  // pan 45: -(2 cos 45 + 3 sin 45), pitch and roll mixed
         public void PitchRollCompensationFollowsPan(int x, int y, double expectedAdjustment)
         {
             var map = new Map { Width = 1000, Height = 1000, Scale = 0.1 };

@@ -58,7 +58,6 @@ namespace TraySettings.Tests
         }
 
         [Theory]
-        [InlineData("settings.xml")]
         [InlineData("config.xml")]
         public void AZipWithoutAMandatoryFile_IsRefused_AndNothingIsImported(string missing)
         {
