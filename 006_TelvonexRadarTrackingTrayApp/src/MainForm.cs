@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Runtime.Remoting;
 using System.Threading;
@@ -37,7 +38,7 @@ namespace Telvonex.RadarTrackingTrayApp
 		/// Mono's named mutexes are not shared between processes. There a lock on a file named after
 		/// the mutex keeps the single instance; the lock ends with the process.
 		/// </summary>
-		private static System.IO.FileStream instanceLockFile;
+		private static FileStream instanceLockFile;
 
 		private readonly IDictionary<Guid, ControlGroupStatus> controlGroupStatusDictionary;
 		private readonly ServiceManager radarTrackingService;
@@ -171,13 +172,13 @@ namespace Telvonex.RadarTrackingTrayApp
 				return true;
 			}
 
-			instanceLockFile = new System.IO.FileStream(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "{32A50DDE-8C0D-4331-929B-F5D3590845C3}.lock"), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+			instanceLockFile = new FileStream(Path.Combine(Path.GetTempPath(), "{32A50DDE-8C0D-4331-929B-F5D3590845C3}.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 			try
 			{
 				instanceLockFile.Lock(0, 1);
 				return true;
 			}
-			catch (System.IO.IOException)
+			catch (IOException)
 			{
 				return false;
 			}

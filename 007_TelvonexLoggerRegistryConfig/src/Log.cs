@@ -12,31 +12,31 @@ namespace Telvonex.LoggerRegistryConfig
     {
         private const string RegistryRoot = @"SOFTWARE\Telvonex Communications\Logging\";
         private static readonly object Sync = new object();
-        private static string _name = string.Empty;
-        private static string _key = string.Empty;
-        private static LogSettings _settings;
+        private static string name = string.Empty;
+        private static string key = string.Empty;
+        private static LogSettings settings;
 
         public static LogSettings Settings
         {
-            get { return _settings; }
+            get { return settings; }
             set
             {
                 lock (Sync)
                 {
-                    if (value != null && _key.Length > 0)
+                    if (value != null && key.Length > 0)
                     {
-                        using (var key = Registry.LocalMachine.CreateSubKey(RegistryRoot + _key))
+                        using (var entry = Registry.LocalMachine.CreateSubKey(RegistryRoot + key))
                         {
-                            key.SetValue("LogFile", value.LogFile ?? string.Empty);
-                            key.SetValue("MaxFileSizeKb", value.MaxFileSizeKb);
-                            key.SetValue("MaxNumberOfFiles", value.MaxNumberOfFiles);
-                            key.SetValue("LogLevel", value.LogLevel);
-                            key.SetValue("Reserved", value.Reserved);
-                            key.SetValue("ReservedFlag", value.ReservedFlag ? 1 : 0);
-                            key.SetValue("Enabled", value.Enabled ? 1 : 0);
+                            entry.SetValue("LogFile", value.LogFile ?? string.Empty);
+                            entry.SetValue("MaxFileSizeKb", value.MaxFileSizeKb);
+                            entry.SetValue("MaxNumberOfFiles", value.MaxNumberOfFiles);
+                            entry.SetValue("LogLevel", value.LogLevel);
+                            entry.SetValue("Reserved", value.Reserved);
+                            entry.SetValue("ReservedFlag", value.ReservedFlag ? 1 : 0);
+                            entry.SetValue("Enabled", value.Enabled ? 1 : 0);
                         }
                     }
-                    _settings = value;
+                    settings = value;
                 }
             }
         }
@@ -46,22 +46,22 @@ namespace Telvonex.LoggerRegistryConfig
         {
             lock (Sync)
             {
-                _name = name ?? string.Empty;
-                _key = key ?? string.Empty;
-                _settings = null;
-                if (_key.Length == 0) return;
+                Log.name = name ?? string.Empty;
+                Log.key = key ?? string.Empty;
+                settings = null;
+                if (Log.key.Length == 0) return;
                 try
                 {
-                    using (var entry = Registry.LocalMachine.OpenSubKey(RegistryRoot + _key))
+                    using (var entry = Registry.LocalMachine.OpenSubKey(RegistryRoot + Log.key))
                     {
                         if (entry == null)
                         {
                             // A key that was never written starts with no file, disabled.
-                            _settings = new LogSettings(string.Empty, false);
+                            settings = new LogSettings(string.Empty, false);
                             return;
                         }
 
-                        _settings = new LogSettings((string)entry.GetValue("LogFile", string.Empty),
+                        settings = new LogSettings((string)entry.GetValue("LogFile", string.Empty),
                             (int)entry.GetValue("MaxFileSizeKb", 10000), (int)entry.GetValue("MaxNumberOfFiles", 10),
                             (int)entry.GetValue("LogLevel", 3), (int)entry.GetValue("Reserved", 0),
                             (int)entry.GetValue("ReservedFlag", 0) != 0)
@@ -98,7 +98,6 @@ namespace Telvonex.LoggerRegistryConfig
             {
                 lock (Sync)
                 {
-                    var settings = _settings;
                     if (settings == null || !settings.Enabled || settings.LogLevel < level || string.IsNullOrEmpty(settings.LogFile))
                         return;
 
@@ -109,7 +108,7 @@ namespace Telvonex.LoggerRegistryConfig
                         Roll(file.FullName, settings.MaxNumberOfFiles);
 
                     File.AppendAllText(file.FullName,
-                        $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{levelName}] [{_name}] {message}{Environment.NewLine}");
+                        $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{levelName}] [{name}] {message}{Environment.NewLine}");
                 }
             }
             catch (Exception)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Telvonex.RadarTracker.Configuration;
 using Telvonex.RadarTracker.Radar.Analytics;
@@ -13,8 +12,6 @@ using Telvonex.RadarTrackingTrayApp.Controls.Maps;
 using Telvonex.RadarTrackingTrayApp.Properties;
 using Telvonex.RadarTrackingTrayApp.Util;
 using Point = System.Drawing.Point;
-
-[assembly: InternalsVisibleTo("Calibration.Tests")]
 
 namespace Telvonex.RadarTrackingTrayApp.ContentPanel
 {

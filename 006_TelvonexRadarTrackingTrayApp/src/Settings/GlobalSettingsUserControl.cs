@@ -15,8 +15,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TraySettings.Tests")]
-
 namespace Telvonex.RadarTrackingTrayApp.Settings
 {
     /// <summary>

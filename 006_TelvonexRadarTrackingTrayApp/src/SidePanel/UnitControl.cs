@@ -268,7 +268,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
         case DeviceStatus.Starting:
         case DeviceStatus.Disabled:
         case DeviceStatus.Maintenance:
-        case DeviceStatus.Idle: case DeviceStatus.Passive:
+        case DeviceStatus.Idle:
+        case DeviceStatus.Passive:
         case DeviceStatus.Unknown:
         case DeviceStatus.VideoOnly:
           return string.Empty;
@@ -438,7 +439,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
         case DeviceStatus.Starting:
         case DeviceStatus.Disabled:
         case DeviceStatus.Maintenance:
-        case DeviceStatus.Idle: case DeviceStatus.Passive:
+        case DeviceStatus.Idle:
+        case DeviceStatus.Passive:
         case DeviceStatus.Active:
         case DeviceStatus.VideoOnly:
         case DeviceStatus.Error:

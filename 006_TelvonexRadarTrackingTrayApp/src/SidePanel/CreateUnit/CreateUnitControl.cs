@@ -2,15 +2,12 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Telvonex.RadarTracker.Network;
 using Telvonex.RadarTracker.Tracking;
 using Telvonex.RadarTrackingTrayApp.Controls;
 using Telvonex.RadarTrackingTrayApp.Properties;
 using Telvonex.RadarTrackingTrayApp.Util;
-
-[assembly: InternalsVisibleTo("TrayUnits.Tests")]
 
 namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 {

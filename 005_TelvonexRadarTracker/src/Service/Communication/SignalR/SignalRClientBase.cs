@@ -54,7 +54,11 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
             // The proxy has to be created before the connection starts, because SignalR rejects
             // new proxies afterwards.
             HubProxy = hubConnection.CreateHubProxy(SignalRConfig.ServerHub);
-            lock (subscribedMethods) subscribedMethods.Clear();
+            lock (subscribedMethods)
+            {
+                subscribedMethods.Clear();
+            }
+
             hubConnection.Error += ErrorHandler;
             hubConnection.StateChanged += StateChangedHandler;
             hubConnection.Closed += ConnectionClosed;
@@ -124,12 +128,24 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
         /// </summary>
         protected void On<T>(string methodName, Action<T> action)
         {
-            lock (subscribedMethods) if (subscribedMethods.Add(methodName)) HubProxy.On(methodName, action);
+            lock (subscribedMethods)
+            {
+                if (subscribedMethods.Add(methodName))
+                {
+                    HubProxy.On(methodName, action);
+                }
+            }
         }
 
         protected void On(string methodName, Action action)
         {
-            lock (subscribedMethods) if (subscribedMethods.Add(methodName)) HubProxy.On(methodName, action);
+            lock (subscribedMethods)
+            {
+                if (subscribedMethods.Add(methodName))
+                {
+                    HubProxy.On(methodName, action);
+                }
+            }
         }
 
         /// <summary>
