@@ -402,19 +402,19 @@ namespace DeviceStandIn
 
             var fields = AuthorizationField.Matches(authorization).Cast<Match>()
                 .ToDictionary(m => m.Groups[1].Value.ToLowerInvariant(), m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value);
-            if (!scheme.Equals("Digest", StringComparison.OrdinalIgnoreCase) || !fields.TryGetValue("username", out var user)
-                || !fields.TryGetValue("response", out var response) || PasswordOf(user) == null)
+            string Field(string name) => fields.TryGetValue(name, out var value) ? value : string.Empty;
+            var password = PasswordOf(Field("username"));
+            if (!scheme.Equals("Digest", StringComparison.OrdinalIgnoreCase) || password == null)
             {
                 return false;
             }
 
-            string Field(string name) => fields.TryGetValue(name, out var value) ? value : string.Empty;
-            var ha1 = Md5($"{user}:{Model}:{PasswordOf(user)}");
+            var ha1 = Md5($"{Field("username")}:{Model}:{password}");
             var ha2 = Md5($"{request.Method}:{Field("uri")}");
             var expected = fields.ContainsKey("qop")
                 ? Md5($"{ha1}:{Field("nonce")}:{Field("nc")}:{Field("cnonce")}:{Field("qop")}:{ha2}")
                 : Md5($"{ha1}:{Field("nonce")}:{ha2}");
-            return Field("realm") == Model && response.Equals(expected, StringComparison.OrdinalIgnoreCase);
+            return Field("realm") == Model && Field("response").Equals(expected, StringComparison.OrdinalIgnoreCase);
         }
 
         private string PasswordOf(string user)
