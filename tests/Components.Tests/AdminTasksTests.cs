@@ -28,7 +28,13 @@ namespace Components.Tests
             var fileA = TestRegistry.File("admin-a.log");
             var fileB = TestRegistry.File("admin-b.log");
 
-            Assert.Equal(0, RunAdminTasks($"/ul \"Admin Key A\"|1|\"{fileA}\" \"Admin Key B\"|1|\"{fileB}\""));
+            // Admin Key E was never written: disabling it stores it disabled, without a file.
+            Assert.Equal(0, RunAdminTasks($"/ul \"Admin Key A\"|1|\"{fileA}\" \"Admin Key B\"|1|\"{fileB}\" \"Admin Key E\"|0|\"x.log\""));
+
+            using (var entry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Telvonex Communications\Logging\Admin Key E"))
+            {
+                Assert.Equal((0, string.Empty), ((int)entry.GetValue("Enabled"), (string)entry.GetValue("LogFile")));
+            }
 
             Log.Init("Reader", "Admin Key B");
             Assert.Equal(fileB, Log.Settings.LogFile);
@@ -62,17 +68,6 @@ namespace Components.Tests
 
             Log.Init("Reader", "Admin Key D");
             Assert.Equal(string.Empty, Log.Settings.LogFile);
-        }
-
-        [Fact]
-        public void Disable_OfAKeyNeverWritten_StoresItDisabled()
-        {
-            Assert.Equal(0, RunAdminTasks("/ul \"Admin Key E\"|0|\"x.log\""));
-
-            using (var entry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Telvonex Communications\Logging\Admin Key E"))
-            {
-                Assert.Equal((0, string.Empty), ((int)entry.GetValue("Enabled"), (string)entry.GetValue("LogFile")));
-            }
         }
     }
 }
