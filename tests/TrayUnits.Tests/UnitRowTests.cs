@@ -119,20 +119,10 @@ namespace TrayUnits.Tests
         public void NoConnectionLinkOpensTheRowThatRepairsTheAddress()
         {
             var unit = CameraUnit(ClosedPort);
-            var changes = new List<bool>();
-            Ui.Run(() =>
+            var changes = RepairThroughStatusLink(unit, DeviceStatus.NoContact, (rows, row) =>
             {
-                var unitControl = new UnitControl(unit);
-                unitControl.OnUnitChanged += (s, e) => changes.Add(e.RequireRestart);
-                using (var rows = Rows(unitControl))
-                {
-                    unitControl.UpdateStatus(DeviceStatus.NoContact);
-                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
-                    var row = rows.Controls[0].Controls.OfType<CreateUnitControl>().Single();
-                    Assert.Equal("127.0.0.1:" + ClosedPort, Ui.Field<TextBox>(row, "addressTextBox").Text);
-                    AddUnit(rows, "127.0.0.1:" + CameraPort);
-                    Ui.PumpUntil(() => changes.Count == 1);
-                }
+                Assert.Equal("127.0.0.1:" + ClosedPort, Ui.Field<TextBox>(row, "addressTextBox").Text);
+                AddUnit(rows, "127.0.0.1:" + CameraPort);
             });
 
             Assert.Equal(new[] { true }, changes);
@@ -146,22 +136,12 @@ namespace TrayUnits.Tests
         {
             Radar.Account = new NetworkCredential("root", "secret");
             var unit = RadarUnit();
-            var changes = new List<bool>();
-            Ui.Run(() =>
+            var changes = RepairThroughStatusLink(unit, DeviceStatus.AccessDenied, (rows, row) =>
             {
-                var unitControl = new UnitControl(unit);
-                unitControl.OnUnitChanged += (s, e) => changes.Add(e.RequireRestart);
-                using (var rows = Rows(unitControl))
-                {
-                    unitControl.UpdateStatus(DeviceStatus.AccessDenied);
-                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
-                    var row = rows.Controls[0].Controls.OfType<CreateUnitControl>().Single();
-                    Assert.Equal(Resources.CredentialRequestLabel, Ui.Field<Label>(row, "messageLabel").Text);
-                    Ui.Field<TextBox>(row, "userTextBox").Text = "root";
-                    Ui.Field<TextBox>(row, "passwordTextBox").Text = "secret";
-                    Ui.Field<Button>(row, "okButton").PerformClick();
-                    Ui.PumpUntil(() => changes.Count == 1);
-                }
+                Assert.Equal(Resources.CredentialRequestLabel, Ui.Field<Label>(row, "messageLabel").Text);
+                Ui.Field<TextBox>(row, "userTextBox").Text = "root";
+                Ui.Field<TextBox>(row, "passwordTextBox").Text = "secret";
+                Ui.Field<Button>(row, "okButton").PerformClick();
             });
 
             Assert.Equal(new[] { true }, changes);
@@ -221,6 +201,29 @@ namespace TrayUnits.Tests
             }
 
             return Ui.Host(rows);
+        }
+
+        /// <summary>
+        /// Shows the unit's row with the status, clicks its status link and repairs the unit in the
+        /// row that opens; returns the changes the row announced.
+        /// </summary>
+        private static List<bool> RepairThroughStatusLink(TrackerUnit unit, DeviceStatus status, Action<Form, CreateUnitControl> repair)
+        {
+            var changes = new List<bool>();
+            Ui.Run(() =>
+            {
+                var unitControl = new UnitControl(unit);
+                unitControl.OnUnitChanged += (s, e) => changes.Add(e.RequireRestart);
+                using (var rows = Rows(unitControl))
+                {
+                    unitControl.UpdateStatus(status);
+                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
+                    repair(rows, rows.Controls[0].Controls.OfType<CreateUnitControl>().Single());
+                    Ui.PumpUntil(() => changes.Count == 1);
+                }
+            });
+
+            return changes;
         }
 
         /// <summary>Opens the entry of the creation row shown (through its link, if it has one) and connects to the address.</summary>
