@@ -34,6 +34,9 @@ namespace Telvonex.RadarTrackingService
         /// </summary>
         private static readonly Dictionary<string, GroupDeviceState> CameraOwners = new Dictionary<string, GroupDeviceState>();
 
+        /// <summary>A stream that failed or ended is opened again after this wait, as the tray's video is.</summary>
+        private const int WaitRetryTimerInSeconds = 10;
+
         private readonly ControlGroup controlGroup;
         private readonly IServiceCommunication serviceCommunication;
         private readonly ITrackerConfigurationService configurationService = new TrackerConfigurationService();
@@ -127,16 +130,6 @@ namespace Telvonex.RadarTrackingService
         public void SendStatus(bool stateHasChanged)
         {
             var state = new StateChangedEventArgs(controlGroup.Id) { ControlGroupStatus = status, StateHasChanged = stateHasChanged };
-            lock (deviceStatuses)
-            {
-                state.DeviceStates.AddRange(deviceStatuses.Select(d => new DeviceState(d.Key, d.Value)));
-
-                // While a device refuses the service's credentials the group is in error, whatever its tracking does.
-                if (deviceStatuses.ContainsValue(DeviceStatus.AccessDenied))
-                {
-                    state.ControlGroupStatus = ControlGroupStatus.AuthenticationError;
-                }
-            }
 
             // The tray redraws the map on every FilterAreas it gets, so they go out with changes only.
             if (stateHasChanged && filterAreas != null)
@@ -144,16 +137,37 @@ namespace Telvonex.RadarTrackingService
                 state.PropertyStates.Add(new PropertyStateEventArgs("FilterAreas", JsonConvert.SerializeObject(filterAreas), PropertyStateType.Modified, controlGroup.Id));
             }
 
-            serviceCommunication.SendStatusInfo(state);
+            // Read and sent under one lock: the streams' threads report at once when a device goes
+            // away, and the last report sent must hold the latest statuses.
+            lock (deviceStatuses)
+            {
+                state.DeviceStates.AddRange(deviceStatuses.Select(d => new DeviceState(d.Key, d.Value)));
+
+                // While a device refuses the service's credentials, or cannot be reached, the group
+                // is in error, whatever its tracking does.
+                if (deviceStatuses.ContainsValue(DeviceStatus.AccessDenied))
+                {
+                    state.ControlGroupStatus = ControlGroupStatus.AuthenticationError;
+                }
+                else if (deviceStatuses.ContainsValue(DeviceStatus.NoContact))
+                {
+                    state.ControlGroupStatus = ControlGroupStatus.Error;
+                }
+
+                serviceCommunication.SendStatusInfo(state);
+            }
         }
 
         public void Dispose()
         {
             cts.Cancel();
-            foreach (var mediaParser in mediaParsers)
+            lock (mediaParsers)
             {
-                mediaParser.Stop();
-                mediaParser.Disconnect();
+                foreach (var mediaParser in mediaParsers)
+                {
+                    mediaParser.Stop();
+                    mediaParser.Disconnect();
+                }
             }
 
             lock (CameraOwners)
@@ -184,20 +198,79 @@ namespace Telvonex.RadarTrackingService
                     Log.Error("Metadata from " + url + " failed", e);
                 }
             };
-            mediaParser.OnError += errorCode => SetDeviceStatus(unit, DeviceStatus.NoContact);
+            mediaParser.OnError += errorCode =>
+            {
+                Log.Warn("Stream " + url + " failed: " + (AMP_ERROR)errorCode);
+                LoseContact(unit);
+                RetryStream(mediaParser, unit, url);
+            };
+            lock (mediaParsers)
+            {
+                mediaParsers.Add(mediaParser);
+            }
+
+            StartStream(mediaParser, unit, url);
+        }
+
+        private void StartStream(RalbeRen mediaParser, TrackerUnit unit, Uri url)
+        {
             var credential = deviceService.GetCredentials(unit.Device).GetCredential(trackerUnitService.GetDeviceAddress(unit), "Digest");
             try
             {
                 mediaParser.SetAdditionalMediaSource(url.AbsoluteUri, credential.UserName, credential.Password, 0, 0);
                 mediaParser.Connect(out _, out _, out _);
                 mediaParser.Start();
-                mediaParsers.Add(mediaParser);
             }
             catch (Exception e)
             {
                 Log.Error("Opening " + url + " failed", e);
-                SetDeviceStatus(unit, (e as COMException)?.ErrorCode == (int)AMP_ERROR.AMP_E_ACCESSDENIED ? DeviceStatus.AccessDenied : DeviceStatus.NoContact);
+                if ((e as COMException)?.ErrorCode == (int)AMP_ERROR.AMP_E_ACCESSDENIED)
+                {
+                    SetDeviceStatus(unit, DeviceStatus.AccessDenied);
+                }
+                else
+                {
+                    LoseContact(unit);
+                }
+
+                RetryStream(mediaParser, unit, url);
             }
+        }
+
+        /// <summary>
+        /// Opens the stream again after the wait, until the tracker is disposed; the metadata that
+        /// then flows makes the unit active again.
+        /// </summary>
+        private void RetryStream(RalbeRen mediaParser, TrackerUnit unit, Uri url)
+        {
+            Task.Delay(TimeSpan.FromSeconds(WaitRetryTimerInSeconds), cts.Token).ContinueWith(task =>
+            {
+                lock (mediaParsers)
+                {
+                    if (cts.IsCancellationRequested)
+                    {
+                        return;
+                    }
+
+                    mediaParser.Stop();
+                    mediaParser.Disconnect();
+                    StartStream(mediaParser, unit, url);
+                }
+            }, TaskContinuationOptions.OnlyOnRanToCompletion);
+        }
+
+        /// <summary>
+        /// A camera without contact has no known position, so it is not tracked with until its
+        /// status stream gives one again.
+        /// </summary>
+        private void LoseContact(TrackerUnit unit)
+        {
+            foreach (var camera in cameras.Where(c => c.PtzCamera.TrackerUnit == unit))
+            {
+                camera.PtzCamera.PtzState = null;
+            }
+
+            SetDeviceStatus(unit, DeviceStatus.NoContact);
         }
 
         private void OnPtzMetadata(TrackingCamera camera, string metadata)
@@ -279,7 +352,8 @@ namespace Telvonex.RadarTrackingService
         private void Track(TrackingCamera camera, List<AnalyticsObject> objectsToTrack, List<int> alreadyTrackedObjects)
         {
             var unit = camera.PtzCamera.TrackerUnit;
-            if (camera.PtzCamera.PtzState == null)
+            var ptzState = camera.PtzCamera.PtzState;
+            if (ptzState == null)
             {
                 // No position from the camera yet.
                 return;
@@ -294,7 +368,7 @@ namespace Telvonex.RadarTrackingService
 
             var trackingParameters = unit.TrackingSettings?.TrackingParameters ?? UserSettings.Parameters.TrackingParameters;
             var trackedObjects = objectAnalyticsService.UpdateTrackingCamera(controlGroup.Map, objectsToTrack, camera.PtzCamera,
-                camera.PtzCamera.PtzState, alreadyTrackedObjects, trackingParameters, unit.PtzInfo.MaxFieldOfView);
+                ptzState, alreadyTrackedObjects, trackingParameters, unit.PtzInfo.MaxFieldOfView);
             if (trackedObjects != null)
             {
                 alreadyTrackedObjects.AddRange(trackedObjects);

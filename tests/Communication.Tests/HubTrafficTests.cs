@@ -66,6 +66,7 @@ namespace Telvonex.RadarTracker.Tests
             var states = new List<StateChangedEventArgs>();
             var changed = new TaskCompletionSource<StateChangedEventArgs>();
             var tracking = new TaskCompletionSource<TrackingDataEventArgs>();
+            var lastOfBurst = new TaskCompletionSource<StateChangedEventArgs>();
             var groupId = Guid.NewGuid();
             var heldBack = Guid.NewGuid();
             var status = new StateChangedEventArgs(groupId) { ControlGroupStatus = ControlGroupStatus.Tracking, StateHasChanged = true };
@@ -100,6 +101,7 @@ namespace Telvonex.RadarTracker.Tests
                         }
 
                         Match(changed, e, e.ControlGroupId == groupId);
+                        Match(lastOfBurst, e, e.ControlGroupId == groupId && e.DeviceStates.Single().Id == "burst-19");
                     };
                     tray.OnTrackingDataChanged += (s, e) => Match(tracking, e, e.ControlGroupId == groupId);
 
@@ -107,6 +109,13 @@ namespace Telvonex.RadarTracker.Tests
                     // An unchanged status within two seconds of the last send is held back.
                     service.SendStatusInfo(new StateChangedEventArgs(heldBack));
                     var track = SendUntilReceived(tracking, () => service.SendTrackingData(data));
+                    // Statuses sent one right after another arrive in that order.
+                    for (var i = 1; i < 20; i++)
+                    {
+                        service.SendStatusInfo(new StateChangedEventArgs(groupId) { StateHasChanged = true, DeviceStates = { new DeviceState("burst-" + i, DeviceStatus.Active) } });
+                    }
+
+                    Assert.True(lastOfBurst.Task.Wait(Timeout), "the last status did not arrive");
 
                     Assert.Equal(ControlGroupStatus.Tracking, state.ControlGroupStatus);
                     Assert.Equal(("radar-1", DeviceStatus.Active), (state.DeviceStates.Single().Id, state.DeviceStates.Single().Status));
@@ -115,6 +124,7 @@ namespace Telvonex.RadarTracker.Tests
                     lock (states)
                     {
                         Assert.DoesNotContain(states, s => s.ControlGroupId == heldBack);
+                        Assert.Equal(Enumerable.Range(1, 19).Select(i => "burst-" + i), states.Select(s => s.DeviceStates.SingleOrDefault()?.Id).Where(id => id?.StartsWith("burst-") == true));
                     }
 
                     var ptz = track.PtzCameraList.Single();

@@ -162,6 +162,36 @@ namespace RadarTrackingService.Tests
         }
 
         [Fact]
+        public void RadarStreamThatDropsIsOpenedAgainAndTheCameraFollowsAgain()
+        {
+            WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: false);
+            MoveCamera(0, 0, 1);
+            using (StartService())
+            using (var client = ConnectClient(out var states))
+            {
+                WaitFor(() => devices.Camera.Position.Tilt < -1, "the camera to follow the objects");
+                devices.Radar.Stop();
+                try
+                {
+                    WaitFor(() =>
+                    {
+                        client.RefreshStates();
+                        return states.Any(s => s.ControlGroupId == TrackingGroupId
+                                               && s.ControlGroupStatus == ControlGroupStatus.Error
+                                               && s.DeviceStates.Any(d => d.Id == "RADAR000001" && d.Status == DeviceStatus.NoContact));
+                    }, "the group's error");
+                }
+                finally
+                {
+                    devices.Radar.Start();
+                }
+
+                MoveCamera(0, 0, 1);
+                WaitFor(() => devices.Camera.Position.Tilt < -1, "the camera to follow the objects again");
+            }
+        }
+
+        [Fact]
         public void RefreshStatesReportsEveryGroup()
         {
             WriteFiles(disablePtzControl: false, returnToHomeSeconds: 30, withUnconfiguredGroup: true);

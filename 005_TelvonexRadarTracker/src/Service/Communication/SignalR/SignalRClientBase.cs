@@ -3,6 +3,7 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Threading;
     using System.Threading.Tasks;
     using Telvonex.LoggerRegistryConfig;
     using Microsoft.AspNet.SignalR.Client;
@@ -32,6 +33,11 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
 
         /// <summary>Methods with a handler on the current proxy.</summary>
         private readonly HashSet<string> subscribedMethods = new HashSet<string>();
+
+        private readonly object sendLock = new object();
+
+        /// <summary>The last call sent; the next one starts when it has ended.</summary>
+        private Task lastSend = Task.CompletedTask;
 
         public event EventHandler<ConnectionStateEventArgs> OnConnectionStateChanged;
 
@@ -101,25 +107,32 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
 
         /// <summary>
         /// Fire-and-forget: the call is silently skipped unless the connection is Connected, and
-        /// errors are logged instead of reaching the caller.
+        /// errors are logged instead of reaching the caller. Calls go out one after another, so a
+        /// later status never arrives before an earlier one.
         /// </summary>
         protected void ExecuteMethod(string methodName, Func<Task> action)
         {
-            Task.Run(
-                async () =>
-                    {
-                        try
+            lock (sendLock)
+            {
+                lastSend = lastSend.ContinueWith(
+                    async previous =>
                         {
-                            if (hubConnection?.State == ConnectionState.Connected)
+                            try
                             {
-                                await action().ConfigureAwait(false);
+                                if (hubConnection?.State == ConnectionState.Connected)
+                                {
+                                    await action().ConfigureAwait(false);
+                                }
                             }
-                        }
-                        catch (Exception e)
-                        {
-                            Log.Error($"When trying to send method: {methodName} error occurred: {e}");
-                        }
-                    }).ConfigureAwait(false);
+                            catch (Exception e)
+                            {
+                                Log.Error($"When trying to send method: {methodName} error occurred: {e}");
+                            }
+                        },
+                    CancellationToken.None,
+                    TaskContinuationOptions.None,
+                    TaskScheduler.Default).Unwrap();
+            }
         }
 
         /// <summary>
