@@ -220,6 +220,8 @@ namespace TrayUnits.Tests
                     Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
                     repair(rows, rows.Controls[0].Controls.OfType<CreateUnitControl>().Single());
                     Ui.PumpUntil(() => changes.Count == 1);
+                    // The row has closed and the unit's status is blank: the pointer moves on over it.
+                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 1, 1, 0));
                 }
             });
 

@@ -214,7 +214,10 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       }
       else
       {
-        statusLabel.LinkArea = new LinkArea(0, 0);
+        // A blank status has no link to remove. Links set on an empty text are never laid out
+        // under Mono, and the next mouse move over the label then throws.
+        if (statusLabel.Text.Length > 0)
+          statusLabel.LinkArea = new LinkArea(0, 0);
         statusLabel.LinkBehavior = LinkBehavior.NeverUnderline;
         statusLabel.ForeColor = isSelected ? TelvonexColors.Grey2 : TelvonexColors.Grey6;
 
