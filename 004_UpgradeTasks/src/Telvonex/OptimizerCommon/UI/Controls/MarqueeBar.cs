@@ -48,7 +48,10 @@ namespace Telvonex.OptimizerCommon.UI.Controls
         {
             Graphics g = e.Graphics;
 
-            g.FillRectangle(new SolidBrush(BackColor), e.ClipRectangle);
+            using (var backBrush = new SolidBrush(BackColor))
+            {
+                g.FillRectangle(backBrush, e.ClipRectangle);
+            }
 
             // The block is drawn only while running; after Stop only the background is painted.
             if (timer != null && timer.Enabled)
@@ -64,7 +67,10 @@ namespace Telvonex.OptimizerCommon.UI.Controls
 
                 rect.Location = new Point(x, 0);
 
-                g.FillRectangle(new SolidBrush(ForeColor), rect);
+                using (var foreBrush = new SolidBrush(ForeColor))
+                {
+                    g.FillRectangle(foreBrush, rect);
+                }
             }
 
             if (DesignMode)
@@ -72,7 +78,10 @@ namespace Telvonex.OptimizerCommon.UI.Controls
                 var rect = e.ClipRectangle;
                 rect.Size -= new Size(1, 1);
 
-                g.DrawRectangle(new Pen(Color.LightGray), rect);
+                using (var pen = new Pen(Color.LightGray))
+                {
+                    g.DrawRectangle(pen, rect);
+                }
             }
         }
     }

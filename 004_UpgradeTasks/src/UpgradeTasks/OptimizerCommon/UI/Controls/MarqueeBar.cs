@@ -29,7 +29,10 @@ namespace UpgradeTasks.OptimizerCommon.UI.Controls
         protected override void OnPaint(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
-            g.FillRectangle(new SolidBrush(BackColor), e.ClipRectangle);
+            using (var backBrush = new SolidBrush(BackColor))
+            {
+                g.FillRectangle(backBrush, e.ClipRectangle);
+            }
             if (timer != null && timer.Enabled)
             {
                 Rectangle r = e.ClipRectangle;
@@ -39,7 +42,10 @@ namespace UpgradeTasks.OptimizerCommon.UI.Controls
                 // past the right edge. For width 200 and block 50, at 0.5 s x is 0.25*300-50 = 25.
                 int x = (int)(t.TotalSeconds * RevPerSec % 1 * (e.ClipRectangle.Width + 2 * r.Width)) - r.Width;
                 r.Location = new Point(x, 0);
-                g.FillRectangle(new SolidBrush(ForeColor), r);
+                using (var foreBrush = new SolidBrush(ForeColor))
+                {
+                    g.FillRectangle(foreBrush, r);
+                }
             }
             if (DesignMode)
             {
@@ -47,7 +53,10 @@ namespace UpgradeTasks.OptimizerCommon.UI.Controls
                 // DrawRectangle covers width+1 pixels, so shrink by one to keep the right and
                 // bottom edges visible.
                 r.Size -= new Size(1, 1);
-                g.DrawRectangle(new Pen(Color.LightGray), r);
+                using (var pen = new Pen(Color.LightGray))
+                {
+                    g.DrawRectangle(pen, r);
+                }
             }
         }
     }
