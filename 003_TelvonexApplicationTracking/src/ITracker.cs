@@ -15,7 +15,7 @@ namespace Telvonex.ApplicationTracking
         bool ThrowOnError { get; set; }
 
         /// <summary>
-        /// Whether the copy shares the original's properties depends on the implementation.
+        /// The copy starts with its own copy of the original's properties.
         /// </summary>
         ITracker CopyMe();
 

@@ -32,9 +32,9 @@ namespace Telvonex.ApplicationTracking
 
         public ITracker CopyMe()
         {
-            // Unlike Tracker.CopyMe, the context is shared, so SetProperty on the copy also
-            // changes this tracker's properties.
-            var copy = new NullTracker(context);
+            // As in Tracker.CopyMe, the context is copied, so SetProperty on the copy leaves this
+            // tracker's properties alone.
+            var copy = new NullTracker(context.CreateCopy());
             copy.ThrowOnError = this.ThrowOnError;
             return copy;
         }

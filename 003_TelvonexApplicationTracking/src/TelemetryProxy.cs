@@ -58,15 +58,17 @@ namespace Telvonex.ApplicationTracking
                                 {
                                     var webRequest = CreateWebRequest(sourceRequest);
                                     
-                                    var requestStream = webRequest.GetRequestStream();
-                                    sourceRequest.InputStream.CopyTo(requestStream);
-                                    requestStream.Close();
+                                    using (var requestStream = webRequest.GetRequestStream())
+                                    {
+                                        sourceRequest.InputStream.CopyTo(requestStream);
+                                    }
 
-                                    var webResponse = (HttpWebResponse)webRequest.GetResponse();
-                                    // The response body is only read to drain the stream; its
-                                    // contents are not passed back to the caller.
-                                    var result = new StreamReader(webResponse.GetResponseStream()).ReadToEnd();
-                                    webResponse.Close();
+                                    using (var webResponse = (HttpWebResponse)webRequest.GetResponse())
+                                    {
+                                        // The response body is only read to drain the stream; its
+                                        // contents are not passed back to the caller.
+                                        var result = new StreamReader(webResponse.GetResponseStream()).ReadToEnd();
+                                    }
                                 }
                                 else
                                 {

@@ -219,13 +219,10 @@ namespace Telvonex.ApplicationTracking
             {
                 Log.Error(LogHelper.Prefix(description, context), ex);
 
-                if (properties == null)
-                {
-                    properties = new Dictionary<string, string>();
-                }
-                // This adds to the caller's dictionary, so the caller sees Description afterwards,
-                // and Add throws if Description is already present.
-                properties.Add("Description", description);
+                // A copy of the caller's dictionary, so the caller's stays as it was, and a
+                // Description already in it is replaced.
+                properties = properties == null ? new Dictionary<string, string>() : new Dictionary<string, string>(properties);
+                properties["Description"] = description;
             }
 
             tc.TrackException(ex, CreateProperties(context, properties), metrics);
@@ -245,9 +242,8 @@ namespace Telvonex.ApplicationTracking
         {
             if (context != null && properties != null)
             {
-                // Union compares whole key/value pairs; the same key with two different values
-                // makes ToDictionary throw.
-                return context.Properties.Union(properties).ToDictionary(k => k.Key, v => v.Value);
+                // A key in both takes the event's own value.
+                return context.Properties.Where(p => !properties.ContainsKey(p.Key)).Concat(properties).ToDictionary(k => k.Key, v => v.Value);
             }
             else if (context == null && properties != null)
             {
