@@ -30,8 +30,7 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
         /// <param name="cameraList">Prepared video streams used to load the views</param>
         public void LoadVideo(IList<TrackerUnit> cameraList)
         {
-            // Cleared first so a start queued by an earlier Unload call can run again; Unload sets
-            // it back to true.
+            // Cleared first so the starts this call queues can run; Unload sets it back to true.
             this.isUnloaded = false;
 
             //Check if panel existing and if video streams not exist.
@@ -85,10 +84,11 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
                     panel.VideoParameters.VideoCompressionLevel = globalVideoSettings.VideoCompressionLevel;
 
                     // The start is queued on the UI thread so it runs after ResumeLayout has sized
-                    // the panels; if Unload runs before then, the queued start does nothing.
+                    // the panels; if Unload runs or the panel is removed before then, the queued
+                    // start does nothing.
                     this.BeginInvoke((Action)(() =>
                         {
-                            if (this.isUnloaded)
+                            if (this.isUnloaded || panel.Parent != this.tableLayoutPanel)
                             {
                                 return;
                             }

@@ -223,6 +223,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
 					try
 					{
+						// Ends a reconnect wait in the error handler, which holds the lock, as a start does.
+						startStopEvent.Set();
 						InternalStopVideoStream();
 						InternalStartVideoStream();
 					}
@@ -483,12 +485,19 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
 		/// <summary>
 		/// Writes the field directly so that clearing the image does not raise
-		/// OnDestRectangleChanged.
+		/// OnDestRectangleChanged. A call off the UI thread is passed to it, so the image is not
+		/// disposed while a paint draws it.
 		/// </summary>
 		private void ClearImage()
 		{
 			if (Disposing)
 				return;
+
+			if (InvokeRequired)
+			{
+				BeginInvoke(new Action(ClearImage));
+				return;
+			}
 
 			image?.Dispose();
 			image = null;

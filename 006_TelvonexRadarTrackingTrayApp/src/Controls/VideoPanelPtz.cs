@@ -81,8 +81,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
             InitPtzControl();
 
             ptzControl.SetRelativePtz(
-                e.X - Location.X - DestRectangle.Left,
-                e.Y - Location.Y - DestRectangle.Top,
+                e.X - DestRectangle.Left,
+                e.Y - DestRectangle.Top,
                 DestRectangle.Width, DestRectangle.Height);
         }
 
