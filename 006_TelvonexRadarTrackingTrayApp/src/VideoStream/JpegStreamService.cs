@@ -51,6 +51,7 @@ namespace Telvonex.RadarTrackingTrayApp.VideoStream
         public void Start()
         {
             streamState = new StreamState();
+            var state = streamState;
 
             var request = (HttpWebRequest)WebRequest.Create(new Uri(Url));
             request.Credentials = Credentials;
@@ -65,16 +66,16 @@ namespace Telvonex.RadarTrackingTrayApp.VideoStream
                 try
                 {
                     Stream responseStreamReader = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
-                    streamState.StreamResponse = responseStreamReader;
+                    state.StreamResponse = responseStreamReader;
 
                     // The loop only ends by exception. Stop's Abort surfaces as RequestCanceled,
                     // which HandleException ignores.
                     while (true)
                     {
-                        var readStatus = ReadHeader(streamState);
+                        var readStatus = ReadHeader(state);
                         if (readStatus)
                         {
-                            ReadContent(streamState);
+                            ReadContent(state);
                         }
                     }
                 }
@@ -136,7 +137,8 @@ namespace Telvonex.RadarTrackingTrayApp.VideoStream
 
             var contentSize = size - headerEndIdx;
 
-            state.DataBufferStream.Position = 0;
+            // A new stream for each frame: the image decoded from the last one still reads it.
+            state.DataBufferStream = new MemoryStream();
             state.DataBufferStream.Write(state.ReadBuffer, headerEndIdx, contentSize);
 
             return true;
@@ -166,9 +168,10 @@ namespace Telvonex.RadarTrackingTrayApp.VideoStream
             {
                 lock (imageLock)
                 {
-                    // The stream is decoded in place. A failed decode only logs, and the previous
-                    // image is kept.
-                    lastImage = Image.FromStream(streamState.DataBufferStream);
+                    // The frame is decoded from its start. A failed decode only logs, and the
+                    // previous image is kept.
+                    state.DataBufferStream.Position = 0;
+                    lastImage = Image.FromStream(state.DataBufferStream);
                 }
 
                 OnNewImage?.Invoke(this, EventArgs.Empty);
@@ -267,6 +270,6 @@ namespace Telvonex.RadarTrackingTrayApp.VideoStream
 
         public Stream StreamResponse { get; set; }
 
-        public MemoryStream DataBufferStream { get; } = new MemoryStream();
+        public MemoryStream DataBufferStream { get; set; } = new MemoryStream();
     }
 }
