@@ -61,6 +61,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             // One decimal, invariant culture, so 2.45 m shows as "2.5", and in feet 10 m shows as
             // "32.8".
             textBox.Text = Math.Round(shownValue, 1, MidpointRounding.AwayFromZero).ToString(CultureInfo.InvariantCulture);
+            textBox.Modified = false;
             isUpdatingTextBox = false;
         }
 
@@ -71,7 +72,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             // Highlighting runs even during programmatic updates, but those only write rounded
             // in-range values. The 0–100 range applies to the number as typed, so in feet the
             // limit is 100 ft, not 100 m.
-            if (double.TryParse(textBox.Text, out double val) && val >= Min && val <= Max)
+            if (double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) && val >= Min && val <= Max)
             {
                 textBox.BackColor = Color.Empty;
             }
@@ -91,7 +92,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
 
         private void TextBox_Validating(object sender, CancelEventArgs e)
         {
-            if (double.TryParse(textBox.Text, out double val) && val >= Min && val <= Max)
+            if (textBox.Modified && double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) && val >= Min && val <= Max)
             {
                 // Setting HeightInMeters reformats the text, so valid input is normalised to one
                 // decimal after leaving the box.
@@ -99,7 +100,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             }
             else
             {
-                // If value is bad, update height from stored value, reverting the bad value.
+                // If value is bad or not edited, show the stored value again, reverting the bad value.
                 UpdateTextBox();
             }
             // Once the text has been accepted or reverted it is in range, so the error highlight

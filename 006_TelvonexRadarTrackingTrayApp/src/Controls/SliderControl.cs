@@ -85,7 +85,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
             {
                 return;
             }
-            if (double.TryParse(textBox.Text, out double value))
+            if (double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
             {
                 if (ShowPercent)
                 {
@@ -120,7 +120,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
         private void TextBox_Validating(object sender, CancelEventArgs e)
         {
-            if (double.TryParse(textBox.Text, out double value))
+            if (double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
             {
                 if (ShowPercent)
                 {
