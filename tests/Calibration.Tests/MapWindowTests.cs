@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Telvonex.RadarTracker.Configuration;
 using Telvonex.RadarTracker.Tracking;
@@ -28,6 +30,23 @@ namespace Calibration.Tests
         {
             // A 2:1 map in a square window leaves bands above and below it.
             Assert.Empty(ClicksOn2To1Map(new Point(200, 50), MouseButtons.Left));
+        }
+
+        [Fact]
+        public void AMapImageThatIsNoImageShowsAMessageInsteadOfTheMap()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "map-" + Guid.NewGuid() + ".png");
+            File.WriteAllText(path, "not an image");
+            Color shown = Color.Empty;
+            Ui.Run(() =>
+            {
+                var group = new ControlGroup("Group") { IsNativeMap = false, Map = new Map(path) { Width = 200, Height = 100, Scale = 0.1 } };
+                using (var mapWindow = new MapWindow(group) { ClientSize = new Size(400, 400) })
+                using (var snapshot = (Bitmap)mapWindow.CreateSnapshot())
+                    shown = snapshot.GetPixel(5, 150);
+            });
+
+            Assert.Equal(Color.FromArgb(102, 102, 102).ToArgb(), shown.ToArgb()); // the message's grey
         }
 
         private static List<KeyValuePair<MapPoint, MouseButtons>> ClicksOn2To1Map(Point point, MouseButtons button)

@@ -25,6 +25,7 @@ internal class MapPanel : VideoPanel
         set
         {
             // Clearing the cached image makes the next paint load the image of the new map.
+            MapImage?.Dispose();
             MapImage = null;
             map = value;
         }
@@ -45,13 +46,14 @@ internal class MapPanel : VideoPanel
     {
         if (MapImage == null)
         {
-            // Runs only while no image is cached; a missing file caches a text image instead, so
-            // it is not retried each paint.
+            // Runs only while no image is cached; a missing or unreadable file caches a text image
+            // instead, so it is not retried each paint.
             LoadImageFromMap();
         }
         if (MapImage != null)
         {
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), e.ClipRectangle);
+            using var backBrush = new SolidBrush(BackColor);
+            e.Graphics.FillRectangle(backBrush, e.ClipRectangle);
             // Recomputed each paint so resizing keeps the map centred with its aspect ratio.
             DestRectangle = CalculateMapDestinationRect(ClientRectangle);
             e.Graphics.DrawImage(MapImage, DestRectangle);
@@ -102,6 +104,12 @@ internal class MapPanel : VideoPanel
         {
             Log.Error("Could not find local map file: " + map.ImageLocation);
             MapImage = CreateTextImage("Map could not be found.\n" + map.ImageLocation, Color.White, TelvonexColors.Grey7);
+        }
+        catch (OutOfMemoryException)
+        {
+            // Image.FromFile reports a file that holds no image it can read this way.
+            Log.Error("Could not read local map file: " + map.ImageLocation);
+            MapImage = CreateTextImage("Map could not be read.\n" + map.ImageLocation, Color.White, TelvonexColors.Grey7);
         }
     }
 
