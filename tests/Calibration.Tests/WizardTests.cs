@@ -113,6 +113,51 @@ namespace Calibration.Tests
         }
 
         [Fact]
+        public void AfterTheWizardEndsOnATiltStepAClickInTheVideoLeavesTheCameraAlone()
+        {
+            System.Net.ServicePointManager.DefaultConnectionLimit = 4; // as the tray sets it at start
+            var camera = new StandInCamera(CameraPort + 1, "PTZ0000001", "STANDIN-PTZ");
+            camera.Start();
+            try
+            {
+                var unit = Unit(CameraPort + 1, camera.SerialNumber, TrackerUnitType.Camera, new VideoResolution(1280, 720));
+                var group = ImageMapGroup();
+                group.CameraList.Add(unit);
+                Ui.Run(() =>
+                {
+                    using (var mapWindow = new MapWindow(group))
+                    using (var videoPanel = new VideoPanelPtz { Size = new Size(640, 360) })
+                    {
+                        videoPanel.StartVideoStream(unit, true, false);
+                        using (var wizard = new CameraWizard(unit, mapWindow, videoPanel))
+                        {
+                            wizard.Start();
+                            WizardWindow window = WindowOf(wizard);
+                            Ui.PumpUntil(() => unit.PtzInfo != null, 20000);
+                            Ui.Pump(1200);
+                            ClickMap(mapWindow, 500, 500);
+                            Next(window, 1);
+                            Next(window, 2);
+                            ClickMap(mapWindow, 600, 300);
+                            Next(window, 3);                                   // tilt calibration
+                            Ui.Pump(500);
+                            wizard.End();                                      // as closing its window does
+                            var aim = camera.Position;
+                            Ui.Raise(videoPanel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 320, 300, 0));
+                            Ui.Pump(700);
+                            videoPanel.StopVideoStream(true);
+                            Assert.Equal(aim, camera.Position);
+                        }
+                    }
+                });
+            }
+            finally
+            {
+                camera.Stop();
+            }
+        }
+
+        [Fact]
         public void RadarWizardPlacesAndOrientsTheRadar()
         {
             var radar = new StandInRadar(RadarPort, "RADAR000001", "STANDIN-RADAR") { CalibrationState = "Reset" };

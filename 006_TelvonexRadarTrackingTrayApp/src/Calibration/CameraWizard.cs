@@ -85,6 +85,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             // primitives added by this wizard.
             MapWindow.ClearMapPrimitives();
             VideoPanelPtz.EnablePtzControl = false;
+            VideoPanelPtz.MouseUp -= VideoPanelPtz_OnMouseUp;
             VideoPanelPtz.OnPaintOverlays -= VideoPanelPtz_OnPaintOverlays;
             MapWindow.OnMapClick -= MapWindow_OnMapClick;
             WizardWindow.OnActionButtonClicked -= WizardWindow_OnActionButtonClicked;
@@ -460,8 +461,12 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
         {
             // A one pixel offset shadow keeps the yellow text readable on bright video.
             Point shadowLocation = new Point(location.X + 1, location.Y + 1);
-            graphics.DrawString(message, messageFont, new SolidBrush(TelvonexColors.Grey9), shadowLocation);
-            graphics.DrawString(message, messageFont, new SolidBrush(TelvonexColors.Yellow4), location);
+            using (Brush shadowBrush = new SolidBrush(TelvonexColors.Grey9))
+            using (Brush textBrush = new SolidBrush(TelvonexColors.Yellow4))
+            {
+                graphics.DrawString(message, messageFont, shadowBrush, shadowLocation);
+                graphics.DrawString(message, messageFont, textBrush, location);
+            }
         }
 
         private void UpdateMapSize(bool small = false)
@@ -755,6 +760,8 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
                         new Rectangle(ellipseLocation - new Size(100, 40), new Size(200, 80)));
                     e.Graphics.DrawEllipse(ellipsePen,
                         new Rectangle(ellipseLocation - new Size(100, 40), new Size(200, 80)));
+                    ellipseBrush.Dispose();
+                    ellipsePen.Dispose();
 
                     DrawHumanSilhouette(e.Graphics, true);
 
@@ -765,9 +772,10 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
 
                     // The tilt guide lines follow the cursor only while the cursor is over the
                     // video and not over the map window.
-                    if (!VideoPanelPtz.Bounds.Contains(VideoPanelPtz.PointToClient(Cursor.Position)) ||
+                    if (!VideoPanelPtz.ClientRectangle.Contains(VideoPanelPtz.PointToClient(Cursor.Position)) ||
                         MapWindow.Bounds.Contains(Cursor.Position))
                     {
+                        dottedLinesPen.Dispose();
                         break;
                     }
 
@@ -780,6 +788,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
                         ellipseLocation + new Size(50, y));
                     e.Graphics.DrawLine(dottedLinesPen,
                         ellipseLocation, ellipseLocation + new Size(0, y));
+                    dottedLinesPen.Dispose();
                     break;
                 case CameraCalibrationSteps.Validate:
                     DrawHumanSilhouette(e.Graphics, false);
