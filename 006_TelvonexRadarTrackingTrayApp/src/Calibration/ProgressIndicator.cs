@@ -76,7 +76,8 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             // Repaints the background before the dots, so an old hover colour does not remain on a
             // double-buffered surface.
-            e.Graphics.FillRectangle(new SolidBrush(this.BackColor), e.ClipRectangle);
+            using (var backBrush = new SolidBrush(this.BackColor))
+                e.Graphics.FillRectangle(backBrush, e.ClipRectangle);
 
             for (int i = 0; i < numSteps; ++i)
             {

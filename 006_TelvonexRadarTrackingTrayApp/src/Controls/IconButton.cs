@@ -12,7 +12,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            SolidBrush backBrush = new(BackColor);
+            using SolidBrush backBrush = new(BackColor);
             Rectangle rect = new(0, 0, Bounds.Width, Bounds.Height);
             e.Graphics.FillRectangle(backBrush, rect);
 

@@ -27,7 +27,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
         {
             // Fills only the clip rectangle with BackColor, so only the invalidated area is
             // repainted.
-            e.Graphics.FillRectangle(new System.Drawing.SolidBrush(BackColor), e.ClipRectangle);
+            using (var backBrush = new System.Drawing.SolidBrush(BackColor))
+                e.Graphics.FillRectangle(backBrush, e.ClipRectangle);
         }
 
         /// <summary>

@@ -181,9 +181,14 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 			var textSize = g.MeasureString(text, messageFont);
 			var textBackgroundRect = new RectangleF(0, p1.Y - 1, textSize.Width + p1.X, textSize.Height + 1);
 
-			g.FillRectangle(new SolidBrush(Color.FromArgb(255 / 5, Color.Black)), textBackgroundRect);
-			g.DrawString(text, messageFont, new SolidBrush(TelvonexColors.Grey9), p2);
-			g.DrawString(text, messageFont, new SolidBrush(Color.White), p1);
+			using (var backgroundBrush = new SolidBrush(Color.FromArgb(255 / 5, Color.Black)))
+			using (var shadowBrush = new SolidBrush(TelvonexColors.Grey9))
+			using (var textBrush = new SolidBrush(Color.White))
+			{
+				g.FillRectangle(backgroundBrush, textBackgroundRect);
+				g.DrawString(text, messageFont, shadowBrush, p2);
+				g.DrawString(text, messageFont, textBrush, p1);
+			}
 		}
 
 		protected override void OnHandleDestroyed(EventArgs e)
@@ -194,7 +199,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			e.Graphics.FillRectangle(new SolidBrush(BackColor), e.ClipRectangle);
+			using (var backBrush = new SolidBrush(BackColor))
+				e.Graphics.FillRectangle(backBrush, e.ClipRectangle);
 
 			if (image != null)
 			{

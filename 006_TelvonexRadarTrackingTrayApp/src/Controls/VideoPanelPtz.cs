@@ -47,6 +47,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
                 var pen2 = new Pen(TelvonexColors.Yellow4, 2);
 
                 e.Graphics.DrawEllipse(pen2, new Rectangle(p1 - new Size(60, 60), new Size(120, 120)));
+                pen.Dispose();
+                pen2.Dispose();
             }
 
             OnPaintOverlays?.Invoke(this, e);

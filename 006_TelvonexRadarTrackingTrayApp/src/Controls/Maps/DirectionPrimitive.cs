@@ -84,6 +84,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
                 g.DrawLine(pen, sidePoint1, sidePoint2);
                 g.DrawLine(pen, center, angleIndicationPoint1);
                 g.DrawLine(pen, center, angleIndicationPoint2);
+                pen.Dispose();
 
                 // The degree label goes on whichever indicator point lies further right.
                 if (angleIndicationPoint1.X > angleIndicationPoint2.X)
@@ -92,7 +93,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
                     DrawText(g, String.Format("{0}°", angleAdjustment), angleIndicationPoint2);
 
                 // The origin marker is drawn last so it sits on top of the lines.
-                SimpleMapPrimitive centerPrimitive =
+                using SimpleMapPrimitive centerPrimitive =
                     new SimpleMapPrimitive(Shape.Circle, 8, Color.White, Color.Black) { Map = Map, Location = Origin };
                 centerPrimitive.DrawMe(g, destRectangle);
             }

@@ -122,10 +122,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
         private void DrawPie(Graphics g, Point origin, double cartesianDirection, int radius, double angle)
         {
             Color pieColor = Color.FromArgb(127, TelvonexColors.Grey3);
-            Brush pieBrush = new SolidBrush(pieColor);
-
-            if (IsForbiddenStyle)
-                pieBrush = new HatchBrush(HatchStyle.DiagonalCross, Color.Black, pieColor);
+            Brush pieBrush = IsForbiddenStyle ? new HatchBrush(HatchStyle.DiagonalCross, Color.Black, pieColor) : new SolidBrush(pieColor);
 
             Pen borderPen = IsForbiddenStyle ? new Pen(TelvonexColors.Red, 3) : new Pen(TelvonexColors.Yellow4, 3);
 
@@ -135,6 +132,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
                 (float)(cartesianDirection - angle / 2), (float)angle);
             g.DrawPie(borderPen, origin.X - radius, origin.Y - radius, 2 * radius, 2 * radius,
                 (float)(cartesianDirection - angle / 2), (float)angle);
+            pieBrush.Dispose();
+            borderPen.Dispose();
         }
     }
 }
