@@ -181,9 +181,14 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 			var textSize = g.MeasureString(text, messageFont);
 			var textBackgroundRect = new RectangleF(0, p1.Y - 1, textSize.Width + p1.X, textSize.Height + 1);
 
-			g.FillRectangle(new SolidBrush(Color.FromArgb(255 / 5, Color.Black)), textBackgroundRect);
-			g.DrawString(text, messageFont, new SolidBrush(TelvonexColors.Grey9), p2);
-			g.DrawString(text, messageFont, new SolidBrush(Color.White), p1);
+			using (var backgroundBrush = new SolidBrush(Color.FromArgb(255 / 5, Color.Black)))
+			using (var shadowBrush = new SolidBrush(TelvonexColors.Grey9))
+			using (var textBrush = new SolidBrush(Color.White))
+			{
+				g.FillRectangle(backgroundBrush, textBackgroundRect);
+				g.DrawString(text, messageFont, shadowBrush, p2);
+				g.DrawString(text, messageFont, textBrush, p1);
+			}
 		}
 
 		protected override void OnHandleDestroyed(EventArgs e)
@@ -194,7 +199,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			e.Graphics.FillRectangle(new SolidBrush(BackColor), e.ClipRectangle);
+			using (var backBrush = new SolidBrush(BackColor))
+				e.Graphics.FillRectangle(backBrush, e.ClipRectangle);
 
 			if (image != null)
 			{
@@ -223,6 +229,8 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
 					try
 					{
+						// Ends a reconnect wait in the error handler, which holds the lock, as a start does.
+						startStopEvent.Set();
 						InternalStopVideoStream();
 						InternalStartVideoStream();
 					}
@@ -483,12 +491,19 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
 		/// <summary>
 		/// Writes the field directly so that clearing the image does not raise
-		/// OnDestRectangleChanged.
+		/// OnDestRectangleChanged. A call off the UI thread is passed to it, so the image is not
+		/// disposed while a paint draws it.
 		/// </summary>
 		private void ClearImage()
 		{
 			if (Disposing)
 				return;
+
+			if (InvokeRequired)
+			{
+				BeginInvoke(new Action(ClearImage));
+				return;
+			}
 
 			image?.Dispose();
 			image = null;
