@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 using Telvonex.LoggerRegistryConfig;
@@ -121,10 +122,11 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
         public void Unload()
         {
             this.isUnloaded = true;
-            foreach(Control control in this.tableLayoutPanel.Controls)
+            foreach(Control control in this.tableLayoutPanel.Controls.Cast<Control>().ToList())
             {
                 Controls.VideoPanel panel = (Controls.VideoPanel)control;
                 panel.StopVideoStream(true);
+                panel.Dispose();
             }
             tableLayoutPanel.Controls.Clear();
             tableLayoutPanel.ColumnCount = 1;
@@ -190,8 +192,10 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
                 // Surplus panels are removed from the end, so the panels kept at the front keep
                 // their streams and their order.
                 int index = tableLayoutPanel.Controls.Count - 1;
-                ((Controls.VideoPanel)tableLayoutPanel.Controls[index]).StopVideoStream(false);
+                var surplusPanel = (Controls.VideoPanel)tableLayoutPanel.Controls[index];
+                surplusPanel.StopVideoStream(false);
                 tableLayoutPanel.Controls.RemoveAt(index);
+                surplusPanel.Dispose();
             }
 
             //Resize the panel aspect
