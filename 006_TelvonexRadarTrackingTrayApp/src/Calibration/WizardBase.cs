@@ -23,12 +23,13 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             MapWindow = mapWindow;
             VideoPanelPtz = videoPanelPtz;
             WizardWindow = new WizardWindow(numSteps);
-            // Closing the step window by the user ends the wizard, incomplete unless finished.
+            // Closing the step window by the user ends the wizard, incomplete unless finished. The
+            // end, which disposes the window, runs after the close click has been handled.
             WizardWindow.FormClosing += (sender, e) =>
             {
                 if (e.CloseReason != CloseReason.UserClosing) return;
                 e.Cancel = true;
-                End();
+                WizardWindow.BeginInvoke((Action)End);
             };
         }
 
