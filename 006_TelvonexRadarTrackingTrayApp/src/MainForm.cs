@@ -242,15 +242,15 @@ namespace Telvonex.RadarTrackingTrayApp
 
 		private void InitServiceControl()
 		{
-			// A stopped service reports NotRunning before installation is checked, so an
-			// uninstalled service may show as NotRunning.
-			if (!this.radarTrackingService.IsRunning)
-			{
-				this.SetServerState(ServerState.NotRunning);
-			}
-			else if (!this.radarTrackingService.IsInstalled)
+			// Installation is checked first, because a service that is not installed is not
+			// running either.
+			if (!this.radarTrackingService.IsInstalled)
 			{
 				this.SetServerState(ServerState.NotInstalled);
+			}
+			else if (!this.radarTrackingService.IsRunning)
+			{
+				this.SetServerState(ServerState.NotRunning);
 			}
 			else if (this.clientCommunication == null)
 			{
@@ -448,7 +448,7 @@ namespace Telvonex.RadarTrackingTrayApp
 			{
 				if (!this.radarTrackingService.IsRunning)
 				{
-					this.SetServerState(ServerState.NotRunning);
+					this.SetServerState(this.radarTrackingService.IsInstalled ? ServerState.NotRunning : ServerState.NotInstalled);
 					this.CloseCommunication();
 				}
 				else if (this.clientCommunication == null)
