@@ -121,6 +121,22 @@ namespace TrayUnits.Tests
         }
 
         [Fact]
+        public void CameraSettingsCountAChangeOfTheUnknownTypeAloneAsAnEdit()
+        {
+            var isDirty = false;
+            Ui.Run(() =>
+            {
+                var form = new CameraSettingsForm(CameraUnit(), new List<FilterArea>());
+                form.Show();
+                Ui.Field<CheckBox>(Ui.Field<CameraSettingsUserControl>(form, "settingsUserControl"), "unidentifiedCheckBox").Checked = false;
+                form.Close();
+                isDirty = form.IsDirty;
+            });
+
+            Assert.True(isDirty);
+        }
+
+        [Fact]
         public void JpegStreamReaderDecodesMultipartFramesAndReportsAStoppedStreamAsReconnectable()
         {
             var service = new JpegStreamService { Url = "http://127.0.0.1:" + CameraPort + "/telvonex-cgi/mjpg/video.cgi?camera=1&resolution=640x360" };

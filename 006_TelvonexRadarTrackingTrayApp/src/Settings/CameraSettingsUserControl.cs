@@ -341,6 +341,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
             this.unidentifiedCheckBox.TabIndex = 13;
             this.unidentifiedCheckBox.Text = "Unknown";
             this.unidentifiedCheckBox.UseVisualStyleBackColor = true;
+            this.unidentifiedCheckBox.CheckedChanged += new System.EventHandler(this.Control_ValueChanged);
             // 
             // trackScenarioCheckBox
             // 
