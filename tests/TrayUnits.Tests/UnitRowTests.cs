@@ -116,6 +116,34 @@ namespace TrayUnits.Tests
         }
 
         [Fact]
+        public void CancellingTheChecksLeavesTheCameraUnchangedAndReportsOnce()
+        {
+            var closes = new List<DialogResult>();
+            Ui.Run(() =>
+            {
+                var row = new CreateUnitControl(TrackerUnitType.Camera);
+                using (var rows = Rows(row))
+                {
+                    // The camera answers no parameter read until the user has cancelled.
+                    lock (Camera.Parameters)
+                    {
+                        AddUnit(rows, "127.0.0.1:" + CameraPort);
+                        var panel = row.Controls.OfType<ConnectionPanel>().Single();
+                        panel.OnClose += (s, e) => closes.Add(e.DialogResult);
+                        Ui.PumpUntil(() => panel.Created);
+                        Ui.Field<Button>(panel, "cancelButton").PerformClick();
+                    }
+
+                    Ui.Pump(3000);
+                }
+            });
+
+            Assert.Equal(DialogResult.Cancel, Assert.Single(closes));
+            Assert.False(Camera.UserExists("RadarTracking"));
+            Assert.Equal("yes", Camera.Parameters["PTZ.UserCtlQueue.U0.UseCookie"]);
+        }
+
+        [Fact]
         public void NoConnectionLinkOpensTheRowThatRepairsTheAddress()
         {
             var unit = CameraUnit(ClosedPort);

@@ -36,6 +36,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 		/// RadarChannel.
 		/// </summary>
 		private readonly Regex radarChannelRegex = new Regex("ImageSource\\.I(\\d+)\\.Type", RegexOptions.Compiled);
+		/// <summary>
+		/// Cancelled by the Cancel button: no device setting is changed after it, and the checks
+		/// report nothing more.
+		/// </summary>
+		private readonly CancellationTokenSource cancellation = new CancellationTokenSource();
 
 		public ConnectionPanel(Device device, TrackerUnitType targetDeviceType)
 		{
@@ -99,12 +104,14 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 					// faults the task.
 					case TrackerUnitType.Radar:
 						VerifyRadarCapabilities(Device);
+						cancellation.Token.ThrowIfCancellationRequested();
 						TurnOffEmbeddedTracking(Device);
 						// Intentional fall-through
 						goto case TrackerUnitType.FusedUnit;
 
 					case TrackerUnitType.Camera:
 						VerifyCameraCapabilities(Device);
+						cancellation.Token.ThrowIfCancellationRequested();
 						SetupControlQueuing(Device);
 						// Intentional fall-through
 						goto case TrackerUnitType.FusedUnit;
@@ -119,6 +126,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 			}, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default)
 			.ContinueWith(predecessor =>
 			{
+				if (cancellation.IsCancellationRequested)
+				{
+					return;
+				}
+
 				if (predecessor.IsFaulted)
 				{
 					// StartNew wraps failures in an AggregateException; the first inner exception
@@ -407,6 +419,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 
 		private void CancelButton_Click(object sender, EventArgs e)
 		{
+			cancellation.Cancel();
 			FireCloseEvent(DialogResult.Cancel);
 		}
 	}
