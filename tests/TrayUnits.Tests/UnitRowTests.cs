@@ -143,6 +143,37 @@ namespace TrayUnits.Tests
             Assert.Equal("yes", Camera.Parameters["PTZ.UserCtlQueue.U0.UseCookie"]);
         }
 
+        [Theory]
+        [InlineData(true, false)]
+        [InlineData(false, true)]
+        public void ACameraThatCannotBeConfiguredOffersNoCalibration(bool isPtzSupported, bool isRadarConfigured)
+        {
+            var group = new ControlGroup("Group");
+            var radar = RadarUnit();
+            radar.IsConfigured = isRadarConfigured;
+            group.RadarList.Add(radar);
+            var camera = CameraUnit();
+            camera.IsPtzSupported = isPtzSupported;
+            group.CameraList.Add(camera);
+            var calibrations = 0;
+            var offered = true;
+            Ui.Run(() =>
+            {
+                var groupControl = new GroupControl(group) { IsExpanded = true };
+                groupControl.OnBeginCalibration += (s, e) => calibrations++;
+                using (var rows = Rows(groupControl))
+                {
+                    var unitControl = rows.Controls[0].Controls.OfType<UnitControl>().Single(u => u.TrackerUnit == camera);
+                    groupControl.UpdateStatus(ControlGroupStatus.NotConfigured, new List<DeviceState> { new DeviceState("PTZ0000001", DeviceStatus.NotConfigured) });
+                    offered = Ui.Field<ToolStripMenuItem>(unitControl, "calibrateToolStripMenuItem").Enabled;
+                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
+                }
+            });
+
+            Assert.False(offered);
+            Assert.Equal(0, calibrations);
+        }
+
         [Fact]
         public void NoConnectionLinkOpensTheRowThatRepairsTheAddress()
         {

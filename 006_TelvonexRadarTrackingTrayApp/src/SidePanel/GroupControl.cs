@@ -105,10 +105,10 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
                 unitControl.UpdateStatus(deviceState.Status);
 
-                // Non-radar units can be configured only once the group's first radar is
-                // configured.
+                // Non-radar units can be configured only with PTZ and once the group's first radar
+                // is configured.
                 if (unitControl.TrackerUnit.TrackerUnitType != TrackerUnitType.Radar)
-                    unitControl.SetConfigurationEnabled(ControlGroup.RadarList.FirstOrDefault()?.IsConfigured == true);
+                    unitControl.SetConfigurationEnabled(unitControl.TrackerUnit.IsPtzSupported && ControlGroup.RadarList.FirstOrDefault()?.IsConfigured == true);
             }
         }
 

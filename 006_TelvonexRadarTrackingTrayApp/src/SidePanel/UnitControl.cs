@@ -424,7 +424,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       switch (deviceStatus)
       {
         case DeviceStatus.NotConfigured:
-          OnBeginCalibration?.Invoke(this, EventArgs.Empty);
+          if (CanCalibrate())
+            OnBeginCalibration?.Invoke(this, EventArgs.Empty);
           break;
         case DeviceStatus.AccessDenied:
         case DeviceStatus.NoContact:
