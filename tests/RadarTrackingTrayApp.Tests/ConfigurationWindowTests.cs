@@ -49,6 +49,10 @@ namespace RadarTrackingTrayApp.Tests
                 var confirm = Assert.Single(Ui.Rows<ConfirmActionControl>(table));
                 Ui.Field<Button>(confirm, "yesButton").PerformClick();
                 Assert.DoesNotContain(row, Ui.Rows<GroupControl>(table));
+                Assert.Null(Ui.Field<GroupControl>(control, "lastSelectedGroupControl"));
+                Assert.True(row.IsDisposed);
+                Ui.Handle(created, "GroupControl_Enter", EventArgs.Empty);
+                Assert.Same(created, Ui.Field<GroupControl>(control, "lastSelectedGroupControl"));
                 Assert.Equal(new[] { created.ControlGroup.Id }, Load().Select(g => g.Id));
 
                 Assert.Equal(new[] { group.Id, created.ControlGroup.Id, group.Id }, announced);

@@ -199,6 +199,15 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
                 return;
             }
 
+            // The video released above is made again for the next selected group.
+            if (videoSplitView == null)
+            {
+                videoSplitView = new VideoSplitView();
+                videoSplitView.Dock = DockStyle.Fill;
+                videoSplitView.BackColor = splitContainer.Panel2.BackColor;
+                splitContainer.Panel2.Controls.Add(videoSplitView);
+            }
+
             ShowMap();
             if (lastSelectedGroupControl.SelectedTrackerUnit != null)
             {
@@ -568,14 +577,15 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
         {
             GroupControl groupControl = (GroupControl)sender;
             tableLayoutPanel.Controls.Remove(groupControl);
-            // When the last row is gone nothing can stay selected, so the map and video are
-            // released.
-            if (tableLayoutPanel.Controls.Count == 0)
+            // When the selected row or the last row is gone nothing can stay selected, so the map
+            // and video are released.
+            if (tableLayoutPanel.Controls.Count == 0 || groupControl == lastSelectedGroupControl)
             {
                 UnselectGroupControl();
             }
 
             SaveAndNotifyServiceAboutGroupChanged(groupControl.ControlGroup.Id);
+            groupControl.Dispose();
         }
 
         /// <summary>
