@@ -135,7 +135,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
         private void UpdateConfiguration()
         {
             TrackerConfiguration trackerConfiguration = new TrackerConfiguration();
-            var orderedControlGroups = tableLayoutPanel.Controls.OfType<GroupControl>().OrderBy(g => g.ControlGroup.Priority);
+            var orderedControlGroups = tableLayoutPanel.Controls.OfType<GroupControl>().OrderBy(g => g.ControlGroup?.Priority);
             foreach (GroupControl groupControl in orderedControlGroups)
             {
                 ControlGroup controlGroup = groupControl.ControlGroup;
@@ -246,10 +246,10 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             // indexes 1 and 2 and the remaining groups shift down behind them.
             int i = 0;
             int indexToUnitControl = 0;
-            foreach (GroupControl groupControl in controlGroups.OfType<GroupControl>().OrderBy(v => v.ControlGroup.Priority))
+            foreach (GroupControl groupControl in controlGroups.OfType<GroupControl>().OrderBy(v => v.ControlGroup?.Priority))
             {
                 Guid? groupIdOfParent = parentGroupControlOfFirstUnitControl?.ControlGroup?.Id;
-                Guid groupId = groupControl.ControlGroup.Id;
+                Guid? groupId = groupControl.ControlGroup?.Id;
                 if (groupIdOfParent.HasValue && groupIdOfParent.GetValueOrDefault() == groupId)
                 {
                     indexToUnitControl = i;
