@@ -191,7 +191,7 @@ namespace Telvonex.RadarTrackingTrayApp
 			// once, and the answer is persisted.
 			if (usageDataCollectionEnabled == null)
 			{
-				UsageDataForm usageDataForm = new UsageDataForm();
+				using UsageDataForm usageDataForm = new UsageDataForm();
 				usageDataForm.ShowDialog(this);
 				UserSettings.Parameters.UsageDataCollectionEnabled = usageDataForm.UsageDataCollection;
 				new PersistenceService().SaveParameters();

@@ -20,6 +20,11 @@ namespace Telvonex.RadarTrackingTrayApp
         /// </summary>
         private void SettingsUserControl_ValueChanged(object sender, EventArgs e)
         {
+            if (closeButton.Enabled)
+            {
+                return;
+            }
+
             closeButton.Enabled = true;
             closeButton.BackColor = TelvonexColors.Blue4;
             closeButton.ForeColor = System.Drawing.Color.White;

@@ -256,7 +256,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
                 // on Windows.
                 string timestamp = DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss", CultureInfo.InvariantCulture);
 
-                SaveFileDialog saveFileDialog = new SaveFileDialog();
+                using SaveFileDialog saveFileDialog = new SaveFileDialog();
 
                 saveFileDialog.FileName = $"RadarAutotrackingBackup_{Environment.MachineName}_{timestamp}.zip";
                 saveFileDialog.Filter = "Zip archives (*.zip) | *.zip";

@@ -50,6 +50,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
             isExpanded = false;
             isSelected = false;
             InitializeComponent();
+            Disposed += OnDisposed;
         }
 
         public GroupControl(ControlGroup controlGroup)

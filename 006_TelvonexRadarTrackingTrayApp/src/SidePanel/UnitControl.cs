@@ -554,7 +554,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
     private void SettingsToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      var s = new CameraSettingsForm(TrackerUnit, FilterAreaList);
+      using var s = new CameraSettingsForm(TrackerUnit, FilterAreaList);
       s.ShowDialog();
 
       // Closing the dialog without changes raises no event and records no tracking entry.

@@ -89,7 +89,10 @@ namespace Telvonex.RadarTrackingTrayApp.Util
 
                 // Start can return null. The wait ends after ten seconds even if AdminTasks is
                 // still running, and the process is not stopped.
-                Process.Start(startInfo)?.WaitForExit(WaitTimeInMilliseconds);
+                using (var process = Process.Start(startInfo))
+                {
+                    process?.WaitForExit(WaitTimeInMilliseconds);
+                }
 
                 // Log component is shared between different processes on the same computer, so set it here, since AdminTasks cannot do this, when called from here.
                 Log.Settings = new LogSettings(LogFilePath, LogFileSizeKb, MaxNumberOfLogFiles,
