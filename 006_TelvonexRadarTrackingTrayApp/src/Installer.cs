@@ -37,10 +37,11 @@ namespace Telvonex.RadarTrackingTrayApp
 				try
 				{
 					p.Kill();
+					p.WaitForExit();
 				}
 				catch (Exception ex)
 				{
-					MessageBox.Show("Could not close process " + p.StartInfo.FileName + ". " + ex.Message);
+					MessageBox.Show("Could not close process " + p.ProcessName + ". " + ex.Message);
 				}
 			}
 

@@ -150,6 +150,7 @@ namespace Telvonex.RadarTrackingTrayApp
             {
                 if (t.IsFaulted)
                 {
+                    Environment.ExitCode = -1;
                     aboutBox.Hide();
 
                     string message;

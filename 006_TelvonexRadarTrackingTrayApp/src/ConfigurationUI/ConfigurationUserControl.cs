@@ -740,7 +740,8 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
         {
             // This filter runs before marshalling, so tracking data for groups not on the map
             // never reaches the UI queue.
-            if (mapWindow == null || e.ControlGroupId != mapWindow.ControlGroup.Id) return;
+            MapWindow map = mapWindow;
+            if (map == null || e.ControlGroupId != map.ControlGroup.Id) return;
             if (this.InvokeRequired)
             {
                 this.BeginInvoke(new EventHandler<TrackingDataEventArgs>(ClientCommunication_OnTrackingDataChanged), sender, e);
