@@ -116,6 +116,65 @@ namespace TrayUnits.Tests
         }
 
         [Fact]
+        public void CancellingTheChecksLeavesTheCameraUnchangedAndReportsOnce()
+        {
+            var closes = new List<DialogResult>();
+            Ui.Run(() =>
+            {
+                var row = new CreateUnitControl(TrackerUnitType.Camera);
+                using (var rows = Rows(row))
+                {
+                    // The camera answers no parameter read until the user has cancelled.
+                    lock (Camera.Parameters)
+                    {
+                        AddUnit(rows, "127.0.0.1:" + CameraPort);
+                        var panel = row.Controls.OfType<ConnectionPanel>().Single();
+                        panel.OnClose += (s, e) => closes.Add(e.DialogResult);
+                        Ui.PumpUntil(() => panel.Created);
+                        Ui.Field<Button>(panel, "cancelButton").PerformClick();
+                    }
+
+                    Ui.Pump(3000);
+                }
+            });
+
+            Assert.Equal(DialogResult.Cancel, Assert.Single(closes));
+            Assert.False(Camera.UserExists("RadarTracking"));
+            Assert.Equal("yes", Camera.Parameters["PTZ.UserCtlQueue.U0.UseCookie"]);
+        }
+
+        [Theory]
+        [InlineData(true, false)]
+        [InlineData(false, true)]
+        public void ACameraThatCannotBeConfiguredOffersNoCalibration(bool isPtzSupported, bool isRadarConfigured)
+        {
+            var group = new ControlGroup("Group");
+            var radar = RadarUnit();
+            radar.IsConfigured = isRadarConfigured;
+            group.RadarList.Add(radar);
+            var camera = CameraUnit();
+            camera.IsPtzSupported = isPtzSupported;
+            group.CameraList.Add(camera);
+            var calibrations = 0;
+            var offered = true;
+            Ui.Run(() =>
+            {
+                var groupControl = new GroupControl(group) { IsExpanded = true };
+                groupControl.OnBeginCalibration += (s, e) => calibrations++;
+                using (var rows = Rows(groupControl))
+                {
+                    var unitControl = rows.Controls[0].Controls.OfType<UnitControl>().Single(u => u.TrackerUnit == camera);
+                    groupControl.UpdateStatus(ControlGroupStatus.NotConfigured, new List<DeviceState> { new DeviceState("PTZ0000001", DeviceStatus.NotConfigured) });
+                    offered = Ui.Field<ToolStripMenuItem>(unitControl, "calibrateToolStripMenuItem").Enabled;
+                    Ui.Raise(Ui.Field<LinkLabel>(unitControl, "statusLabel"), "OnClick", EventArgs.Empty);
+                }
+            });
+
+            Assert.False(offered);
+            Assert.Equal(0, calibrations);
+        }
+
+        [Fact]
         public void NoConnectionLinkOpensTheRowThatRepairsTheAddress()
         {
             var unit = CameraUnit(ClosedPort);

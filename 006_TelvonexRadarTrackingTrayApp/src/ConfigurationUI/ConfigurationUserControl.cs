@@ -135,7 +135,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
         private void UpdateConfiguration()
         {
             TrackerConfiguration trackerConfiguration = new TrackerConfiguration();
-            var orderedControlGroups = tableLayoutPanel.Controls.OfType<GroupControl>().OrderBy(g => g.ControlGroup.Priority);
+            var orderedControlGroups = tableLayoutPanel.Controls.OfType<GroupControl>().OrderBy(g => g.ControlGroup?.Priority);
             foreach (GroupControl groupControl in orderedControlGroups)
             {
                 ControlGroup controlGroup = groupControl.ControlGroup;
@@ -199,6 +199,15 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
                 return;
             }
 
+            // The video released above is made again for the next selected group.
+            if (videoSplitView == null)
+            {
+                videoSplitView = new VideoSplitView();
+                videoSplitView.Dock = DockStyle.Fill;
+                videoSplitView.BackColor = splitContainer.Panel2.BackColor;
+                splitContainer.Panel2.Controls.Add(videoSplitView);
+            }
+
             ShowMap();
             if (lastSelectedGroupControl.SelectedTrackerUnit != null)
             {
@@ -237,10 +246,10 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             // indexes 1 and 2 and the remaining groups shift down behind them.
             int i = 0;
             int indexToUnitControl = 0;
-            foreach (GroupControl groupControl in controlGroups.OfType<GroupControl>().OrderBy(v => v.ControlGroup.Priority))
+            foreach (GroupControl groupControl in controlGroups.OfType<GroupControl>().OrderBy(v => v.ControlGroup?.Priority))
             {
                 Guid? groupIdOfParent = parentGroupControlOfFirstUnitControl?.ControlGroup?.Id;
-                Guid groupId = groupControl.ControlGroup.Id;
+                Guid? groupId = groupControl.ControlGroup?.Id;
                 if (groupIdOfParent.HasValue && groupIdOfParent.GetValueOrDefault() == groupId)
                 {
                     indexToUnitControl = i;
@@ -568,14 +577,15 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
         {
             GroupControl groupControl = (GroupControl)sender;
             tableLayoutPanel.Controls.Remove(groupControl);
-            // When the last row is gone nothing can stay selected, so the map and video are
-            // released.
-            if (tableLayoutPanel.Controls.Count == 0)
+            // When the selected row or the last row is gone nothing can stay selected, so the map
+            // and video are released.
+            if (tableLayoutPanel.Controls.Count == 0 || groupControl == lastSelectedGroupControl)
             {
                 UnselectGroupControl();
             }
 
             SaveAndNotifyServiceAboutGroupChanged(groupControl.ControlGroup.Id);
+            groupControl.Dispose();
         }
 
         /// <summary>
@@ -730,7 +740,8 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
         {
             // This filter runs before marshalling, so tracking data for groups not on the map
             // never reaches the UI queue.
-            if (mapWindow == null || e.ControlGroupId != mapWindow.ControlGroup.Id) return;
+            MapWindow map = mapWindow;
+            if (map == null || e.ControlGroupId != map.ControlGroup.Id) return;
             if (this.InvokeRequired)
             {
                 this.BeginInvoke(new EventHandler<TrackingDataEventArgs>(ClientCommunication_OnTrackingDataChanged), sender, e);

@@ -424,7 +424,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       switch (deviceStatus)
       {
         case DeviceStatus.NotConfigured:
-          OnBeginCalibration?.Invoke(this, EventArgs.Empty);
+          if (CanCalibrate())
+            OnBeginCalibration?.Invoke(this, EventArgs.Empty);
           break;
         case DeviceStatus.AccessDenied:
         case DeviceStatus.NoContact:
@@ -553,7 +554,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
     private void SettingsToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      var s = new CameraSettingsForm(TrackerUnit, FilterAreaList);
+      using var s = new CameraSettingsForm(TrackerUnit, FilterAreaList);
       s.ShowDialog();
 
       // Closing the dialog without changes raises no event and records no tracking entry.
