@@ -47,9 +47,10 @@ namespace Telvonex.RadarTracker.Communication
 
         private string GetAuthorizedGroupName()
         {
-            var everyoneIdentity = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-            var everyoneName = (everyoneIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
-            return everyoneName;
+            // Only the service, which runs as LocalSystem, calls the tray's channel.
+            var systemIdentity = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
+            var systemName = (systemIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
+            return systemName;
         }
     }
 }

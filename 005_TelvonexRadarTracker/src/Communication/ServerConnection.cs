@@ -88,9 +88,10 @@ namespace Telvonex.RadarTracker.Communication
 
         private string GetAuthorizedGroupName()
         {
-            var everyoneIdentity = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-            var everyoneName = (everyoneIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
-            return everyoneName;
+            // The tray calls the service's channel as the user logged on at the desktop.
+            var interactiveIdentity = new SecurityIdentifier(WellKnownSidType.InteractiveSid, null);
+            var interactiveName = (interactiveIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
+            return interactiveName;
         }
     }
 }

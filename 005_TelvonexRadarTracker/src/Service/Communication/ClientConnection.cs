@@ -49,7 +49,8 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         private string GetAuthorizedGroupName()
         {
-            System.Security.Principal.SecurityIdentifier SecurityIdentifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+            // Only the service, which runs as LocalSystem, calls the tray's channel.
+            System.Security.Principal.SecurityIdentifier SecurityIdentifier = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
 
             // translate identity
             return (SecurityIdentifier.Translate(typeof(NTAccount)) as NTAccount).Value;

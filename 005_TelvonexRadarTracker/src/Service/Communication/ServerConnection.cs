@@ -107,7 +107,8 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         private string GetAuthorizedGroupName()
         {
-            System.Security.Principal.SecurityIdentifier SecurityIdentifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+            // The tray calls the service's channel as the user logged on at the desktop.
+            System.Security.Principal.SecurityIdentifier SecurityIdentifier = new SecurityIdentifier(WellKnownSidType.InteractiveSid, null);
 
             // translate identity
             return (SecurityIdentifier.Translate(typeof(NTAccount)) as NTAccount).Value;
