@@ -12,6 +12,6 @@ namespace Telvonex.RadarTracker.Communication
         void RegisterRemoteReceiverCommunicationId(string idGuid);
         void RefreshControlGroup(Guid id);
         Guid TelemetryControlGroupIdFilter { get; set; }
-        void RemoveClient();
+        void RemoveClient(string idGuid);
     }
 }

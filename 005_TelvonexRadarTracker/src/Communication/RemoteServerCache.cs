@@ -9,8 +9,6 @@ namespace Telvonex.RadarTracker.Communication
         private static RemoteServerCache instance;
         private static IRemoteServerObserver localObserver;
 
-        private string listenerIdGuid;
-
         private RemoteServerCache()
         {
         }
@@ -45,7 +43,6 @@ namespace Telvonex.RadarTracker.Communication
 
         public void RegisterRemoteReceiverCommunicationId(string listenerIdGuid)
         {
-            this.listenerIdGuid = listenerIdGuid;
             localObserver.SetListenerId(listenerIdGuid);
         }
 
@@ -79,7 +76,7 @@ namespace Telvonex.RadarTracker.Communication
             localObserver.SetValue(id, value);
         }
 
-        public void RemoveClient()
+        public void RemoveClient(string listenerIdGuid)
         {
             localObserver.RemoveClient(listenerIdGuid);
         }

@@ -112,7 +112,7 @@ namespace Telvonex.RadarTracker.Service
 
             try
             {
-                remoteObject.RemoveClient();
+                remoteObject.RemoveClient(clientId);
             }
             catch (System.Runtime.Remoting.RemotingException)
             {

@@ -8,8 +8,8 @@ namespace Telvonex.RadarTracker.Service.Communication {
         void RegisterRemoteReceiverCommunicationId(string idGuid);
         void RefreshControlGroup(Guid id);
         /// <summary>
-        /// Takes no id, unlike the observer's RemoveClient.
+        /// Takes the listener id the client registered, as the observer's RemoveClient does.
         /// </summary>
-        void RemoveClient();
+        void RemoveClient(string idGuid);
     }
 }

@@ -7,7 +7,6 @@ namespace Telvonex.RadarTracker.Service.Communication
     {
         private static RemoteServerCache instance;
         private static IRemoteServerObserver localObserver;
-        private string listenerIdGuid;
 
         private RemoteServerCache()
         {
@@ -45,7 +44,6 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         public void RegisterRemoteReceiverCommunicationId(string listenerIdGuid)
         {
-            this.listenerIdGuid = listenerIdGuid;
             localObserver.SetListenerId(listenerIdGuid);
         }
 
@@ -79,7 +77,7 @@ namespace Telvonex.RadarTracker.Service.Communication
             localObserver.SetValue(id, value);
         }
 
-        public void RemoveClient()
+        public void RemoveClient(string listenerIdGuid)
         {
             localObserver.RemoveClient(listenerIdGuid);
         }

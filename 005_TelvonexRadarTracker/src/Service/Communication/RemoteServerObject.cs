@@ -50,11 +50,11 @@ namespace Telvonex.RadarTracker.Service.Communication
             RemoteServerCache.GetInstance().SetValue(id, value);
         }
 
-        public void RemoveClient()
+        public void RemoveClient(string idGuid)
         {
             if (RemoteServerCache.HasInstance())
             {
-                RemoteServerCache.GetInstance().RemoveClient();
+                RemoteServerCache.GetInstance().RemoveClient(idGuid);
             }
         }
     }
