@@ -29,8 +29,8 @@ namespace Telvonex.RadarTracker.MetadataFormat
         private readonly IMetadataReader metadataReader = new MetadataReader();
 
         /// <summary>
-        /// Returns false for null or empty input, or when the reader yields no stream. Parse errors
-        /// are not caught here.
+        /// Returns false for null or empty input, when the reader yields no stream, or when the
+        /// message cannot be read or converted.
         /// </summary>
         public bool TryGetMetadataEventFormat(string metadataMessage, out MetadataEventFormat metadataEventFormat)
         {
@@ -41,12 +41,22 @@ namespace Telvonex.RadarTracker.MetadataFormat
                 return false;
             }
 
-            using (TextReader textReader = new StringReader(metadataMessage))
+            try
             {
-                // The reader is used inside the using block, so the text reader is disposed only
-                // after parsing finishes.
-                metadataEventFormat = ConvertToMetadataEventFormat(this.metadataReader.Read(textReader));
-                return metadataEventFormat != null;
+                using (TextReader textReader = new StringReader(metadataMessage))
+                {
+                    // The reader is used inside the using block, so the text reader is disposed
+                    // only after parsing finishes.
+                    metadataEventFormat = ConvertToMetadataEventFormat(this.metadataReader.Read(textReader));
+                    return metadataEventFormat != null;
+                }
+            }
+            catch (Exception e) when (e is InvalidOperationException || e is NullReferenceException)
+            {
+                // The reader throws InvalidOperationException for a malformed message; the
+                // conversion throws NullReferenceException for a part it needs that is missing.
+                metadataEventFormat = null;
+                return false;
             }
         }
 

@@ -42,13 +42,13 @@ namespace Telvonex.RadarTracker.Ptz
           newPtzMessage.ZoomStatus.Value == MoveStatus.Moving;
       }
 
-      if (newPtzMessage.PanTiltPosition.HasValueFromDevice)
+      if (newPtzMessage.PanTiltPosition?.HasValueFromDevice == true)
       {
         newPtzState.Pan  = newPtzMessage.PanTiltPosition.X;
         newPtzState.Tilt = newPtzMessage.PanTiltPosition.Y;
       }
 
-      if (!newPtzMessage.ZoomPosition.HasValueFromDevice) 
+      if (newPtzMessage.ZoomPosition?.HasValueFromDevice != true) 
         return newPtzState;
       
       // A zoom of about zero is treated as invalid, and the previous zoom is kept.

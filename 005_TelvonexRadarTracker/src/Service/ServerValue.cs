@@ -17,8 +17,8 @@ namespace Telvonex.RadarTracker.Service
         private DateTime timestamp;
 
         /// <summary>
-        /// MaxValue means no life span limit; TimeToExpire then overflows and throws, so callers
-        /// must avoid it.
+        /// MaxValue means no life span limit; TimeToExpire is then MaxValue and the value never
+        /// expires.
         /// </summary>
         public ServerValue() : this(TimeSpan.MaxValue)
         {
@@ -48,7 +48,7 @@ namespace Telvonex.RadarTracker.Service
         /// <value>
         /// The time left before App removes control group from server value list
         /// </value>
-        public TimeSpan TimeToExpire => timestamp + LifeSpan - DateTime.Now;
+        public TimeSpan TimeToExpire => LifeSpan == TimeSpan.MaxValue ? TimeSpan.MaxValue : timestamp + LifeSpan - DateTime.Now;
 
         /// <summary>
         /// Gets a value indicating whether [has expired].
