@@ -198,15 +198,15 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// Lists the parameters in the comma-separated groups; a group matches every key that starts
-        /// with it, "*" standing for one name segment. LF line endings, "root." prefix.
+        /// Lists the parameters in the comma-separated groups; a group matches the key it names and
+        /// every key under it, "*" standing for one name segment. LF line endings, "root." prefix.
         /// </summary>
         private string ListParameters(string groups)
         {
             var patterns = groups.Split(',')
                 .Select(g => g.Trim())
                 .Where(g => g.Length > 0)
-                .Select(g => new Regex("^" + WildcardSegment.Replace(Regex.Escape(g.StartsWith("root.") ? g.Substring(5) : g), "[^.]+")))
+                .Select(g => new Regex("^" + WildcardSegment.Replace(Regex.Escape(g.StartsWith("root.") ? g.Substring(5) : g), "[^.]+") + @"(\.|$)"))
                 .ToList();
             var text = new StringBuilder();
             lock (Parameters)

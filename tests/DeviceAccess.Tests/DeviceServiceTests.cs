@@ -54,6 +54,25 @@ namespace DeviceAccess.Tests
             Assert.Equal("Radar", parameters[key]);
         }
 
+        [Fact]
+        public void ReadParameters_UsesTheDevicesHttpPortAlsoWithoutForceDigest()
+        {
+            var device = new Device("127.0.0.1", "RADAR000001", null, RadarPort, 18443, SecurityFlags.None);
+
+            Assert.Equal("Radar", deviceService.ReadParameters(device, "root.ImageSource")["root.ImageSource.I0.Type"]);
+        }
+
+        [Fact]
+        public void DownloadDeviceViews_ListsTheEnabledViewsWithTheirVideoPorts()
+        {
+            var device = DeviceAt(CameraPort, "PTZ0000001");
+            device.NumViews = 1;
+
+            var view = Assert.Single(deviceService.DownloadDeviceViews(device));
+
+            Assert.Equal((1, "View Area 1"), (view.VideoPort, view.Name));
+        }
+
         [Theory]
         [InlineData("PTZ.Various.V1.CtlQueueing", true)]
         [InlineData("PTZ.Various.V9.NoSuchParameter", false)]

@@ -26,7 +26,7 @@ namespace DeviceAccess.Tests
 
         protected StandInCamera Camera { get; }
 
-        /// <summary>A device entry as config.xml holds it for a stand-in: own port, so forceDigest.</summary>
+        /// <summary>A device entry as config.xml holds it for a stand-in: own port, forceDigest.</summary>
         protected static Device DeviceAt(int port, string serialNumber) =>
             new Device("127.0.0.1", serialNumber, null, port, 18443, SecurityFlags.ForceDigest) { VapixVersion = 3 };
 

@@ -235,7 +235,7 @@ namespace Telvonex.RadarTracker.Network
             var views = new List<DeviceView>();
 
             string parameters = DownloadString(
-                GetListParamCgiUrl(device, false, "Image.*.Enable,Image.*.Name"),
+                GetListParamCgiUrl(device, false, "Image.*.Enabled,Image.*.Name"),
                 GetCredentials(device),
                 device.SecurityOptions,
                 CancellationToken.None);
@@ -435,7 +435,7 @@ namespace Telvonex.RadarTracker.Network
 
         private static Uri GetUpdateParamCgiUrl(Device device, bool forceAdminAccount, Dictionary<string, string> parameters)
         {
-            var paramList = parameters.Select(p => p.Key + "=" + p.Value);
+            var paramList = parameters.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value));
             var query = string.Format(CultureInfo.InvariantCulture, "action=update&{0}", string.Join("&", paramList));
             return GetParamCgiUrl(device, forceAdminAccount, query);
         }
@@ -459,7 +459,7 @@ namespace Telvonex.RadarTracker.Network
                 uriBuilder.Scheme = "https://";
                 uriBuilder.Port = device.HttpsPort;
             }
-            else if (device.SecurityOptions.HasFlag(SecurityFlags.ForceDigest))
+            else
             {
                 uriBuilder.Scheme = "http://";
                 uriBuilder.Port = device.HttpPort;

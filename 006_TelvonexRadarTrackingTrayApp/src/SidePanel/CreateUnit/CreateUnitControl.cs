@@ -56,9 +56,8 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
         public double RadarMapHeightInMeters { get; private set; }
 
         /// <summary>
-        /// Reads "host", "host:port" or "https://host:port". A port other than 80 needs
-        /// forceDigest, since DeviceService uses HttpPort only then. Returns null for anything
-        /// else.
+        /// Reads "host", "host:port" or "https://host:port". A port other than 80 is stored with
+        /// forceDigest. Returns null for anything else.
         /// </summary>
         private static Device CreateDevice(string address, Device existingDevice)
         {
