@@ -314,8 +314,9 @@ namespace DeviceStandIn
 
         private void ReplySchedules(Stream stream, Request request)
         {
-            // The product's request is not well-formed XML, so it is recognised by its operation name.
-            if (!Encoding.UTF8.GetString(request.Body).Contains("GetEventInstances"))
+            // As a device does, a request that is not well-formed XML gets a fault.
+            var body = Encoding.UTF8.GetString(request.Body);
+            if (!body.Contains("GetEventInstances") || !IsWellFormedXml(body))
             {
                 Reply(stream, 400, "application/soap+xml", "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://www.w3.org/2003/05/soap-envelope\"><SOAP-ENV:Body><SOAP-ENV:Fault/></SOAP-ENV:Body></SOAP-ENV:Envelope>");
                 return;
@@ -366,6 +367,19 @@ namespace DeviceStandIn
         private static double Degrees(double radians) => radians * 180 / Math.PI;
 
         private static string Escape(string text) => System.Security.SecurityElement.Escape(text);
+
+        private static bool IsWellFormedXml(string text)
+        {
+            try
+            {
+                new System.Xml.XmlDocument().LoadXml(text);
+                return true;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+        }
 
         private sealed class RadarObject
         {

@@ -19,9 +19,9 @@ namespace Telvonex.RadarTracker.Radar.Schedules
             // The SOAP body asks the device for all its event instances; only the recurring
             // schedule topic is read back out below.
             var response = await Task.Run(() => restApi.CallPostMethod(device, "/vapix/services", Encoding.UTF8.GetBytes("<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://www.w3.org/2003/05/soap-envelope\"" +
-                "xmlns:SOAP-ENC=\"http://www.w3.org/2003/05/soap-encoding\"" +
-                "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"" +
-                "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">" +
+                " xmlns:SOAP-ENC=\"http://www.w3.org/2003/05/soap-encoding\"" +
+                " xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"" +
+                " xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">" +
                 "<SOAP-ENV:Body><m:GetEventInstances xmlns:m=\"http://www.telvonex.com/vapix/ws/event1\"/>" +
                 "</SOAP-ENV:Body>" +
                 "</SOAP-ENV:Envelope>")))
