@@ -123,8 +123,9 @@ namespace Telvonex.RadarTracker.Ptz
       if (ptzInfo.MaxFieldOfView == 0)
         return 0;
 
-      // A field of view narrower than the minimum is clamped to it, which caps zoom at 9999.
-      fieldOfView = Math.Max(fieldOfView, ptzInfo.MinFieldOfView);
+      // A field of view outside the camera's range is clamped to it, which keeps zoom within 0 to
+      // 9999.
+      fieldOfView = Math.Min(Math.Max(fieldOfView, ptzInfo.MinFieldOfView), ptzInfo.MaxFieldOfView);
       var zoomFactor = (ptzInfo.MaxFieldOfView / ptzInfo.MinFieldOfView) - 1;
       // Maps FOV onto zoom 0 to 9999. For example, with max 60 and min 3 the factor is 19, and FOV
       // 30 gives (2-1)*9999/19 = 526; FOV 60 gives 0.
@@ -135,7 +136,7 @@ namespace Telvonex.RadarTracker.Ptz
 
     private void UpdatePtzCoordinates()
     {
-      var webClient = new WebClient();
+      using var webClient = new WebClient();
       webClient.Credentials = GetCredentials();
 
       var controlUrl = trackerUnitService.GetPtzControlUrl(TrackerUnit).AbsoluteUri;
@@ -176,6 +177,7 @@ namespace Telvonex.RadarTracker.Ptz
       webClient.DownloadStringTaskAsync(new Uri(ptzControlUri))
         .ContinueWith(t =>
         {
+          webClient.Dispose();
           // FromCurrentSynchronizationContext throws when there is no current context, for example
           // on a thread-pool thread.
           if (t.IsFaulted)
