@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Telvonex.RadarTracker.MetadataFormat.Analytics;
 using Telvonex.RadarTracker.ObjectAnalysis;
@@ -138,6 +140,24 @@ namespace Telvonex.RadarTracker.Tests
                 }
 
                 server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ServerStartFailsWhileThePortIsTaken()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 55500);
+            port.Start();
+            try
+            {
+                using (var server = new SignalRServer())
+                {
+                    Assert.ThrowsAny<Exception>(() => server.Start());
+                }
+            }
+            finally
+            {
+                port.Stop();
             }
         }
 

@@ -14,15 +14,17 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
 
         public void Start()
         {
+            // The host starts here, so a port in use or a denied address reaches the caller.
+            var webApp = WebApp.Start<Startup>(SignalRConfig.ServerAddress);
             Task.Run(async () =>
                 {
-                    using (WebApp.Start<Startup>(SignalRConfig.ServerAddress))
+                    using (webApp)
                     {
                         // An infinite delay keeps the WebApp alive; cancelling the token ends the
                         // delay and disposes the host through using.
                         await Task.Delay(-1, cts.Token).ConfigureAwait(false);
                     }
-                }, cts.Token);
+                });
         }
 
         public void Stop()
@@ -44,6 +46,11 @@ namespace Telvonex.RadarTracker.Service.Communication.SignalR
             if (!disposing)
             {
                 return;
+            }
+
+            if (!cts.IsCancellationRequested)
+            {
+                cts.Cancel();
             }
 
             cts?.Dispose();
