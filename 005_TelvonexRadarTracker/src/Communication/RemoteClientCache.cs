@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 
 namespace Telvonex.RadarTracker.Communication
@@ -5,8 +6,8 @@ namespace Telvonex.RadarTracker.Communication
     public class RemoteClientCache
     {
         private static RemoteClientCache instance;
-        private static Dictionary<string, IRemoteClientObserver> localObserverDictionary =
-            new Dictionary<string, IRemoteClientObserver>();
+        private static ConcurrentDictionary<string, IRemoteClientObserver> localObserverDictionary =
+            new ConcurrentDictionary<string, IRemoteClientObserver>();
 
         private RemoteClientCache()
         {
@@ -14,7 +15,7 @@ namespace Telvonex.RadarTracker.Communication
 
         public static void Attach(IRemoteClientObserver observer, string clientGuid)
         {
-            localObserverDictionary.Add(clientGuid, observer);
+            localObserverDictionary.TryAdd(clientGuid, observer);
         }
 
         public static RemoteClientCache GetInstance()
@@ -52,7 +53,7 @@ namespace Telvonex.RadarTracker.Communication
 
         public static void DeAttach(string clientGuid)
         {
-            localObserverDictionary.Remove(clientGuid);
+            localObserverDictionary.TryRemove(clientGuid, out _);
         }
     }
 }

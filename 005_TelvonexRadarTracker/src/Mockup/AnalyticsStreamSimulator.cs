@@ -37,7 +37,7 @@ namespace Telvonex.RadarTracker.Mockup
         {
             if (lastFrameTime.Ticks == 0)
             {
-                lastFrameTime = DateTime.Now;
+                lastFrameTime = DateTime.UtcNow;
             }
 
             if (objectList.Count < minNumObjects
@@ -62,7 +62,7 @@ namespace Telvonex.RadarTracker.Mockup
                 }
             }
 
-            TimeSpan timeElapsed = DateTime.Now - lastFrameTime;
+            TimeSpan timeElapsed = DateTime.UtcNow - lastFrameTime;
             foreach (var frameObject in objectList)
             {
                 var cog = frameObject.Appearance.Shape.CenterOfGravity;
@@ -76,7 +76,7 @@ namespace Telvonex.RadarTracker.Mockup
             MetadataStream metadataStream = new MetadataStream();
             metadataStream.VideoAnalytics = new VideoAnalytics();
             metadataStream.VideoAnalytics.Frame = new Frame();
-            metadataStream.VideoAnalytics.Frame.UtcTime = DateTime.Now;
+            metadataStream.VideoAnalytics.Frame.UtcTime = DateTime.UtcNow;
             metadataStream.VideoAnalytics.Frame.ObjectList = objectList.ToList();
             lastFrameTime = metadataStream.VideoAnalytics.Frame.UtcTime;
 
@@ -109,7 +109,7 @@ namespace Telvonex.RadarTracker.Mockup
 
         private bool DidHappen(double probablityPerSecond)
         {
-            TimeSpan elapsedTime = DateTime.Now - lastFrameTime;
+            TimeSpan elapsedTime = DateTime.UtcNow - lastFrameTime;
             var draw = rand.NextDouble();
             var threshold = probablityPerSecond * elapsedTime.TotalSeconds;
             return draw <= threshold;

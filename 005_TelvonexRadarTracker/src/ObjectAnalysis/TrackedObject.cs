@@ -131,9 +131,10 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
         /// <returns>True if identical, otherwise false</returns>
         public bool IsIdentical(IdList newIdList)
         {
-            // Duplicates can fool this check: {1,1} and {1,2} have the same count and both give 2
-            // matches.
-            return ObjectIdList.Count == newIdList.ObjectIdList.Count && CompareLists(newIdList) == ObjectIdList.Count;
+            // Both directions are counted, so duplicates cannot fool this check: {1,2} and {1,1}
+            // give 2 matches one way but 1 the other.
+            return ObjectIdList.Count == newIdList.ObjectIdList.Count && CompareLists(newIdList) == ObjectIdList.Count
+                && newIdList.CompareLists(this) == ObjectIdList.Count;
         }
 
         //Compares to Lists, returns the number of equalies.

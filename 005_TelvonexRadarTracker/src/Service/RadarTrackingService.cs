@@ -25,7 +25,7 @@ namespace Telvonex.RadarTracker.Service
             {
                 if (!IsInstalled) return false;
 
-                ServiceController controller = new ServiceController(serviceName);
+                using ServiceController controller = new ServiceController(serviceName);
                 if (controller.Status == ServiceControllerStatus.Running)
                     return true;
                 return false;
@@ -34,7 +34,7 @@ namespace Telvonex.RadarTracker.Service
 
         public void EnableRecovery()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.FileName = "sc";
             p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             p.StartInfo.Arguments = string.Format("failure \"{0}\" reset= 0 actions= restart/60000", serviceName);
@@ -45,7 +45,7 @@ namespace Telvonex.RadarTracker.Service
 
         public void StartService()
         {
-            ServiceController serviceController = new ServiceController(serviceName);
+            using ServiceController serviceController = new ServiceController(serviceName);
             var timeout = TimeSpan.FromSeconds(timeoutSec);
 
             if (serviceController.Status != ServiceControllerStatus.Running)
@@ -57,7 +57,7 @@ namespace Telvonex.RadarTracker.Service
 
         public void StopService()
         {
-            ServiceController serviceController = new ServiceController(serviceName);
+            using ServiceController serviceController = new ServiceController(serviceName);
             var timeout = TimeSpan.FromSeconds(timeoutSec);
             if (serviceController.Status == ServiceControllerStatus.Running)
             {

@@ -187,9 +187,8 @@ namespace Telvonex.RadarTracker.Tracking
             {
                 IDeviceService deviceService = new DeviceService();
 
-                // The token passed in only cancels before the task starts; the read itself is
-                // passed CancellationToken.None.
-                var readParametersAsync = deviceService.ReadParameters(trackerUnit.Device, "PTZ.Limit.L1", CancellationToken.None);
+                // The token passed in cancels the task before it starts and the read itself.
+                var readParametersAsync = deviceService.ReadParameters(trackerUnit.Device, "PTZ.Limit.L1", ct);
 
                 if (!readParametersAsync.TryGetValue("PTZ.Limit.L1.MinFieldAngle", out string minFieldOfViewString))
                 {

@@ -48,7 +48,7 @@ namespace Telvonex.RadarTracker.Util
 
     public void EnableRecovery()
     {
-      var process = new Process();
+      using var process = new Process();
       process.StartInfo.FileName = "sc";
       process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
       var escapedServiceName = serviceName?.Replace("\"", "\\\"");
@@ -143,7 +143,7 @@ namespace Telvonex.RadarTracker.Util
         do
         {
           // Check cancellation
-          if (ct.WaitHandle.WaitOne(TimeSpan.FromMilliseconds(100))) return;
+          if (ct.WaitHandle.WaitOne(TimeSpan.FromMilliseconds(100))) ct.ThrowIfCancellationRequested();
           serviceController.Refresh();
         } while (serviceController.Status != status && DateTime.Now < giveUpTime);
 

@@ -16,10 +16,10 @@ namespace Telvonex.RadarTracker.Metadata.Ptz
     public class PtzMoveStatus
     {
         [XmlElement("PanTilt")]
-        public MoveStatus PanTilt { get; set; }
+        public MoveStatus? PanTilt { get; set; }
 
         [XmlElement("Zoom")]
-        public MoveStatus Zoom { get; set; }
+        public MoveStatus? Zoom { get; set; }
     }
 
     public class Vector1D

@@ -1,10 +1,11 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 
 namespace Telvonex.RadarTracker.Service.Communication
 {
     public class RemoteClientCache
     {
-        static Dictionary<string, IRemoteClientObserver> localObserverDictionary = new Dictionary<string, IRemoteClientObserver>();
+        static ConcurrentDictionary<string, IRemoteClientObserver> localObserverDictionary = new ConcurrentDictionary<string, IRemoteClientObserver>();
         private static RemoteClientCache instance;
 
         private RemoteClientCache()
@@ -13,7 +14,7 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         public static void Attach(IRemoteClientObserver observer, string clientGuid)
         {
-            localObserverDictionary.Add(clientGuid, observer);
+            localObserverDictionary.TryAdd(clientGuid, observer);
         }
 
         public static RemoteClientCache GetInstance()
@@ -28,7 +29,7 @@ namespace Telvonex.RadarTracker.Service.Communication
 
         public static void DeAttach(string clientGuid)
         {
-            localObserverDictionary.Remove(clientGuid);
+            localObserverDictionary.TryRemove(clientGuid, out _);
         }
 
         public void SendTelemetryData(TelemetryEventArgs telemetry)
