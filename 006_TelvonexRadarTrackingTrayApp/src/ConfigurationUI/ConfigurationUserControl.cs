@@ -202,10 +202,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             // The video released above is made again for the next selected group.
             if (videoSplitView == null)
             {
-                videoSplitView = new VideoSplitView();
-                videoSplitView.Dock = DockStyle.Fill;
-                videoSplitView.BackColor = splitContainer.Panel2.BackColor;
-                splitContainer.Panel2.Controls.Add(videoSplitView);
+                CreateVideoSplitView();
             }
 
             ShowMap();
@@ -217,6 +214,14 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             {
                 videoSplitView.LoadVideo(lastSelectedGroupControl.ControlGroup.CameraList);
             }
+        }
+
+        private void CreateVideoSplitView()
+        {
+            videoSplitView = new VideoSplitView();
+            videoSplitView.Dock = DockStyle.Fill;
+            videoSplitView.BackColor = splitContainer.Panel2.BackColor;
+            splitContainer.Panel2.Controls.Add(videoSplitView);
         }
 
         /// <summary>
@@ -440,10 +445,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             createGroupButton.ApplyDefaultStyles();
             splitContainer.Panel2.BackColor = TelvonexColors.Grey3;
 
-            videoSplitView = new VideoSplitView();
-            videoSplitView.Dock = DockStyle.Fill;
-            videoSplitView.BackColor = splitContainer.Panel2.BackColor;
-            splitContainer.Panel2.Controls.Add(videoSplitView);
+            CreateVideoSplitView();
             
             TrackerConfiguration trackerConfiguration = persistenceService.LoadConfiguration();
             int i = 0;
