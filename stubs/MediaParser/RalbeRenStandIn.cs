@@ -1,6 +1,6 @@
-// Stand-in for the maker's native media parser, the COM component behind 002_JaldeZa's
+// Stand-in for the maker's native media parser, the COM component behind JaldeZa's
 // RalbeRenClass, which cannot be created under Mono. It implements the interop's RalbeRen
-// (IRalbeRen plus its events) and the connection points that 002's IRalbeRenEvents_EventProvider
+// (IRalbeRen plus its events) and the connection points that JaldeZa's IRalbeRenEvents_EventProvider
 // uses. Given a stream URL (SetAdditionalMediaSource), Connect and Start, it reads the metadata
 // stream from the device stand-in (stubs/Devices) and calls each advised sink's OnMetaDataSample
 // once per XML document. The axrtsphttp[s]:// scheme (RTSP tunnelled in HTTP) is read as a plain
@@ -209,7 +209,7 @@ namespace MediaParserStandIn
         }
 
         /// <summary>
-        /// 002's provider releases its connection point with Marshal.ReleaseComObject after the last
+        /// JaldeZa's provider releases its connection point with Marshal.ReleaseComObject after the last
         /// handler is removed, which throws ArgumentException for this managed one after Unadvise has
         /// run; the provider stays usable for later handlers.
         /// </summary>
