@@ -12,7 +12,7 @@ namespace Telvonex.AdminTasks
 			{
 				System.Diagnostics.Trace.WriteLine("No arguments");
 				Console.WriteLine("Usage");
-				Console.WriteLine($"AdminTasks /ul <key>|<enable(0/1)>|<logFilePath> [<key>|...]...");
+				Console.WriteLine("AdminTasks /ul <key>|<enable(0/1)>|<logFilePath> [<key>|...]...");
 				Environment.Exit(1);
 				return;
 			}
@@ -20,7 +20,7 @@ namespace Telvonex.AdminTasks
 			try
 			{
 				// Without "/ul" first, nothing is changed but the exit code is still 0.
-				if (args[0] == $"/ul")
+				if (args[0] == "/ul")
 				{
 					//update logging
 					for (int i = 1; i < args.Length; i++)
@@ -36,7 +36,7 @@ namespace Telvonex.AdminTasks
 						}
 					}
 				}
-				//sucíss
+				//success
 				Environment.Exit(0);
 			}
 			catch (Exception ex)
