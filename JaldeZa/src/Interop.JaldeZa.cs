@@ -252,85 +252,85 @@ namespace JaldeZa
         }
 
         // IRalbeRenEvents Members
-        public void OnError([In] int dwErrorCode)
+        public void OnError([In] int ErrorCode)
         {
             // The null check prevents a NullReferenceException from crossing back into the native
             // caller when no handler is set.
             if (m_OnErrorDelegate != null)
             {
-                m_OnErrorDelegate(dwErrorCode);
+                m_OnErrorDelegate(ErrorCode);
                 return;
             }
         }
-        public void OnTriggerData([In] int dwDataSource, [In] ulong ullTimestamp, [In] uint dwLength, [In] short wType, [In] uint dwDataId, [In] short wDataType, [In] bool isBroken, [In] string bstrContent)
+        public void OnTriggerData([In] int CookieID, [In] ulong StartTime, [In] uint UserTime, [In] short UserTimeFract, [In] uint UnitTime, [In] short UnitTimeFract, [In] bool UnitTimeInvalid, [In] string TriggerData)
         {
             // The method body forwards arguments unchanged; any conversion is left to the handler.
             if (m_OnTriggerDataDelegate != null)
             {
-                m_OnTriggerDataDelegate(dwDataSource, ullTimestamp, dwLength, wType, dwDataId, wDataType, isBroken, bstrContent);
+                m_OnTriggerDataDelegate(CookieID, StartTime, UserTime, UserTimeFract, UnitTime, UnitTimeFract, UnitTimeInvalid, TriggerData);
                 return;
             }
         }
-        public void OnTriggerData32([In] int dwDataSource, [In] int llTimestamp, [In] int dwLength, [In] int wType, [In] short dwDataId, [In] int wDataType, [In] short isBroken, [In] bool isGaussTime, [In] string bstrContent)
+        public void OnTriggerData32([In] int CookieID, [In] int StartTimeLow, [In] int StartTimeHigh, [In] int UserTime, [In] short UserTimeFract, [In] int UnitTime, [In] short UnitTimeFract, [In] bool UnitTimeInvalid, [In] string TriggerData)
         {
-            // Types here follow the interface exactly, so dwDataId is a short and isBroken is a
-            // short; changing them would break vtable marshalling.
+            // Types here follow the interface exactly, so UserTimeFract and UnitTimeFract are
+            // shorts; changing them would break vtable marshalling.
             if (m_OnTriggerData32Delegate != null)
             {
-                m_OnTriggerData32Delegate(dwDataSource, llTimestamp, dwLength, wType, dwDataId, wDataType, isBroken, isGaussTime, bstrContent);
+                m_OnTriggerData32Delegate(CookieID, StartTimeLow, StartTimeHigh, UserTime, UserTimeFract, UnitTime, UnitTimeFract, UnitTimeInvalid, TriggerData);
                 return;
             }
         }
-        public void OnVideoSample([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] ulong llTimestamp, [In] ulong llDuration, [In] object psa)
+        public void OnVideoSample([In] int CookieID, [In] int SampleType, [In] int SampleFlags, [In] ulong StartTime, [In] ulong StopTime, [In] object SampleArray)
         {
             // The handler runs on the thread the component calls back on, so it must not assume
             // the UI thread.
             if (m_OnVideoSampleDelegate != null)
             {
-                m_OnVideoSampleDelegate(ulMediaTransportProtocol, eSampleType, flags, llTimestamp, llDuration, psa);
+                m_OnVideoSampleDelegate(CookieID, SampleType, SampleFlags, StartTime, StopTime, SampleArray);
                 return;
             }
         }
-        public void OnVideoSample32([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] int llTimestamp, [In] int llDuration, [In] int llTimestampHighPrecision, [In] int llDurationHighPrecision, [In] object psa)
+        public void OnVideoSample32([In] int CookieID, [In] int SampleType, [In] int SampleFlags, [In] int StartTimeLow, [In] int StartTimeHigh, [In] int StopTimeLow, [In] int StopTimeHigh, [In] object SampleArray)
         {
             // The delegate is read twice, once for the check and once for the call; if another
             // thread clears it in between, the call can fail.
             if (m_OnVideoSample32Delegate != null)
             {
-                m_OnVideoSample32Delegate(ulMediaTransportProtocol, eSampleType, flags, llTimestamp, llDuration, llTimestampHighPrecision, llDurationHighPrecision, psa);
+                m_OnVideoSample32Delegate(CookieID, SampleType, SampleFlags, StartTimeLow, StartTimeHigh, StopTimeLow, StopTimeHigh, SampleArray);
                 return;
             }
         }
-        public void OnAudioSample([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] ulong llTimestamp, [In] ulong llDuration, [In] object psa)
+        public void OnAudioSample([In] int CookieID, [In] int SampleType, [In] int SampleFlags, [In] ulong StartTime, [In] ulong StopTime, [In] object SampleArray)
         {
             if (m_OnAudioSampleDelegate != null)
             {
-                m_OnAudioSampleDelegate(ulMediaTransportProtocol, eSampleType, flags, llTimestamp, llDuration, psa);
+                m_OnAudioSampleDelegate(CookieID, SampleType, SampleFlags, StartTime, StopTime, SampleArray);
                 return;
             }
         }
-        public void OnAudioSample32([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] int llTimestamp, [In] int llDuration, [In] int llTimestampHighPrecision, [In] int llDurationHighPrecision, [In] object psa)
+        public void OnAudioSample32([In] int CookieID, [In] int SampleType, [In] int SampleFlags, [In] int StartTimeLow, [In] int StartTimeHigh, [In] int StopTimeLow, [In] int StopTimeHigh, [In] object SampleArray)
         {
             if (m_OnAudioSample32Delegate != null)
             {
-                m_OnAudioSample32Delegate(ulMediaTransportProtocol, eSampleType, flags, llTimestamp, llDuration, llTimestampHighPrecision, llDurationHighPrecision, psa);
+                m_OnAudioSample32Delegate(CookieID, SampleType, SampleFlags, StartTimeLow, StartTimeHigh, StopTimeLow, StopTimeHigh, SampleArray);
                 return;
             }
         }
-        public void OnMetaDataSample([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] ulong llTimestamp, [In] ulong llDuration, [In] string response)
+        public void OnMetaDataSample([In] int CookieID, [In] int SampleType, [In] int SampleFlags, [In] ulong StartTime, [In] ulong StopTime, [In] string MetaData)
         {
-            // A null response string is passed on as is; the handler must allow for it.
+            // A null MetaData string is passed on as is; the handler must allow for it.
             if (m_OnMetaDataSampleDelegate != null)
             {
-                m_OnMetaDataSampleDelegate(ulMediaTransportProtocol, eSampleType, flags, llTimestamp, llDuration, response);
+                m_OnMetaDataSampleDelegate(CookieID, SampleType, SampleFlags, StartTime, StopTime, MetaData);
                 return;
             }
         }
-        public void OnMetaDataSample32([In] int ulMediaTransportProtocol, [In] int eSampleType, [In] int flags, [In] int llTimestamp, [In] int llDuration, [In] int llTimestampHighPrecision, [In] int llDurationHighPrecision, [In] string response)
+        public void OnMetaDataSample32([In] int CookieID, [In] int SampleType, [In] int SampleFlags, [In] int StartTimeLow, [In] int StartTimeHigh, [In] int StopTimeLow, [In] int StopTimeHigh, [In] string MetaData)
         {
             if (m_OnMetaDataSample32Delegate != null)
             {
-                m_OnMetaDataSample32Delegate(ulMediaTransportProtocol, eSampleType, flags, llTimestamp, llDuration, llTimestampHighPrecision, llDurationHighPrecision, response);
+                m_OnMetaDataSample32Delegate(CookieID, SampleType, SampleFlags, StartTimeLow, StartTimeHigh, StopTimeLow, StopTimeHigh, MetaData);
                 return;
             }
         }
