@@ -32,9 +32,9 @@ namespace JaldeZa
             IConnectionPoint ppCP;
             // This identifier must match the source interface the component exposes. Otherwise
             // FindConnectionPoint fails and no event can be subscribed.
-            Guid riid = new Guid(new byte[] { 0x39, 0xa3, 170, 0x15, 13, 0x73, 0x2b, 0x47, 0x9a, 0x9d, 0x8b, 0x34, 50, 0xc1, 0xaf, 0x7b });
+            Guid riid = typeof(IRalbeRenEvents).GUID;
             ((IConnectionPointContainer) this.m_wkConnectionPointContainer.Target).FindConnectionPoint(ref riid, out ppCP);
-            this.m_ConnectionPoint = (IConnectionPoint) ppCP;
+            this.m_ConnectionPoint = ppCP;
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -47,7 +47,7 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 // The connection point is shared by all eight events. Whichever event is
                 // subscribed first creates it.
                 if (this.m_ConnectionPoint == null)
@@ -58,13 +58,12 @@ namespace JaldeZa
                 // The component then calls each sink separately, and each helper carries only the
                 // one delegate set on it.
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
                 // Advise is called before the helper is stored. If it throws, nothing is added to
                 // the list and no cookie or delegate is recorded.
-                this.m_ConnectionPoint.Advise(helper, out num);
+                this.m_ConnectionPoint.Advise(helper, out cookie);
                 // The cookie is the only handle that identifies this sink to Unadvise, so it must
                 // be kept with the helper.
-                helper.m_dwCookie = num;
+                helper.m_dwCookie = cookie;
                 helper.m_OnErrorDelegate = value;
                 // Adding the same handler twice creates two sinks and two cookies. Each remove
                 // then drops only one of them.
@@ -87,7 +86,7 @@ namespace JaldeZa
                         // they are skipped. Delegate equality compares target and method, so
                         // removing a handler that was never added, or null, matches nothing and
                         // does nothing.
-                        if ((helper.m_OnErrorDelegate != null) && ((Delegate) helper.m_OnErrorDelegate).Equals((IRalbeRenEvents_OnErrorEventHandler) value))
+                        if ((helper.m_OnErrorDelegate != null) && helper.m_OnErrorDelegate.Equals(value))
                         {
                             // Only the first matching helper in subscription order is removed and
                             // unadvised.
@@ -122,15 +121,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 // Same pattern as OnError, but the delegate goes into m_OnTriggerDataDelegate,
                 // which is the field the remove accessor searches.
                 helper.m_OnTriggerDataDelegate = value;
@@ -145,7 +143,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnTriggerDataDelegate != null) && ((Delegate) helper.m_OnTriggerDataDelegate).Equals((IRalbeRenEvents_OnTriggerDataEventHandler) value))
+                        if ((helper.m_OnTriggerDataDelegate != null) && helper.m_OnTriggerDataDelegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -168,15 +166,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 // The 32 variant keeps its own delegate field, so removing an OnTriggerData
                 // handler never matches an OnTriggerData32 subscription.
                 helper.m_OnTriggerData32Delegate = value;
@@ -191,7 +188,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnTriggerData32Delegate != null) && ((Delegate) helper.m_OnTriggerData32Delegate).Equals((IRalbeRenEvents_OnTriggerData32EventHandler) value))
+                        if ((helper.m_OnTriggerData32Delegate != null) && helper.m_OnTriggerData32Delegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -214,15 +211,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 helper.m_OnVideoSampleDelegate = value;
                 this.m_aEventSinkHelpers.Add(helper);
             }
@@ -235,7 +231,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnVideoSampleDelegate != null) && ((Delegate) helper.m_OnVideoSampleDelegate).Equals((IRalbeRenEvents_OnVideoSampleEventHandler) value))
+                        if ((helper.m_OnVideoSampleDelegate != null) && helper.m_OnVideoSampleDelegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -258,15 +254,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 helper.m_OnVideoSample32Delegate = value;
                 this.m_aEventSinkHelpers.Add(helper);
             }
@@ -279,7 +274,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnVideoSample32Delegate != null) && ((Delegate) helper.m_OnVideoSample32Delegate).Equals((IRalbeRenEvents_OnVideoSample32EventHandler) value))
+                        if ((helper.m_OnVideoSample32Delegate != null) && helper.m_OnVideoSample32Delegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -302,15 +297,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 helper.m_OnAudioSampleDelegate = value;
                 this.m_aEventSinkHelpers.Add(helper);
             }
@@ -323,7 +317,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnAudioSampleDelegate != null) && ((Delegate) helper.m_OnAudioSampleDelegate).Equals((IRalbeRenEvents_OnAudioSampleEventHandler) value))
+                        if ((helper.m_OnAudioSampleDelegate != null) && helper.m_OnAudioSampleDelegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -346,15 +340,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 helper.m_OnAudioSample32Delegate = value;
                 this.m_aEventSinkHelpers.Add(helper);
             }
@@ -367,7 +360,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnAudioSample32Delegate != null) && ((Delegate) helper.m_OnAudioSample32Delegate).Equals((IRalbeRenEvents_OnAudioSample32EventHandler) value))
+                        if ((helper.m_OnAudioSample32Delegate != null) && helper.m_OnAudioSample32Delegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -390,15 +383,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 helper.m_OnMetaDataSampleDelegate = value;
                 this.m_aEventSinkHelpers.Add(helper);
             }
@@ -411,7 +403,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnMetaDataSampleDelegate != null) && ((Delegate) helper.m_OnMetaDataSampleDelegate).Equals((IRalbeRenEvents_OnMetaDataSampleEventHandler) value))
+                        if ((helper.m_OnMetaDataSampleDelegate != null) && helper.m_OnMetaDataSampleDelegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -434,15 +426,14 @@ namespace JaldeZa
             add
             {
                 IRalbeRenEvents_SinkHelper helper;
-                int num;
+                int cookie;
                 if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 helper = new IRalbeRenEvents_SinkHelper();
-                num = 0;
-                this.m_ConnectionPoint.Advise(helper, out num);
-                helper.m_dwCookie = num;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 helper.m_OnMetaDataSample32Delegate = value;
                 this.m_aEventSinkHelpers.Add(helper);
             }
@@ -455,7 +446,7 @@ namespace JaldeZa
                     for (int i = 0; i < count; i++)
                     {
                         IRalbeRenEvents_SinkHelper helper = (IRalbeRenEvents_SinkHelper) this.m_aEventSinkHelpers[i];
-                        if ((helper.m_OnMetaDataSample32Delegate != null) && ((Delegate) helper.m_OnMetaDataSample32Delegate).Equals((IRalbeRenEvents_OnMetaDataSample32EventHandler) value))
+                        if ((helper.m_OnMetaDataSample32Delegate != null) && helper.m_OnMetaDataSample32Delegate.Equals(value))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
                             this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
