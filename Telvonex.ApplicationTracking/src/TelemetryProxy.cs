@@ -67,7 +67,7 @@ namespace Telvonex.ApplicationTracking
                                     {
                                         // The response body is only read to drain the stream; its
                                         // contents are not passed back to the caller.
-                                        var result = new StreamReader(webResponse.GetResponseStream()).ReadToEnd();
+                                        new StreamReader(webResponse.GetResponseStream()).ReadToEnd();
                                     }
                                 }
                                 else
