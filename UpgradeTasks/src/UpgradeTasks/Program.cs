@@ -60,12 +60,12 @@ namespace UpgradeTasks
                     actionDefinitionList.Add(new ActionDefinition(CloseManager, "Closing manager"));
                     // Kill returns without waiting for the process to end; this pause gives the
                     // killed processes a moment to exit.
-                    actionDefinitionList.Add(new ActionDefinition(WaitOneSec, $"Finishing up"));
+                    actionDefinitionList.Add(new ActionDefinition(WaitOneSec, "Finishing up"));
                     break;
 
                 case "AfterInstall":
-                    actionDefinitionList.Add(new ActionDefinition(StartService, $"Starting service"));
-                    actionDefinitionList.Add(new ActionDefinition(StartManager, $"Starting manager"));
+                    actionDefinitionList.Add(new ActionDefinition(StartService, "Starting service"));
+                    actionDefinitionList.Add(new ActionDefinition(StartManager, "Starting manager"));
                     break;
 
                 // Steps with nothing to do still run the empty list and report success with 0.
@@ -209,7 +209,6 @@ namespace UpgradeTasks
                 catch (Exception ex)
                 {
                     Log("Could not kill process " + process.StartInfo.FileName + ". " + ex.Message);
-                    continue;
                 }
             }
         }
