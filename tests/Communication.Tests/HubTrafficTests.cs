@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Telvonex.RadarTracker.MetadataFormat.Analytics;
 using Telvonex.RadarTracker.ObjectAnalysis;
@@ -36,10 +37,9 @@ namespace Telvonex.RadarTracker.Tests
             var groupId = Guid.NewGuid();
             var target = new Target(groupId, "target1", new MapPoint(120, 340), TimeSpan.FromMinutes(1));
 
-            using (var server = new SignalRServer())
+            using (var server = StartedServer())
             using (var service = new ServiceCommunication())
             {
-                server.Start();
                 service.OnRefreshStates += (s, e) => refreshStates.TrySetResult(true);
                 service.OnRefreshGroup += (s, e) => Match(refreshGroup, e, e.Id == groupId);
                 service.OnSetValue += (s, e) => Match(setValue, e, e.Id == groupId + "target1");
@@ -88,10 +88,9 @@ namespace Telvonex.RadarTracker.Tests
                 },
             };
 
-            using (var server = new SignalRServer())
+            using (var server = StartedServer())
             using (var service = new ServiceCommunication())
             {
-                server.Start();
                 using (var tray = ConnectedTray())
                 {
                     service.RegisterListener();
@@ -169,8 +168,7 @@ namespace Telvonex.RadarTracker.Tests
             var status = new TaskCompletionSource<StateChangedEventArgs>();
             var groupId = Guid.NewGuid();
 
-            var server = new SignalRServer();
-            server.Start();
+            var server = StartedServer();
             using (var tray = ConnectedTray())
             {
                 tray.OnConnectionStateChanged += (s, e) =>
@@ -183,10 +181,9 @@ namespace Telvonex.RadarTracker.Tests
                 WaitFor(disconnected, TimeSpan.FromSeconds(45));
                 Assert.False(reconnected.Task.IsCompleted);
 
-                using (server = new SignalRServer())
+                using (server = StartedServer())
                 using (var service = new ServiceCommunication())
                 {
-                    server.Start();
                     WaitFor(reconnected, Timeout);
                     service.RegisterListener();
                     SendUntilReceived(status, () => service.SendStatusInfo(new StateChangedEventArgs(groupId) { StateHasChanged = true }));
@@ -222,6 +219,28 @@ namespace Telvonex.RadarTracker.Tests
 
         private static void WaitFor(TaskCompletionSource<bool> state, TimeSpan timeout) =>
             Assert.True(state.Task.Wait(timeout), "connection state not reached");
+
+        /// <summary>
+        /// A started hub. The test before may have stopped its own a moment ago: its host lets the
+        /// port go on a pool thread after Stop returns, so a start that finds the port still held
+        /// is tried again.
+        /// </summary>
+        private static SignalRServer StartedServer()
+        {
+            var server = new SignalRServer();
+            for (var attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    server.Start();
+                    return server;
+                }
+                catch (HttpListenerException) when (attempt < 50)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
 
         /// <summary>
         /// A tray connected to the hub, which also shows that the server listens.
