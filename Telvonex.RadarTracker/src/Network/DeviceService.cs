@@ -13,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Telvonex.LoggerRegistryConfig;
+using Telvonex.RadarTracker.Enums;
 using Telvonex.RadarTracker.Network;
 using Telvonex.RadarTracker.Properties;
 using Telvonex.RadarTracker.Service.Communication;
@@ -166,7 +167,7 @@ namespace Telvonex.RadarTracker.Network
             if (result.Success)
             {
                 vapixVersion = int.Parse(result.Groups[1].Value, CultureInfo.InvariantCulture);
-                if (vapixVersion != 2 && vapixVersion != 3)
+                if (vapixVersion != VapixVersions.Vapix2 && vapixVersion != VapixVersions.Vapix3)
                 {
                     throw new NotSupportedException($"Unsupported VAPIX version ({vapixVersion}).");
                 }
