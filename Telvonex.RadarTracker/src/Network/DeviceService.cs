@@ -726,7 +726,7 @@ namespace Telvonex.RadarTracker.Network
 
                     if (Configuration.UserSettings.Parameters.AllowUntrustedCertificates)
                     {
-                        allowedErrors &= (System.Security.Cryptography.X509Certificates.X509ChainStatusFlags)~SuppressedChainStatusErrors;
+                        allowedErrors &= ~SuppressedChainStatusErrors;
                     }
 
                     if (allowedErrors > 0)
