@@ -20,13 +20,12 @@ namespace Telvonex.RadarTracker.Communication
             props["name"] = notImportant;
             props["portName"] = notImportant; // No clue why you need both a "name" and "portName"
             props["authorizedGroup"] = GetAuthorizedGroupName();
-            var ipcChannel = new IpcChannel((IDictionary)props, null, provider);
+            var ipcChannel = new IpcChannel(props, null, provider);
             ChannelServices.RegisterChannel(ipcChannel, true);
 
-            RemoteClientObject remObj = (RemoteClientObject)Activator.GetObject(
+            return (RemoteClientObject)Activator.GetObject(
             typeof(RemoteClientObject),
              "ipc://" + theServerId + "/ClientListener");
-            return remObj;
         }
 
         public void CreateReceiver(string theServerId)
@@ -38,7 +37,7 @@ namespace Telvonex.RadarTracker.Communication
             props["name"] = theServerId;
             props["portName"] = theServerId;
             props["authorizedGroup"] = GetAuthorizedGroupName();
-            var ipcChannel = new IpcChannel((IDictionary)props, null, provider);
+            var ipcChannel = new IpcChannel(props, null, provider);
             ChannelServices.RegisterChannel(ipcChannel, true);
 
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemoteClientObject),
@@ -49,8 +48,7 @@ namespace Telvonex.RadarTracker.Communication
         {
             // Only the service, which runs as LocalSystem, calls the tray's channel.
             var systemIdentity = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
-            var systemName = (systemIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
-            return systemName;
+            return (systemIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
         }
     }
 }

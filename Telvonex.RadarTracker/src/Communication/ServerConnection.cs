@@ -22,7 +22,7 @@ namespace Telvonex.RadarTracker.Communication
             props["name"] = notImportant;
             props["portName"] = notImportant; // No clue why you need both a "name" and "portName"
             props["authorizedGroup"] = GetAuthorizedGroupName();
-            var ipcChannel = new IpcChannel((IDictionary)props, null, provider);
+            var ipcChannel = new IpcChannel(props, null, provider);
             ChannelServices.RegisterChannel(ipcChannel, true);
 
             RemoteServerObject remObj = (RemoteServerObject)Activator.GetObject(
@@ -50,7 +50,7 @@ namespace Telvonex.RadarTracker.Communication
             var success = false;
             try
             {
-                ipcChannel = new IpcChannel((IDictionary)props, null, provider);
+                ipcChannel = new IpcChannel(props, null, provider);
                 success = true;
             }
             catch (RemotingException)
@@ -62,7 +62,7 @@ namespace Telvonex.RadarTracker.Communication
                     try
                     {
                         timeout++;
-                        ipcChannel = new IpcChannel((IDictionary)props, null, provider);
+                        ipcChannel = new IpcChannel(props, null, provider);
                         success = true;
                     }
                     catch (RemotingException)
@@ -90,8 +90,7 @@ namespace Telvonex.RadarTracker.Communication
         {
             // The tray calls the service's channel as the user logged on at the desktop.
             var interactiveIdentity = new SecurityIdentifier(WellKnownSidType.InteractiveSid, null);
-            var interactiveName = (interactiveIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
-            return interactiveName;
+            return (interactiveIdentity.Translate(typeof(NTAccount)) as NTAccount).Value;
         }
     }
 }
