@@ -50,10 +50,10 @@ namespace Telvonex.RadarTracker.Service.Communication
         private string GetAuthorizedGroupName()
         {
             // Only the service, which runs as LocalSystem, calls the tray's channel.
-            System.Security.Principal.SecurityIdentifier SecurityIdentifier = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
+            var securityIdentifier = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
 
             // translate identity
-            return (SecurityIdentifier.Translate(typeof(NTAccount)) as NTAccount).Value;
+            return (securityIdentifier.Translate(typeof(NTAccount)) as NTAccount).Value;
         }
     }
 }

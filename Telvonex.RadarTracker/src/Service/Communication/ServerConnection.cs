@@ -108,10 +108,10 @@ namespace Telvonex.RadarTracker.Service.Communication
         private string GetAuthorizedGroupName()
         {
             // The tray calls the service's channel as the user logged on at the desktop.
-            System.Security.Principal.SecurityIdentifier SecurityIdentifier = new SecurityIdentifier(WellKnownSidType.InteractiveSid, null);
+            var securityIdentifier = new SecurityIdentifier(WellKnownSidType.InteractiveSid, null);
 
             // translate identity
-            return (SecurityIdentifier.Translate(typeof(NTAccount)) as NTAccount).Value;
+            return (securityIdentifier.Translate(typeof(NTAccount)) as NTAccount).Value;
         }
     }
 }
