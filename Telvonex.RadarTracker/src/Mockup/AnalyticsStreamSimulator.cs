@@ -41,7 +41,7 @@ namespace Telvonex.RadarTracker.Mockup
             }
 
             if (objectList.Count < minNumObjects
-                || (objectList.Count < maxNumObjects && DidHappen(1 / (double)1)))
+                || (objectList.Count < maxNumObjects && DidHappen(1.0 / 1.0)))
             {
                 objectList.Add(CreateNewObject());
             }
