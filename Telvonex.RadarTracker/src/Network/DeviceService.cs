@@ -475,32 +475,32 @@ namespace Telvonex.RadarTracker.Network
             Justification = "Complexity increases to much if using switch statements, since both WebExceptionStatus, and HttpStatusCode has many cases.")]
         private static string DownloadStringCore(Uri uri, NetworkCredential networkCredential, SecurityFlags securityFlags, CancellationToken ct, byte[] postData = null, string contentType = null)
         {
-            var webClient = (HttpWebRequest)WebRequest.Create(uri);
-            webClient.AllowAutoRedirect = false;
-            webClient.Credentials = networkCredential;
-            webClient.KeepAlive = false;
+            var webRequest = (HttpWebRequest)WebRequest.Create(uri);
+            webRequest.AllowAutoRedirect = false;
+            webRequest.Credentials = networkCredential;
+            webRequest.KeepAlive = false;
 
             if (contentType != null)
             {
-                webClient.ContentType = contentType;
+                webRequest.ContentType = contentType;
             }
 
             try
             {
-                using (ct.Register(() => webClient.Abort()))
+                using (ct.Register(() => webRequest.Abort()))
                 {
                     if (postData != null)
                     {
-                        webClient.Method = "POST";
-                        webClient.ContentLength = postData.Length;
-                        using (var stream = webClient.GetRequestStream())
+                        webRequest.Method = "POST";
+                        webRequest.ContentLength = postData.Length;
+                        using (var stream = webRequest.GetRequestStream())
                         {
                             stream.Write(postData, 0, postData.Length);
                             stream.Close();
                         }
                     }
 
-                    using (var webResponse = (HttpWebResponse)webClient.GetResponse())
+                    using (var webResponse = (HttpWebResponse)webRequest.GetResponse())
                     {
                         if (webResponse.StatusCode == HttpStatusCode.Found) // HTTP 302
                         {
