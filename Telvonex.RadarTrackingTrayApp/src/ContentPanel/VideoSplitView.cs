@@ -148,38 +148,38 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
         /// <param name="viewCount">Video stream count</param>
         private void SetupTableLayout(int viewCount)
         {
-            int xTelvonexCount;
+            int columnCount;
             if(viewCount <= 2)
             {
-                xTelvonexCount = 1;
+                columnCount = 1;
             }
             else if(viewCount <= 6)
             {
-                xTelvonexCount = 2;
+                columnCount = 2;
             } 
             else if(viewCount <= 12)
             {
-                xTelvonexCount = 3;
+                columnCount = 3;
             }
             else
             {
                 // Past 12 views the column count is the floored square root, so 20 views gives 4
                 // columns and 5 rows.
-                xTelvonexCount = (int)Math.Sqrt(viewCount);
+                columnCount = (int)Math.Sqrt(viewCount);
             }
 
             // Rows are the ceiling of views per column, so 5 views in 2 columns gives 2 + 1 = 3
-            // rows. The remainder is always below xTelvonexCount, so line 157 adds nothing.
-            int yTelvonexCount = viewCount / xTelvonexCount;
-            int yRemainder = viewCount % xTelvonexCount;
-            yTelvonexCount += (yRemainder / xTelvonexCount);
-            if(yRemainder % xTelvonexCount > 0)
+            // rows. The remainder is always below columnCount, so the division of it adds nothing.
+            int rowCount = viewCount / columnCount;
+            int yRemainder = viewCount % columnCount;
+            rowCount += (yRemainder / columnCount);
+            if(yRemainder % columnCount > 0)
             {
-                yTelvonexCount++;
+                rowCount++;
             }
 
             //How many panels is missing
-            while(tableLayoutPanel.Controls.Count < (yTelvonexCount * xTelvonexCount))
+            while(tableLayoutPanel.Controls.Count < (rowCount * columnCount))
             {
                 // Every cell gets a panel, so a grid with 7 views in 3 columns holds 9 panels.
                 // LoadVideo and GetVideoPanel rely on each cell holding a panel.
@@ -187,7 +187,7 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
             }
 
             //How many panels is too many
-            while(tableLayoutPanel.Controls.Count > (yTelvonexCount * xTelvonexCount))
+            while(tableLayoutPanel.Controls.Count > (rowCount * columnCount))
             {
                 // Surplus panels are removed from the end, so the panels kept at the front keep
                 // their streams and their order.
@@ -200,18 +200,18 @@ namespace Telvonex.RadarTrackingTrayApp.ContentPanel
 
             //Resize the panel aspect
             tableLayoutPanel.ColumnStyles.Clear();
-            for(int ii = 0; ii < xTelvonexCount; ii++)
+            for(int ii = 0; ii < columnCount; ii++)
             {
                 // Equal percent columns replace the designer's fixed 20-pixel column.
-                tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f / xTelvonexCount));
+                tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f / columnCount));
             }
             tableLayoutPanel.RowStyles.Clear();
-            for(int ii = 0; ii < yTelvonexCount; ii++)
+            for(int ii = 0; ii < rowCount; ii++)
             {
-                tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 100f / yTelvonexCount));
+                tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 100f / rowCount));
             }
-            tableLayoutPanel.ColumnCount = xTelvonexCount;
-            tableLayoutPanel.RowCount = yTelvonexCount;
+            tableLayoutPanel.ColumnCount = columnCount;
+            tableLayoutPanel.RowCount = rowCount;
         }
     }
 }
