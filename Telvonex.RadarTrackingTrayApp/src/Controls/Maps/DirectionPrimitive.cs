@@ -101,7 +101,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 
         /// <summary>
         /// While dragging, the direction follows how far the pointer's angle has turned since the
-        /// press, not its absolute angle, so grabbing off-telvonex causes no jump.
+        /// press, not its absolute angle, so grabbing beside the arrow causes no jump.
         /// </summary>
         public override bool MouseMove(Point point, Rectangle destRectangle, out Cursor cursor)
         {

@@ -69,15 +69,15 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 
             // Normalised to -180..180 so a pointer at 350 degrees and a direction of 10 differ by
             // 20, not 340.
-            var angleFromMainTelvonex = Math.Abs(CalculateBestAngleDiff(angle, cartesianDirection));
-            var telvonexSectorAngle = SectorAngle / 2;
+            var angleFromDirection = Math.Abs(CalculateBestAngleDiff(angle, cartesianDirection));
+            var halfSectorAngle = SectorAngle / 2;
             // For a double sector the pointer is inside the back lobe when its offset from the
             // opposite direction, 180 minus the main offset, is within the half angle.
-            var oppositeSectorAngle = 180 - angleFromMainTelvonex;
+            var oppositeSectorAngle = 180 - angleFromDirection;
 
             // Both angle and distance are compared in screen pixels, so the test matches what
             // DrawPie paints.
-            if ((angleFromMainTelvonex > telvonexSectorAngle && (!IsDouble || oppositeSectorAngle > telvonexSectorAngle)) ||
+            if ((angleFromDirection > halfSectorAngle && (!IsDouble || oppositeSectorAngle > halfSectorAngle)) ||
                 distance > GetPieRadius(destRectangle))
             {
                 isInside = false;
@@ -126,7 +126,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps
 
             Pen borderPen = IsForbiddenStyle ? new Pen(TelvonexColors.Red, 3) : new Pen(TelvonexColors.Yellow4, 3);
 
-            // GDI+ angles run clockwise from the x telvonex, so the sweep starts half the sector
+            // GDI+ angles run clockwise from the x direction, so the sweep starts half the sector
             // angle before the direction.
             g.FillPie(pieBrush, origin.X - radius, origin.Y - radius, 2 * radius, 2 * radius,
                 (float)(cartesianDirection - angle / 2), (float)angle);
