@@ -84,7 +84,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
                     // Unsubscribe from service events
                     clientCommunication.OnStateChanged -= ClientCommunication_OnStateChanged;
                     clientCommunication.OnTrackingDataChanged -= ClientCommunication_OnTrackingDataChanged;
-                    ((IDisposable)clientCommunication).Dispose();
+                    clientCommunication.Dispose();
                     clientCommunication = null;
                 }
 
@@ -145,8 +145,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
                 }
             }
 
-            List<ControlGroup> result = trackerConfiguration.ControlGroups.OrderBy(c => c.Priority).ToList();
-            trackerConfiguration.ControlGroups = result;
+            trackerConfiguration.ControlGroups = trackerConfiguration.ControlGroups.OrderBy(c => c.Priority).ToList();
             persistenceService.SaveConfiguration(trackerConfiguration);
             UpdateChildIndexByPriority();
 
@@ -241,9 +240,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             GroupControl parentGroupControlOfFirstUnitControl = null;
             if (minUnitIndex != -1)
             {
-                int indexOfParent = minUnitIndex;
-                indexOfParent--;
-                parentGroupControlOfFirstUnitControl = controlGroups.ElementAt(indexOfParent) as GroupControl;
+                parentGroupControlOfFirstUnitControl = controlGroups.ElementAt(minUnitIndex - 1) as GroupControl;
             }
 
             // Groups are renumbered 0..n-1 by priority. The parent group's new index is remembered
@@ -255,7 +252,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             {
                 Guid? groupIdOfParent = parentGroupControlOfFirstUnitControl?.ControlGroup?.Id;
                 Guid? groupId = groupControl.ControlGroup?.Id;
-                if (groupIdOfParent.HasValue && groupIdOfParent.GetValueOrDefault() == groupId)
+                if (groupIdOfParent.HasValue && groupIdOfParent == groupId)
                 {
                     indexToUnitControl = i;
                 }
@@ -319,7 +316,7 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
                 mapWindow.ControlGroup = lastSelectedGroupControl.ControlGroup;
                 UpdateMapFilterAreas();
 
-                ShowOpenMapControls(!mapWindow.Visible); // According to ticket 33339
+                ShowOpenMapControls(!mapWindow.Visible);
                 return;
             }
 
@@ -494,7 +491,6 @@ namespace Telvonex.RadarTrackingTrayApp.ConfigurationUI
             catch (Exception ex)
             {
                 TrackerFactory.Instance.TrackError("Save Configuration Failed", ex);
-                return;
             }
         }
 
