@@ -91,10 +91,10 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
             {
                 Focus();
 
-                Rectangle textRect = GetThumbRect(ClientRectangle);
+                Rectangle thumbRect = GetThumbRect(ClientRectangle);
                 // A press outside the thumb jumps the value to that point. A press on the thumb
                 // keeps the value, so the drag starts without a jump.
-                bool intersectBorder = !textRect.Contains(e.Location);
+                bool intersectBorder = !thumbRect.Contains(e.Location);
                 if (intersectBorder)
                 {
                     Value = CalculateValueFromMousePos(e.Location);
@@ -163,7 +163,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
                 filledBrush.Color = TelvonexColors.Grey4;
             }
 
-            RectangleF channelRectangle = (RectangleF)rectangle;
+            RectangleF channelRectangle = rectangle;
             // Shrinks the channel to ChannelThickness, centred vertically. Math.Min stops it from
             // growing when the control is thinner than that. For example, Height 17 inflates by
             // (3-17)/2 = -7 on each side, leaving 3.
@@ -194,8 +194,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
             // the thumb spans 188 to 202.
             int x = (int)(thumbValue * ((rectangle.Width - ThumbRadius * 2) - 1));
             Point origin = new Point(rectangle.Left + ThumbRadius + x, rectangle.Top + (rectangle.Height / 2));
-            Rectangle thumbRect = new Rectangle(origin.X - (ThumbRadius), origin.Y - (ThumbRadius), ThumbRadius * 2, ThumbRadius * 2);
-            return thumbRect;
+            return new Rectangle(origin.X - (ThumbRadius), origin.Y - (ThumbRadius), ThumbRadius * 2, ThumbRadius * 2);
         }
 
     }

@@ -46,7 +46,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls
 
         private Image GetIcon()
         {
-            return isHoover ? ImageManipulator.AdjustBrightness(Image, 0.8) : (Image)Image;
+            return isHoover ? ImageManipulator.AdjustBrightness(Image, 0.8) : Image;
         }
 
         #endregion
