@@ -65,15 +65,13 @@ namespace Telvonex.RadarTrackingTrayApp.VideoStream
             {
                 try
                 {
-                    Stream responseStreamReader = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
-                    state.StreamResponse = responseStreamReader;
+                    state.StreamResponse = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
 
                     // The loop only ends by exception. Stop's Abort surfaces as RequestCanceled,
                     // which HandleException ignores.
                     while (true)
                     {
-                        var readStatus = ReadHeader(state);
-                        if (readStatus)
+                        if (ReadHeader(state))
                         {
                             ReadContent(state);
                         }
