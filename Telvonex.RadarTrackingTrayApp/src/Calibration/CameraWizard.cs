@@ -160,7 +160,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
 
             MapWindow.IsSetPointMode = true;
 
-            WizardWindow.SetStep(0,
+            WizardWindow.SetStep((int) CameraCalibrationSteps.CameraPosition,
                 "Camera location",
                 "Click at the location in the map where the camera is installed." +
                 "\n\nClick \"Next\" when done.",
@@ -256,7 +256,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             forbiddenSectorPrimitive.Direction = TrackerUnit.Direction + firstCalibrationPoint.Pan;
             forbiddenSectorPrimitive.Visible = true;
 
-            WizardWindow.SetStep(4, "Second calibration point",
+            WizardWindow.SetStep((int) CameraCalibrationSteps.Point2Location, "Second calibration point",
                 "Click in the map to mark the location of another landmark in the designated area." +
                 "\n\nClick \"Next\" when done.",
                 targetPrimitive.Location != null ? "Next" : string.Empty);
@@ -281,7 +281,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
                 VideoPanelPtz.MouseUp += VideoPanelPtz_OnMouseUp;
             }
 
-            WizardWindow.SetStep(5, "Tilt calibration",
+            WizardWindow.SetStep((int) CameraCalibrationSteps.Point2Tilt, "Tilt calibration",
                 "[Tilt up] or [Tilt down] to adjust the view." +
                 "\n\nClick \"Next\" when done.",
                 "Next");
@@ -298,7 +298,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
 
         private void StepInstallationHeightPrepare()
         {
-            WizardWindow.SetStep(6,
+            WizardWindow.SetStep((int) CameraCalibrationSteps.InstallationHeight,
                 "Camera installation height",
                 "To improve the precision, adjust the estimated camera height.",
                 "Skip");
@@ -318,7 +318,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
         {
             MapWindow.IsSetPointMode = true;
 
-            WizardWindow.SetStep(7, "Validate",
+            WizardWindow.SetStep((int) CameraCalibrationSteps.Validate, "Validate",
                 "Click in the map to test the camera calibration. Click [Back] to calibrate again " +
                 "using another landmark. Click Finish when done.", "Finish");
 
@@ -422,7 +422,7 @@ namespace Telvonex.RadarTrackingTrayApp.Calibration
             // Artificial delay so we don't collide with PTZ parameters request
             Task.Delay(1000).ContinueWith(a =>
             {
-                if (WizardWindow.StepIndex != 0)
+                if (WizardWindow.StepIndex != (int) CameraCalibrationSteps.CameraPosition)
                 {
                     return;
                 }
