@@ -7,7 +7,7 @@ namespace Telvonex.RadarTrackingTrayApp.Controls.Maps;
 internal class MapPrimitive : IMapPrimitive
 {
     /// <summary>
-    /// Primitives with a higher value are presumably drawn above lower ones; 0.5 sits in the
+    /// Primitives with a higher value are drawn above lower ones; 0.5 sits in the
     /// middle.
     /// </summary>
     public double ZOrder { get; set; } = 0.5;
