@@ -93,7 +93,7 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
             var alreadyTrackedByThisCameraObjects = new List<ObjectTrackingData>();
             var objectsAlreadyTracked = new List<ObjectTrackingData>();
 
-            var newAngle = CalculateAnglesAndDistance(analyticsObjects, alreadyTrackedObjects, ptzTrackingCamera, settings, map,
+            var leastTrackedObject = CalculateAnglesAndDistance(analyticsObjects, alreadyTrackedObjects, ptzTrackingCamera, settings, map,
                 allUntrackedObjects, objectsAlreadyTracked, alreadyTrackedByThisCameraObjects);
 
             // Cleared only after the lists are split, because that split reads the previous
@@ -114,7 +114,7 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
                 if ((DateTime.Now - ptzTrackingCamera.CurrentSpawnObjectTime).TotalSeconds >
                     trackingSettings.ObjectSwitchingDurationSeconds)
                 {
-                    closestObject = newAngle;
+                    closestObject = leastTrackedObject;
                     closestAngle = closestObject.PanAngle;
                 }
             }
@@ -131,20 +131,20 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
 
             // TrackedMeter counts how often each object has been chosen, which drives the
             // least-tracked pick used for switching.
-            foreach (var anlayticObject in objectTrackData)
+            foreach (var trackedObject in objectTrackData)
             {
-                ptzTrackingCamera.TrackingObjectsIdList.Add(anlayticObject.GetId());
-                var analyticsObject = analyticsObjects.FirstOrDefault(item => item.ObjectId == anlayticObject.GetId());
+                ptzTrackingCamera.TrackingObjectsIdList.Add(trackedObject.GetId());
+                var analyticsObject = analyticsObjects.FirstOrDefault(item => item.ObjectId == trackedObject.GetId());
                 if (analyticsObject != null)
                 {
                     analyticsObject.TrackedMeter++;
                 }
             }
 
-            trackerService.CalculatePtzState(objectTrackData, settings.VideoAspectRatio, out var tilt, out var azimuth,
+            trackerService.CalculatePtzState(objectTrackData, settings.VideoAspectRatio, out var pan, out var tilt,
                 out var fov);
-            ptzTrackingCamera.TargetPan = tilt;
-            ptzTrackingCamera.TargetTilt = azimuth;
+            ptzTrackingCamera.TargetPan = pan;
+            ptzTrackingCamera.TargetTilt = tilt;
             // The field of view is capped at maxFieldAngle even when the chosen objects need more.
             ptzTrackingCamera.TargetFov = Math.Min(maxFieldAngle, fov);
             return ptzTrackingCamera.TrackingObjectsIdList;
@@ -219,10 +219,10 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
             List<int> alreadyTrackedObjects, PtzCamera camera, TrackingParameters settings, Map map,
             List<ObjectTrackingData> allUntrackedObjects, List<ObjectTrackingData> objectsAlreadyTracked, List<ObjectTrackingData> trackedByThisCameraObjects)
         {
-            ObjectTrackingData closestAnalyticsObject = null;
+            ObjectTrackingData leastTrackedObject = null;
             // Tracks the object with the lowest TrackedMeter; the first object is always taken
-            // because closestAnalyticsObject starts as null.
-            var minIntegrationSeconds = -1;
+            // because leastTrackedObject starts as null.
+            var minTrackedMeter = -1;
             foreach (var analyticsObject in analyticsObjects)
             {
                 var objectTrackingData = this.trackerService.CalculateObjectTrackingData(map, camera.TrackerUnit, new MapPoint(analyticsObject.ObjectPos.X,
@@ -244,14 +244,14 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
                     }
                 }
 
-                if (closestAnalyticsObject == null || analyticsObject.TrackedMeter < minIntegrationSeconds)
+                if (leastTrackedObject == null || analyticsObject.TrackedMeter < minTrackedMeter)
                 {
-                    closestAnalyticsObject = objectTrackingData;
-                    minIntegrationSeconds = analyticsObject.TrackedMeter;
+                    leastTrackedObject = objectTrackingData;
+                    minTrackedMeter = analyticsObject.TrackedMeter;
                 }
 
                 // Don't split tracking over several cameras
-                if (alreadyTrackedObjects.All(p2 => p2 != analyticsObject.ObjectId))
+                if (alreadyTrackedObjects.All(trackedId => trackedId != analyticsObject.ObjectId))
                 {
                     if (camera.TrackingObjectsIdList.Any(item => item == objectTrackingData.GetId()))
                     {
@@ -274,7 +274,7 @@ namespace Telvonex.RadarTracker.ObjectAnalysis
                 }
             }
 
-            return closestAnalyticsObject;
+            return leastTrackedObject;
         }
 
         private static ObjectTrackingData FindClosestObject(double currentPtzPanAngle, List<ObjectTrackingData> objectAngels, bool findPrioritizedObject,
