@@ -8,8 +8,7 @@ namespace Telvonex.RadarTracker.Metadata
         public MetadataStream Read(Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(MetadataStream));
-            var metadataStream = (MetadataStream)serializer.Deserialize(stream);
-            return metadataStream;
+            return (MetadataStream)serializer.Deserialize(stream);
         }
 
         public void Write(Stream stream, MetadataStream metadataStream)

@@ -129,8 +129,7 @@ namespace Telvonex.RadarTracker.Ptz
       var zoomFactor = (ptzInfo.MaxFieldOfView / ptzInfo.MinFieldOfView) - 1;
       // Maps FOV onto zoom 0 to 9999. For example, with max 60 and min 3 the factor is 19, and FOV
       // 30 gives (2-1)*9999/19 = 526; FOV 60 gives 0.
-      var zoom       = (int)(((ptzInfo.MaxFieldOfView / fieldOfView) - 1) * 9999 / zoomFactor);
-      return zoom;
+      return (int)(((ptzInfo.MaxFieldOfView / fieldOfView) - 1) * 9999 / zoomFactor);
     }
 
 

@@ -19,8 +19,7 @@ namespace Telvonex.RadarTracker.Tracking
     {
         public Uri GetDeviceAddress(TrackerUnit trackerUnit)
         {
-            var uriBuilder = GetHttpUrlBuilder(trackerUnit);
-            return uriBuilder.Uri;
+            return GetHttpUrlBuilder(trackerUnit).Uri;
         }
 
         public Uri GetThumbnailUrl(TrackerUnit trackerUnit)

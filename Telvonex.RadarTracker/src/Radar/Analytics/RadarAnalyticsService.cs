@@ -41,7 +41,7 @@ namespace Telvonex.RadarTracker.Radar.Analytics
 
         private async Task<AnalyticsData> DownloadConfigurationAsync(Device device, CancellationToken ct)
         {
-            var analyticsData = await Task.Run(() =>
+            return await Task.Run(() =>
                 {
                     const string jsonContent = "{\"apiVersion\":\"1.0\",\"method\":\"getConfiguration\"}";
                     byte[] byteContent = Encoding.UTF8.GetBytes(jsonContent);
@@ -61,12 +61,9 @@ namespace Telvonex.RadarTracker.Radar.Analytics
                     var getConfigurationResponse = JsonConvert.DeserializeObject<GetConfigurationResponse>(response);
                     // May be null when the device replies with an error, and the caller then fails
                     // on Profiles.
-                    var configurationData = getConfigurationResponse.Data;
-
-                    return configurationData;
+                    return getConfigurationResponse.Data;
                 }, ct)
                 .ConfigureAwait(false);
-            return analyticsData;
         }
 
         private static IEnumerable<FilterArea> GetExcludeAreaList(AnalyticsData data)
