@@ -34,24 +34,23 @@ namespace Telvonex.RadarTracker.Radar.Analytics
         {
             var filterList = new List<Filter>();
 
-            var obj = JToken.Load(reader);
+            var token = JToken.Load(reader);
             // Any non-array token yields an empty Filter array rather than an error.
-            if (obj.Type == JTokenType.Array)
+            if (token.Type == JTokenType.Array)
             {
-                var cp = (JArray)obj;
-                foreach (var newObj in obj)
+                foreach (var item in token)
                 {
-                    var x = JsonConvert.DeserializeObject<TypeValue>(newObj.ToString());
+                    var typeValue = JsonConvert.DeserializeObject<TypeValue>(item.ToString());
                     // Matching is case-insensitive and by substring, so any type containing
                     // "excludearea" qualifies.
-                    if (x.Type.ToLower().Contains("excludearea"))
+                    if (typeValue.Type.ToLower().Contains("excludearea"))
                     {
                         Filter filter = new Filter();
                         // The type is normalised to lowercase regardless of the casing in the
                         // input.
                         filter.Type = "excludearea";
-                        ExcludeArea f = JsonConvert.DeserializeObject<ExcludeArea>(newObj.ToString());
-                        filter.Data = JToken.FromObject(f.Data);
+                        ExcludeArea excludeArea = JsonConvert.DeserializeObject<ExcludeArea>(item.ToString());
+                        filter.Data = JToken.FromObject(excludeArea.Data);
                         filterList.Add(filter);
                     }
                 }
