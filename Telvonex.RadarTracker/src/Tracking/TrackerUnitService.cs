@@ -187,9 +187,9 @@ namespace Telvonex.RadarTracker.Tracking
                 IDeviceService deviceService = new DeviceService();
 
                 // The token passed in cancels the task before it starts and the read itself.
-                var readParametersAsync = deviceService.ReadParameters(trackerUnit.Device, "PTZ.Limit.L1", ct);
+                var parameters = deviceService.ReadParameters(trackerUnit.Device, "PTZ.Limit.L1", ct);
 
-                if (!readParametersAsync.TryGetValue("PTZ.Limit.L1.MinFieldAngle", out string minFieldOfViewString))
+                if (!parameters.TryGetValue("PTZ.Limit.L1.MinFieldAngle", out string minFieldOfViewString))
                 {
                     // If either field angle is missing, the unknown result of all zeros is
                     // returned.
@@ -200,7 +200,7 @@ namespace Telvonex.RadarTracker.Tracking
                 // degrees. The invariant culture keeps the decimal point fixed.
                 var minFieldOfView = Convert.ToDouble(minFieldOfViewString, CultureInfo.InvariantCulture) / 10.0;
 
-                if (!readParametersAsync.TryGetValue("PTZ.Limit.L1.MaxFieldAngle", out string maxFieldOfViewString))
+                if (!parameters.TryGetValue("PTZ.Limit.L1.MaxFieldAngle", out string maxFieldOfViewString))
                 {
                     return new PtzInfo();
                 }
