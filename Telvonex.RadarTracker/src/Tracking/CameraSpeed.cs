@@ -7,7 +7,7 @@ namespace Telvonex.RadarTracker.Tracking
   public class CameraSpeed
   {
     /// <summary>
-    /// Not serialized; true when any telvonex differs from the default factor of 1.
+    /// Not serialized; true when any of pan, tilt or zoom differs from the default factor of 1.
     /// </summary>
     [XmlIgnore]
     public bool Enabled =>

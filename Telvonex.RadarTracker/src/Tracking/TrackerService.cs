@@ -106,7 +106,7 @@ namespace Telvonex.RadarTracker.Tracking
 
             var angleToObject = DegreeToRadian(- (target.Angle +  trackerUnit.Direction) + 90);
             // Casting to int truncates toward zero, so the point can be up to one pixel short in
-            // each telvonex.
+            // each coordinate.
             var x = (int)(distanceOnMap * Math.Cos(angleToObject));
             var y = (int)(distanceOnMap * Math.Sin(angleToObject));
 
@@ -162,7 +162,7 @@ namespace Telvonex.RadarTracker.Tracking
         {
             var toPoint = new MapPoint(point2.X - point1.X, point2.Y - point1.Y);
             // Int math here; a distance squared above int.MaxValue would overflow, which is only
-            // reached at about 32768 pixels per telvonex.
+            // reached at about 32768 pixels in both x and y.
             return Math.Sqrt(toPoint.X * toPoint.X + toPoint.Y * toPoint.Y);
         }
 

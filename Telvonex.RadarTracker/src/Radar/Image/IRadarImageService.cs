@@ -20,7 +20,7 @@ namespace Telvonex.RadarTracker.Radar.Image
         Task<CalibrationState> GetCalibrationStateAsync(Device device);
 
         /// <summary>
-        /// Gets the image size in meters perspective for both telvonex
+        /// Gets the image size in meters perspective for both dimensions
         /// </summary>        
         Task<double> GetImageMetricSizeAsync(Device device);
 
