@@ -204,7 +204,7 @@ namespace Telvonex.RadarTrackingTrayApp
 
                 migration.Import(args[1]);
 
-                Log.Info($"Configuration imported");
+                Log.Info("Configuration imported");
 
                 Log.Debug("Starting service");
                 serviceManager.StartServiceAsync().Wait();

@@ -109,7 +109,7 @@ namespace Telvonex.RadarTrackingTrayApp.Util
                 }
                 else if (e is UnauthorizedAccessException)
                 {
-                    Log.Warn($"Failed to update log settings. Start the tray app as administrator to change log-level for the tray app.");
+                    Log.Warn("Failed to update log settings. Start the tray app as administrator to change log-level for the tray app.");
                 }
                 else
                 {
@@ -161,7 +161,7 @@ namespace Telvonex.RadarTrackingTrayApp.Util
                 }
                 else if (e is UnauthorizedAccessException)
                 {
-                    Log.Warn($"Failed to update log settings. Start the tray app as administrator to change log-level for the tray app.");
+                    Log.Warn("Failed to update log settings. Start the tray app as administrator to change log-level for the tray app.");
                 }
                 else
                 {
