@@ -168,7 +168,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
                 videoQualityComboBox.SelectedIndex = index;
             }
 
-            certificateTrustPolicyComboBox.SelectedIndex = UserSettings.Parameters.AllowUntrustedCertificates != false ? 1 : 0;
+            certificateTrustPolicyComboBox.SelectedIndex = UserSettings.Parameters.AllowUntrustedCertificates ? 1 : 0;
         }
 
         private void InitDebugLoggingControl()

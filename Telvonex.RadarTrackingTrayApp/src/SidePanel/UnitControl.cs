@@ -513,7 +513,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
     private void CopyDeviceAddressToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      Clipboard.SetText(((ITrackerUnitService)new TrackerUnitService()).GetDeviceAddress(TrackerUnit).ToString());
+      Clipboard.SetText(new TrackerUnitService().GetDeviceAddress(TrackerUnit).ToString());
     }
 
     private void ContextMenuStrip_Opening(object sender, System.ComponentModel.CancelEventArgs e)

@@ -290,7 +290,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel.CreateUnit
 			// digital PTZ, or a missing key, disables it.
 			IsPtzSupported = isDigitalPtzDisabled && isPtzEnabled && isPanSupported && isTiltSupported;
 
-			if (!(IsPtzSupported))
+			if (!IsPtzSupported)
 			{
 				return;
 			}
