@@ -153,9 +153,8 @@ namespace Telvonex.RadarTrackingTrayApp
                     Environment.ExitCode = -1;
                     aboutBox.Hide();
 
-                    string message;
                     Exception ex = t.Exception?.InnerException ?? t.Exception ?? new Exception("Import failed");
-                    message = $"An error occurred during import of configuration.\n{ex.Message}\n\nStart the program manually from Start menu, and try again.";
+                    string message = $"An error occurred during import of configuration.\n{ex.Message}\n\nStart the program manually from Start menu, and try again.";
 
                     MessageBox.Show(message, Resources.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 

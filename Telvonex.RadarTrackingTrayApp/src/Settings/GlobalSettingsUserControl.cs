@@ -164,8 +164,7 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
             // No profile matched the stored parameters, so a "Custom" entry is added and selected.
             if (videoQualityComboBox.SelectedItem == null)
             {
-                int index = videoQualityComboBox.Items.Add("Custom");
-                videoQualityComboBox.SelectedIndex = index;
+                videoQualityComboBox.SelectedIndex = videoQualityComboBox.Items.Add("Custom");
             }
 
             certificateTrustPolicyComboBox.SelectedIndex = UserSettings.Parameters.AllowUntrustedCertificates ? 1 : 0;

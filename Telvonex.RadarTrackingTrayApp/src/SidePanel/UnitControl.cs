@@ -141,13 +141,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       if (!canConfigure)
         return false;
 
-      var valid = deviceStatus != DeviceStatus.Starting &&
-                  deviceStatus != DeviceStatus.VideoOnly &&
-                  deviceStatus != DeviceStatus.AccessDenied &&
-                  deviceStatus != DeviceStatus.NoContact &&
-                  deviceStatus != DeviceStatus.Error;
-
-      return valid;
+      return deviceStatus != DeviceStatus.Starting &&
+             deviceStatus != DeviceStatus.VideoOnly &&
+             deviceStatus != DeviceStatus.AccessDenied &&
+             deviceStatus != DeviceStatus.NoContact &&
+             deviceStatus != DeviceStatus.Error;
     }
 
     private void UpdateControls()
