@@ -552,11 +552,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
     private void SettingsToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      using var s = new CameraSettingsForm(TrackerUnit, FilterAreaList);
-      s.ShowDialog();
+      using var cameraSettingsForm = new CameraSettingsForm(TrackerUnit, FilterAreaList);
+      cameraSettingsForm.ShowDialog();
 
       // Closing the dialog without changes raises no event and records no tracking entry.
-      if (!s.IsDirty)
+      if (!cameraSettingsForm.IsDirty)
         return;
 
       TrackerFactory.Instance.TrackEvent("Camera Settings Changed");
