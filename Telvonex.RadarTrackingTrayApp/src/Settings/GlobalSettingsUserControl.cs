@@ -164,11 +164,10 @@ namespace Telvonex.RadarTrackingTrayApp.Settings
             // No profile matched the stored parameters, so a "Custom" entry is added and selected.
             if (videoQualityComboBox.SelectedItem == null)
             {
-                int index = videoQualityComboBox.Items.Add("Custom");
-                videoQualityComboBox.SelectedIndex = index;
+                videoQualityComboBox.SelectedIndex = videoQualityComboBox.Items.Add("Custom");
             }
 
-            certificateTrustPolicyComboBox.SelectedIndex = UserSettings.Parameters.AllowUntrustedCertificates != false ? 1 : 0;
+            certificateTrustPolicyComboBox.SelectedIndex = UserSettings.Parameters.AllowUntrustedCertificates ? 1 : 0;
         }
 
         private void InitDebugLoggingControl()

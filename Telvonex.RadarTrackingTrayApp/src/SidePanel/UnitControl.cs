@@ -141,13 +141,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
       if (!canConfigure)
         return false;
 
-      var valid = deviceStatus != DeviceStatus.Starting &&
-                  deviceStatus != DeviceStatus.VideoOnly &&
-                  deviceStatus != DeviceStatus.AccessDenied &&
-                  deviceStatus != DeviceStatus.NoContact &&
-                  deviceStatus != DeviceStatus.Error;
-
-      return valid;
+      return deviceStatus != DeviceStatus.Starting &&
+             deviceStatus != DeviceStatus.VideoOnly &&
+             deviceStatus != DeviceStatus.AccessDenied &&
+             deviceStatus != DeviceStatus.NoContact &&
+             deviceStatus != DeviceStatus.Error;
     }
 
     private void UpdateControls()
@@ -513,7 +511,7 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
     private void CopyDeviceAddressToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      Clipboard.SetText(((ITrackerUnitService)new TrackerUnitService()).GetDeviceAddress(TrackerUnit).ToString());
+      Clipboard.SetText(new TrackerUnitService().GetDeviceAddress(TrackerUnit).ToString());
     }
 
     private void ContextMenuStrip_Opening(object sender, System.ComponentModel.CancelEventArgs e)
@@ -554,11 +552,11 @@ namespace Telvonex.RadarTrackingTrayApp.SidePanel
 
     private void SettingsToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      using var s = new CameraSettingsForm(TrackerUnit, FilterAreaList);
-      s.ShowDialog();
+      using var cameraSettingsForm = new CameraSettingsForm(TrackerUnit, FilterAreaList);
+      cameraSettingsForm.ShowDialog();
 
       // Closing the dialog without changes raises no event and records no tracking entry.
-      if (!s.IsDirty)
+      if (!cameraSettingsForm.IsDirty)
         return;
 
       TrackerFactory.Instance.TrackEvent("Camera Settings Changed");
